@@ -1,0 +1,8 @@
+namespace CyreLor.DRSHOT
+{
+    public enum UnitMovePattern
+    {
+        Run,
+        Jump
+    }
+}

@@ -1,0 +1,9 @@
+using CyreLor.ENTITIES;
+
+namespace CyreLor.QUESTS
+{
+    public interface IQuest : IEntity
+    {
+        bool IsActive { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace CyreLor.QUESTS
+{
+    public enum QuestType
+    {
+        None,
+        Move,
+        Attack,
+        Defence,
+        Speech,
+        Interact,
+        Take,
+        Survive,
+        Complex
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum RotateMode
+    {
+        Fast,
+        FastBeyond360,
+        WorldAxisAdd,
+        LocalAxisAdd
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum Rules
+    {
+        None,
+        BattleRoyale,
+        Deathmatch,
+        TeamDeathmatch
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum ShellType
+    {
+        None,
+        Missile,
+        Grenade,
+        Bullet,
+        PhysicsGrenade
+    }
+}

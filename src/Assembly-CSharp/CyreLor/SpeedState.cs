@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum SpeedState
+    {
+        Idle,
+        Walk,
+        Run,
+        Sprint
+    }
+}

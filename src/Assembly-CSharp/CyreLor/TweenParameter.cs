@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum TweenParameter
+    {
+        Scale,
+        Rotation,
+        Position,
+        EulerAngles
+    }
+}

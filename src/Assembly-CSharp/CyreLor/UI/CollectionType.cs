@@ -1,0 +1,9 @@
+namespace CyreLor.UI
+{
+    public enum CollectionType
+    {
+        None,
+        Datas,
+        Refs
+    }
+}

@@ -1,0 +1,10 @@
+using CyreLor.ENTITIES;
+
+namespace CyreLor.UI
+{
+    public interface
+    IItemCustomizationSlot : IUIItem
+    {
+        void UpdateInfo();
+    }
+}

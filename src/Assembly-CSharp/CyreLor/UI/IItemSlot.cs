@@ -1,0 +1,12 @@
+using CyreLor.ENTITIES;
+using UnityEngine;
+
+namespace CyreLor.UI
+{
+    public interface IItemSlot : IUIItemRect
+    {
+        DataPlant DataPlant { get; }
+        void ChangeMode(GardenMode mode);
+        void ChangePCMMode(PlantCountMode mode);
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor.UI
+{
+    public enum UIInstantiateMode
+    {
+        None,
+        SceneLoading,
+        PageChanging
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum UnitControlType
+    {
+        None,
+        Local,
+        Remote,
+        AI
+    }
+}

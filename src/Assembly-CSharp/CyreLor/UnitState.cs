@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum UnitState
+    {
+        Hidden,
+        Normal,
+        Busy
+    }
+}

@@ -1,0 +1,12 @@
+namespace CyreLor
+{
+    public enum ValutaName
+    {
+        None,
+        Credits,
+        Expa,
+        Gold,
+        Point,
+        Money
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum WaypointType
+    {
+        None,
+        Finish,
+        Start,
+        Stop
+    }
+}

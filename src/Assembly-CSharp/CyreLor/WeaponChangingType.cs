@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace CyreLor
+{
+    public enum WeaponChangingType
+    {
+        None,
+        Drop,
+        Stack,
+        Button,
+        Rank
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum WeaponName
+    {
+        Pistol,
+        Rifle,
+        Shotgun
+    }
+}

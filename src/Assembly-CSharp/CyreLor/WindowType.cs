@@ -1,0 +1,12 @@
+namespace CyreLor
+{
+    public enum WindowType
+    {
+        None,
+        Settings,
+        Menu,
+        Indicators,
+        Result,
+        Main
+    }
+}

@@ -1,0 +1,8 @@
+namespace DORLERA.UI
+{
+    public enum SnapDirection
+    {
+        Horizontal,
+        Vertical
+    }
+}

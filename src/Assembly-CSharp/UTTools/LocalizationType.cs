@@ -1,0 +1,8 @@
+namespace UTTools
+{
+	public enum LocalizationType
+	{
+		None,
+		UI
+	}
+}

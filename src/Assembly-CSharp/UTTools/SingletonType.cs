@@ -1,0 +1,13 @@
+namespace UTTools
+{
+	public enum SingletonType
+	{
+		None,
+		Singleton,
+		Localization,
+		Player,
+		Pedia,
+		UI,
+		Sound
+	}
+}

@@ -1,0 +1,9 @@
+namespace UTTools
+{
+	public enum Superposition
+	{
+		Stack,
+		Merge,
+        Break
+	}
+}

@@ -1,0 +1,15 @@
+namespace UTTools
+{
+	using UnityEngine;
+
+	public enum UTKeys
+	{
+		Any,
+		Esc,
+		Center,
+		Up,
+		Down,
+		Left,
+		Right
+	}
+}

@@ -1,0 +1,9 @@
+namespace UTTools
+{
+	public enum ViewType
+	{
+		Root,
+		Window,
+		Item
+	}
+}

@@ -1,0 +1,13 @@
+namespace UTTools
+{
+    public enum WidgetAnimation
+    {
+        None,
+        Typing,
+        Alpha,
+        Scale,
+        Rotation,
+        ValueIncrement,
+        Fill
+    }
+}

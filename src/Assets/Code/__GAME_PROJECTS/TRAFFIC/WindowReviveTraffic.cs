@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace CyreLor.UI.TRAFFIC
+{
+	public class WindowReviveTraffic : Window
+	{
+		
+	}
+
+}

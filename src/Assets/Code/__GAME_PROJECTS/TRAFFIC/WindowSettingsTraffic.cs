@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CyreLor.UI.TRAFFIC
+{
+	public class WindowSettingsTraffic : Window
+	{
+
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+
+
+namespace CyreLor {
+	public class AutoCapturer : MonoBehaviour {
+		
+	}
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// DataUnitsCrowd
+    /// </summary>
+    public class DataUnitsCrowd : DataObjectsCrowd
+    {
+        public DataUnitCrowd Current
+        {
+            get
+            {
+                return (DataUnitCrowd)base.Current;
+            }
+            set
+            {
+                base.Current = value;
+            }
+        }
+
+        public DataUnitCrowd GetRandom(List<DataUnitCrowd> inScene)
+        {
+            var unit = (DataUnitCrowd)Items.RandomElement();
+            while (inScene.Contains(unit))
+            {
+                unit = (DataUnitCrowd)Items.RandomElement();
+            }
+            return unit;
+        }
+
+        public new DataUnitCrowd Random
+        {
+            get
+            {
+                return (DataUnitCrowd)base.Random;
+            }
+        }
+
+        public DataUnitCrowd Neutral
+        {
+            get
+            {
+                DataUnitCrowd result = null;
+                foreach (DataUnitCrowd item in Items)
+                {
+                    if (item.Reference.IsNeutral)
+                    {
+                        result = item;
+                        break;
+                    }
+                }
+                return result;
+            }
+        }
+
+        protected override ReferenceType ReferenceType
+        {
+            get
+            {
+                return ReferenceType.Units;
+            }
+        }
+
+        protected override Data Create(Dictionary<string, object> dictionary)
+        {
+            return new DataUnitCrowd(dictionary);
+        }
+
+        protected override Data Create(IReference reference)
+        {
+            return new DataUnitCrowd(Items.Count.ToString(), reference);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace CyreLor.ROADRESQUE
+{
+    public class ProfileRoadResque : ProfileBase { }
+}

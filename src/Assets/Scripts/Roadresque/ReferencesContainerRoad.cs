@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace CyreLor.ROADRESQUE
+{
+    public class ReferencesContainerRoadResque : ReferencesContainerBase
+    {
+        [SerializeField] private ReferenceFarmResque farm;
+        [SerializeField] private ReferenceActionsADS advertisements;
+
+        public override T GetRefs<T>(ReferenceType type)
+        {
+            switch (type)
+            {
+                case ReferenceType.Actions:
+                    return advertisements as T;
+                case ReferenceType.FarmRescue:
+                    return farm as T;
+                default:
+                    break;
+            }
+            return base.GetRefs<T>(type);
+        }
+    }
+}

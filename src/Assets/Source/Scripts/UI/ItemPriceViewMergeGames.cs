@@ -1,0 +1,16 @@
+#region usings
+
+using Stores;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+#endregion
+
+namespace CyreLor.UI
+{
+	public class ItemPriceViewMergeGames : ItemPriceView
+	{
+	}
+
+}

@@ -1,0 +1,10 @@
+using CyreLor.UI.TRAFFIC;
+using UnityEngine;
+
+namespace CyreLor.UI.SPLAT
+{
+	public class WindowLevels : WindowCollection
+	{
+	}
+
+}

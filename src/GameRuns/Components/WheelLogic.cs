@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    public class WheelLogic : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace CyreLor.BOTS
+{
+    public class AISniperDuel : AI
+    {
+        public AISniperDuel(GameObject gameObject) : base(gameObject)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace CyreLor.UI
+{
+    using CyreLor;
+    using UnityEngine;
+
+    [System.Serializable]
+    public class RateUsHelperHero : RateUsHelperBase
+    {
+        [SerializeField]
+        public override void Init(IPayer payer)
+        {
+           
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace CyreLor.UI
+{
+    public class WindowComputer : Window  { }
+}
