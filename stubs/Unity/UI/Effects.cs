@@ -1,0 +1,22 @@
+// Stand-in for the mesh effects of UnityEngine.UI (Shadow, Outline): their settings; nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class BaseMeshEffect : UIBehaviour
+    {
+    }
+
+    public class Shadow : BaseMeshEffect
+    {
+        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
+        [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
+
+        public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
+        public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
+    }
+
+    public class Outline : Shadow
+    {
+    }
+}
