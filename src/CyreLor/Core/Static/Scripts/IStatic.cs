@@ -1,0 +1,14 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Сервис, доступный через StaticContainer по своему StaticType.
+    /// </summary>
+    public interface IStatic : ISubscriber
+    {
+        StaticType StaticType { get; }
+
+        void SaveInstance();
+
+        void DeleteInstance();
+    }
+}

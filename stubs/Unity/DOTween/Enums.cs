@@ -1,0 +1,69 @@
+// Stand-in for DOTween's (DG.Tweening) enums and delegates: eases in DOTween's order, loop and rotate modes.
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public enum Ease
+    {
+        Unset,
+        Linear,
+        InSine,
+        OutSine,
+        InOutSine,
+        InQuad,
+        OutQuad,
+        InOutQuad,
+        InCubic,
+        OutCubic,
+        InOutCubic,
+        InQuart,
+        OutQuart,
+        InOutQuart,
+        InQuint,
+        OutQuint,
+        InOutQuint,
+        InExpo,
+        OutExpo,
+        InOutExpo,
+        InCirc,
+        OutCirc,
+        InOutCirc,
+        InElastic,
+        OutElastic,
+        InOutElastic,
+        InBack,
+        OutBack,
+        InOutBack,
+        InBounce,
+        OutBounce,
+        InOutBounce,
+        Flash,
+        InFlash,
+        OutFlash,
+        InOutFlash,
+        INTERNAL_Zero,
+        INTERNAL_Custom
+    }
+
+    public enum LoopType
+    {
+        Restart,
+        Yoyo,
+        Incremental
+    }
+
+    public enum RotateMode
+    {
+        Fast,
+        FastBeyond360,
+        WorldAxisAdd,
+        LocalAxisAdd
+    }
+}
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+
+    public delegate void DOSetter<in T>(T pNewValue);
+}

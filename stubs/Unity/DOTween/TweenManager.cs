@@ -1,0 +1,91 @@
+// Stand-in for DOTween's tween manager: the live tweens, advanced each frame by a runner component on a
+// "[DOTween]" object created on first use (and again after the scene was emptied), by Time.deltaTime or unscaled.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening.Core
+{
+    internal sealed class DOTweenComponent : MonoBehaviour
+    {
+        private void Update() => TweenManager.Update();
+
+        private void OnDestroy() => TweenManager.RunnerDestroyed(this);
+    }
+}
+
+namespace DG.Tweening
+{
+    internal static class TweenManager
+    {
+        private static readonly List<Tween> tweens = new List<Tween>();
+        private static Core.DOTweenComponent runner;
+
+        internal static T Add<T>(T tween) where T : Tween
+        {
+            EnsureRunner();
+            tweens.Add(tween);
+            return tween;
+        }
+
+        internal static void Remove(Tween tween) => tweens.Remove(tween);
+
+        private static void EnsureRunner()
+        {
+            if (runner != null)
+                return;
+            if (!ReferenceEquals(runner, null))
+                tweens.Clear();
+            var go = new GameObject("[DOTween]");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            runner = go.AddComponent<Core.DOTweenComponent>();
+        }
+
+        // The scene was emptied: its tweens end with it, silently.
+        internal static void RunnerDestroyed(Core.DOTweenComponent component)
+        {
+            if (ReferenceEquals(component, runner))
+                tweens.Clear();
+        }
+
+        internal static void Update()
+        {
+            foreach (var tween in tweens.ToArray())
+            {
+                if (!tween.active)
+                    continue;
+                var dt = tween.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime;
+                tween.Update(dt * DOTween.timeScale * tween.timeScale);
+            }
+        }
+
+        // The live tweens whose target or id is the given one (all of them for null).
+        internal static List<Tween> Find(object targetOrId)
+        {
+            return tweens.FindAll(t => t.active && (targetOrId == null || Same(t.target, targetOrId) || Same(t.id, targetOrId)));
+        }
+
+        // Engine objects match by reference (two destroyed objects both equal null); ids such as strings by value.
+        private static bool Same(object a, object b)
+        {
+            if (a is UnityEngine.Object || b is UnityEngine.Object)
+                return ReferenceEquals(a, b);
+            return a != null && a.Equals(b);
+        }
+
+        internal static int Kill(object targetOrId, bool complete)
+        {
+            var found = Find(targetOrId);
+            foreach (var tween in found)
+                tween.Kill(complete);
+            return found.Count;
+        }
+
+        internal static int Complete(object targetOrId)
+        {
+            var found = Find(targetOrId);
+            foreach (var tween in found)
+                tween.Complete();
+            return found.Count;
+        }
+    }
+}
