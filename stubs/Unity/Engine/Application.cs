@@ -14,8 +14,8 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
+        Catalan,
         English,
-        Russian,
         Unknown
     }
 

@@ -92,6 +92,7 @@ namespace UnityEngine
             Time.Reset();
             Random.InitState(0);
             Resources.ClearCache();
+            SceneManagement.SceneManager.Reset();
         }
 
         internal static void Register(GameObject go)

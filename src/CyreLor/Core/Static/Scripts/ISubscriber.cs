@@ -5,8 +5,6 @@ namespace CyreLor
     /// </summary>
     public interface ISubscriber
     {
-        string Description { get; }
-
         void Reaction(Message message, params object[] parameters);
     }
 }
