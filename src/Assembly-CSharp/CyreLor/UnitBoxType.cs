@@ -4,6 +4,8 @@ namespace CyreLor
     {
         Usual,
         Shop,
-        Gold
+        Gold,
+        Generated,
+        Bought
     }
 }

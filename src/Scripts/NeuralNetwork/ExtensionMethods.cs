@@ -4,10 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CyreLor.UI;
-using CyreLor.Extensions;
 using CyreLor.Localization;
-using CyreLor.Logic;
-using CyreLor.Network;
 
 namespace CyreLor {
     public static class ExtensionMethods {

@@ -159,11 +159,11 @@ public class WindowShopMergeGame : Window {
                                 var betterGrades = new List<ReferenceBonusGrade>();
                                 var worseGrades = new List<ReferenceBonusGrade>();
                                 var sameGrades = new List<ReferenceBonusGrade>();
-                                foreach (var dataBonus in dataPermanentBonuses.Items)
+                                foreach (DataPermanentBonus dataBonus in dataPermanentBonuses.Items)
                                 {
                                         if (dataBonus.Reference.Place == BonusPlace.Shop)
                                         {
-                                                foreach (var grade in dataBonus.Reference.Grades.Items)
+                                                foreach (ReferenceBonusGrade grade in dataBonus.Reference.Grades.Items)
                                                 {
                                                         if (dataBonus.NextGrade != null && grade.Level > dataBonus.NextGrade.Level)
                                                         {

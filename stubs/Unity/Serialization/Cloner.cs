@@ -94,7 +94,7 @@ namespace UnityEngine
                     copy.Add(CopyValue(item, listElement, map));
                 return copy;
             }
-            var result = Activator.CreateInstance(valueType, true);
+            var result = SerializedFields.New(valueType);
             CopyFields(value, result, map);
             if (value is ISerializationCallbackReceiver)
                 ((ISerializationCallbackReceiver)result).OnAfterDeserialize();

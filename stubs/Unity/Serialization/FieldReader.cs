@@ -148,7 +148,7 @@ namespace UnityEngine
             if (json.ValueKind != JsonValueKind.Object)
                 throw new FormatException($"expected an object for {type.Name}, not {json.ValueKind}");
             var concrete = ConcreteType(json, type);
-            var target = existing != null && existing.GetType() == concrete ? existing : Activator.CreateInstance(concrete, true);
+            var target = existing != null && existing.GetType() == concrete ? existing : SerializedFields.New(concrete);
             ReadInto(target, json);
             if (target is ISerializationCallbackReceiver receiver)
                 receiver.OnAfterDeserialize();

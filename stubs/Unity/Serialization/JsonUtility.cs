@@ -59,7 +59,7 @@ namespace UnityEngine
                 {
                     throw new ArgumentException(e.Message);
                 }
-                var result = Activator.CreateInstance(concrete, true);
+                var result = SerializedFields.New(concrete);
                 Read(document, result);
                 return result;
             }

@@ -90,9 +90,17 @@ namespace UnityEngine
                 return Array.CreateInstance(type.GetElementType(), 0);
             if (ElementType(type) != null)
                 return Activator.CreateInstance(type);
-            if (IsPlainClass(type) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                return Activator.CreateInstance(type, true);
+            if (IsPlainClass(type) && !type.IsAbstract)
+                return New(type);
             return null;
+        }
+
+        // Unity's serializer: the parameterless constructor where there is one, else an object with no constructor run.
+        public static object New(Type type)
+        {
+            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return Activator.CreateInstance(type, true);
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
     }
 }

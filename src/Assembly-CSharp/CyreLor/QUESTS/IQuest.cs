@@ -1,4 +1,3 @@
-using CyreLor.ENTITIES;
 
 namespace CyreLor.QUESTS
 {

@@ -1,4 +1,3 @@
-using CyreLor.ENTITIES;
 using UnityEngine;
 
 namespace CyreLor.UI

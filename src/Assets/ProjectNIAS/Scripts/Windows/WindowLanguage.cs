@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Localization;
+using CyreLor.Localization;
 
 namespace CyreLor.UI
 {

@@ -155,7 +155,7 @@ namespace CyreLor
 			grades.Deserealize(dictionary.Extract<Dictionary<string, object>>("grades"));
 			foreach (var grade in grades.Items)
 			{
-				grade.Id = Id + ".grades." + (grade as ReferenceQuestGrade).Level;
+				(grade as ReferenceQuestGrade).Id = Id + ".grades." + (grade as ReferenceQuestGrade).Level;
 				if ((grade as ReferenceQuestGrade).Name.IsNullOrEmpty())
 				{
 					(grade as ReferenceQuestGrade).Name = QuestType + ".description";

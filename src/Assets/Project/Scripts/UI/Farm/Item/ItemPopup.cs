@@ -1,7 +1,7 @@
 namespace CyreLor.UI.FARM {
 
 	using UTTools;
-	using Langs;
+	using CyreLor.Localization;
 
 	using UnityEngine;
 	using UnityEngine.UI;

@@ -1,0 +1,12 @@
+namespace CyreLor
+{
+    public enum AIAction
+    {
+        None,
+        Follow,
+        Movement,
+        Patrol,
+        Rest,
+        Search
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum BonusPlace
+    {
+        Boosts,
+        Sale,
+        Shop
+    }
+}

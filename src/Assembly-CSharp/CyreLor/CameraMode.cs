@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum CameraMode
+    {
+        Ortographic45,
+        Ortographic90,
+        Perspective
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyreLor
+{
+    public enum EffectTarget
+    {
+        Hit,
+        Kill,
+        PickUp,
+        Shot,
+        Stop
+    }
+}

@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+    public enum HarvestType
+    {
+        Clone,
+        JumpRandom
+    }
+}

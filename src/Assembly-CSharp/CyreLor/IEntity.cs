@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IEntity
+    {
+        int ID { get; }
+    }
+}

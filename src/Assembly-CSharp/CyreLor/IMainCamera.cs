@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    public interface IMainCamera
+    {
+        Camera Camera { get; }
+    }
+}

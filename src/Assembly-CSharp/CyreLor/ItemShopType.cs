@@ -1,0 +1,14 @@
+namespace CyreLor
+{
+    public enum ItemShopType
+    {
+        ItemBags,
+        ItemConsumable,
+        ItemGrenade,
+        ItemHelmet,
+        ItemPrimary,
+        ItemSecondary,
+        ItemTurret,
+        ItemVest
+    }
+}

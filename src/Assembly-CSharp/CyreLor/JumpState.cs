@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum JumpState
+    {
+        Air,
+        Land,
+        Start
+    }
+}

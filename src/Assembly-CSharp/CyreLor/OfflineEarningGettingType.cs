@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum OfflineEarningGettingType
+    {
+        Ads,
+        Gems,
+        Usual
+    }
+}

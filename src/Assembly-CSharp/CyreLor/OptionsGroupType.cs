@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+    public enum OptionsGroupType
+    {
+        Empty,
+        Game
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum PlantCountMode
+    {
+        PCM_1,
+        PCM_10,
+        PCM_Max
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum QuestState
+    {
+        Started,
+        Active,
+        Completed,
+        Collected
+    }
+}

@@ -1,0 +1,14 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Элемент интерфейса, создаваемый ItemsFactory по UIItemType.
+    /// </summary>
+    public interface IUIItem
+    {
+        UIItemType ItemType { get; }
+
+        void Initialize(params object[] parameters);
+
+        void DestroySelf();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    public interface IUIItemRect : IUIItem
+    {
+        RectTransform Rect { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Покупки за деньги через магазин платформы.
+    /// </summary>
+    public interface IInAppListener
+    {
+        void BuyPurchase(string id);
+    }
+}

@@ -1,0 +1,4 @@
+namespace CyreLor {
+	public interface IData {
+	}
+}

@@ -1,0 +1,5 @@
+namespace CyreLor {
+	public interface IReferencesContainer {
+		T GetRefs <T> (ReferenceType type) where T : ReferenceCollection;
+	}
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Общий профиль игрока.
+    /// </summary>
+    public interface IProfileCommon : IPayer, ISender
+    {
+    }
+}
