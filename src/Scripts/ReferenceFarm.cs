@@ -34,6 +34,7 @@ namespace CyreLor
 
         private List<ReferenceBonusFarm> items;
         public override List<IReference> Items => items.Convert();
+        public override IReference CreateItem(Dictionary<string, object> dictionary) => new ReferenceBonusFarm(dictionary);
         public long IdleResultWindowDeltaTime { get { return idleResultWindowDeltaTime; } }
 
         public RequirementTimeResource TimeMarketOpens { get { return timeMarketOpens; } }

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum ObjectGroup
+    {
+        Kill,
+        Permanent,
+        Recruit
+    }
+}
