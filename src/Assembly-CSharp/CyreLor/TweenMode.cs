@@ -3,6 +3,7 @@ namespace CyreLor
     public enum TweenMode
     {
         PingPong,
-        OneWay
+        OneWay,
+        Yoyo = PingPong
     }
 }

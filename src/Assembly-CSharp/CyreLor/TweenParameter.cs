@@ -5,6 +5,7 @@ namespace CyreLor
         Scale,
         Rotation,
         Position,
-        EulerAngles
+        EulerAngles,
+        Rotate
     }
 }

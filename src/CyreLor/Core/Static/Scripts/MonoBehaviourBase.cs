@@ -7,6 +7,8 @@ namespace CyreLor
     /// </summary>
     public class MonoBehaviourBase : MonoBehaviour
     {
+        protected IUI UI => StaticType.UI.Instance<IUI>();
+
         protected IPayer Payer => StaticType.ProfileCommon.Instance<IPayer>();
 
         protected IAnalytics Analytics => StaticType.Analytics.Instance<IAnalytics>();
@@ -18,6 +20,11 @@ namespace CyreLor
         protected IVibrationSystem VibrationSystem => StaticType.VibrationSystem.Instance<IVibrationSystem>();
 
         protected IRespawnController RespawnController => StaticType.RespawnController.Instance<IRespawnController>();
+
+        protected IStatic Instance(StaticType type)
+        {
+            return type.Instance();
+        }
 
         protected T Instance<T>(StaticType type)
         {

@@ -1,5 +1,5 @@
 using TMPro;
-using UI;
+using CyreLor.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

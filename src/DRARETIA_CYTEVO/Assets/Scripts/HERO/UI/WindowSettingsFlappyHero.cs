@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using CyreLor.UI;
-using UI;
+using CyreLor.UI;
 
 namespace CyreLor.HERO
 {

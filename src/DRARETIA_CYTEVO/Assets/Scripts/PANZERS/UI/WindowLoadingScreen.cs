@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using UI;
+using CyreLor.UI;
 using UnityEngine;
 using CyreLor;
 

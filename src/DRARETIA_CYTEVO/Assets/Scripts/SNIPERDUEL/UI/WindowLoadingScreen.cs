@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
-using UI;
+using CyreLor.UI;
 using UnityEngine;
 using CyreLor;
 

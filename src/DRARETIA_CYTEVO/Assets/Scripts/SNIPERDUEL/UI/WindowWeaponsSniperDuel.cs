@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using UI;
+using CyreLor.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Сервис музыки (StaticType.Music).
+    /// </summary>
+    public interface IMusic : IStatic
+    {
+    }
+}
