@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using Stores;
 using Object = UnityEngine.Object;
 using Type = System.Type;
 using Text = UnityEngine.UI.Text;

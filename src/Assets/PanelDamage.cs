@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using StaticType = Stores.StaticType;
-using Stores;
 
 namespace CyreLor.UI
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Button = UnityEngine.UI.Button;
-using Stores;
 
 namespace CyreLor.UI
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Text = UnityEngine.UI.Text;
 using Button = UnityEngine.UI.Button;
-using Stores;
 
 namespace CyreLor.UI
 {

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using Stores;
 
 namespace CyreLor.UI
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Stores;
-using StaticType = Stores.StaticType;
 
 namespace CyreLor.UI
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Text = UnityEngine.UI.Text;
-using Stores;
 using TMPro;
 
 namespace CyreLor.UI

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Text = UnityEngine.UI.Text;
 using Image = UnityEngine.UI.Image;
-using Stores;
 
 namespace CyreLor.UI
 {
@@ -61,7 +60,7 @@ namespace CyreLor.UI
                     break;
 
                 case Message.WeaponUsed:
-                    if (setting == global::Stores.SettingName.Cage)
+                    if (setting == SettingName.Cage)
                     {
                         SetWeaponNames(parameters.Get<WeaponSlot>(0));
                     }

@@ -5,5 +5,7 @@ namespace CyreLor
     public interface IMainCamera
     {
         Camera Camera { get; }
+
+        ICameraEffecter Effecter { get; }
     }
 }

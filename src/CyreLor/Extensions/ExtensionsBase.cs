@@ -104,6 +104,36 @@ namespace CyreLor
             (StaticContainer.Get(type) as ISender)?.Event(message, parameters);
         }
 
+        public static void AddSubscriber(this ISubscriber subscriber, StaticType type)
+        {
+            type.AddSubscriber(subscriber);
+        }
+
+        public static void RemoveSubscriber(this ISubscriber subscriber, StaticType type)
+        {
+            type.RemoveSubscriber(subscriber);
+        }
+
+        public static void AddSubscriber(this MonoBehaviour behaviour, StaticType type, ISubscriber subscriber)
+        {
+            type.AddSubscriber(subscriber);
+        }
+
+        public static void RemoveSubscriber(this MonoBehaviour behaviour, StaticType type, ISubscriber subscriber)
+        {
+            type.RemoveSubscriber(subscriber);
+        }
+
+        public static T Instance<T>(this MonoBehaviour behaviour, StaticType type)
+        {
+            return type.Instance<T>();
+        }
+
+        public static void Reaction(this MonoBehaviour behaviour, StaticType type, Message message, params object[] parameters)
+        {
+            type.Reaction(message, parameters);
+        }
+
         public static T GetRefs<T>(this ReferenceType type) where T : ReferenceCollection
         {
             return StaticType.ReferencesContainer.Instance<IReferencesContainer>()?.GetRefs<T>(type);

@@ -1,12 +1,8 @@
-using CyreLor.Action;
 using CyreLor.ATTRIBUTES;
 using CyreLor.BOTS;
 using CyreLor.CROWD;
-using CyreLor.Effects;
-using CyreLor.Resources;
 using UnityEngine;
 using CyreLor.UI;
-using CyreLor.UI.LoadingBars;
 using System.Runtime.CompilerServices;
 using DG.Tweening;
 using TMPro;

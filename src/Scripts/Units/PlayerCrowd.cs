@@ -1,17 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using CyreLor.Debugger;
 using CyreLor.BOTS;
-using CyreLor.Action;
 using CyreLor.CROWD;
 using CyreLor.UI;
-using CyreLor.Resources;
 using DG.Tweening;
-using Events;
 using UnityEngine;
-using CyreLor.Analytics;
-using CyreLor.UI.LoadingBars;
 
 namespace CyreLor
 {

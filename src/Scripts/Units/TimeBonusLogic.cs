@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using CyreLor.Resources;
 using UnityEngine;
 
 namespace CyreLor

@@ -5,7 +5,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Stores;
 
 namespace CyreLor {
 public class WindowShopTycoonMergeGame : Window {

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using CyreLor;
 using CyreLor.UI;
 using TMPro;
-using Stores;
 
 namespace CyreLor {
 public class WindowUnitFreeUpgradeMergeGame : Window

@@ -1,4 +1,3 @@
-using CyreLor.SAVER;
 
 namespace CyreLor.NOTIFICATIONS
 {

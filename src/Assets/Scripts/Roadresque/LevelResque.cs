@@ -1,4 +1,3 @@
-using CyreLor.AUVA;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using CyreLor.ADS;
 using CyreLor.UI;
 using DORLERA.UI;
 using TMPro;

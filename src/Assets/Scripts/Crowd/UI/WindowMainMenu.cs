@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using DORLERA;
-using CyreLor.ADS;
 using CyreLor.UI;
 using TMPro;
 using UnityEngine;

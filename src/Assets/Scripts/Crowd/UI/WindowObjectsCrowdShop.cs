@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CyreLor.ADS;
 using CyreLor.UI;
 using DORLERA.UI;
 using TMPro;

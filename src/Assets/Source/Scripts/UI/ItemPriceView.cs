@@ -1,7 +1,6 @@
 #region usings
 
 using System.Collections.Generic;
-using Stores;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

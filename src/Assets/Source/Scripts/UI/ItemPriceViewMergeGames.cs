@@ -1,6 +1,5 @@
 #region usings
 
-using Stores;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

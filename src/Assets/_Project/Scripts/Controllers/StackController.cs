@@ -173,8 +173,8 @@ namespace CyreLor {
                     return stackBase;
                 }
 
-                stackBase = new List<StackItem>(Instance<IProfile>(StaticType.Profile).Slots);
-                for (int i = 0; i < Instance<IProfile>(StaticType.Profile).Slots; ++i) {
+                stackBase = new List<StackItem>(StaticType.Profile.Instance<IProfile>().Slots);
+                for (int i = 0; i < StaticType.Profile.Instance<IProfile>().Slots; ++i) {
                     SaveInt itemID = new SaveInt(SaveKey.Slot, i);
                     int defaultValue = startItems.Length > i ? startItems[i] : -1;
                     itemID.SetDepth(new SaveInt(SaveKey.Weapon, defaultValue));

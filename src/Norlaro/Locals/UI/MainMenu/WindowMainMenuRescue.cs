@@ -2,7 +2,6 @@ using CyreLor;
 using CyreLor.ATTRIBUTES;
 using CyreLor.UI;
 using System;
-using Stores.Data;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -110,7 +110,7 @@ namespace CyreLor.UI
                     }
                     break;
                 case Message.GardenModeChanged:
-                    pcmModeButtonView.PlayAnimation(parameters.Get<GardenMode>(0) == GardenMode.Income ? UIAnimationEvent.Show : UIAnimationEvent.Hide);
+                    pcmModeButtonView.PlayAnimation(parameters.Get<GardenMode>(0) == GardenMode.Income ? UIAnimationEvent.Enable : UIAnimationEvent.Disable);
                     modeBgr.overrideSprite = ResourcesLoader.Load<Sprite>("UI/Icons/Elements/button_square_" + (parameters.Get<GardenMode>(0) == GardenMode.Income ? "yellow" : "green"));
                     break;
                 case Message.TutorialStepComplete:

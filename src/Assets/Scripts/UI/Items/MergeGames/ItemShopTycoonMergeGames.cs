@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 namespace CyreLor.UI
 {
-    using CyreLor.Helpers;
     using DG.Tweening;
 
     public class ItemShopTycoonMergeGames : UIBase, IUIItem

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 namespace CyreLor.UI
 {
-    using CyreLor.Helpers;
     using DG.Tweening;
     using static WindowShopMergeGame;
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace CyreLor.HERO
 {
-    public class ItemSkinInformer : UI.UIBase, UI.IUIItem
+    public class ItemSkinInformer : UI.UIBase, IUIItem
     {
         [SerializeField]
         private RectTransform selectedContainer;

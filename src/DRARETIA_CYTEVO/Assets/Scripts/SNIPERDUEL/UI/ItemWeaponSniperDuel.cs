@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace CyreLor.SNIPERDUEL
 {
-    public class ItemWeaponSniperDuel : UI.UIBase, UI.IUIItem
+    public class ItemWeaponSniperDuel : UI.UIBase, IUIItem
     {
         [SerializeField]
         private TextMeshProUGUI title;

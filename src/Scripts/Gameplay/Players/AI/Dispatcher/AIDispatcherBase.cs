@@ -5,6 +5,7 @@ namespace CyreLor
 {
 	public class AIDispatcherBase: StaticBehaviour, IAIDispacther
     {
+        public override StaticType StaticType => StaticType.AIDispatcher;
         #region IStatic implementation
         public override void Reaction(Message message, params object[] parameters)
         {

@@ -1,5 +1,4 @@
 using System;
-using DORLERA.UI.FARM;
 using CyreLor.UI.FARM;
 
 namespace CyreLor.FARM

@@ -76,7 +76,7 @@ namespace CyreLor
         private void OnDestroy()
         {
             DeleteInstance();
-            StaticContainer.Get(CyreLor.StaticType.UI).RemoveSubscriber(this);
+            ((ISender)StaticContainer.Get(CyreLor.StaticType.UI)).RemoveSubscriber(this);
         }
         private void Start()
         {

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum Axis
+    {
+        Horizontal,
+        Vertical,
+        Mouse_X,
+        Mouse_Y
+    }
+}

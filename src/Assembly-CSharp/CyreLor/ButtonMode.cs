@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    public enum ButtonMode
+    {
+        None,
+        Down,
+        Press,
+        Up
+    }
+}

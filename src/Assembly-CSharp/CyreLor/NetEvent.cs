@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum NetEvent
+    {
+        PrepareToStartBattle,
+        StartBattle,
+        PlayerDead
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Группа настроек (вкладка окна настроек); шлёт себя с Message.SettingsGroupClick.
+    /// </summary>
+    public interface ISettingGroup
+    {
+    }
+}

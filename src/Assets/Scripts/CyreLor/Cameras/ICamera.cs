@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Камера, которую переключает ICameraSwitcher.
+    /// </summary>
+    public interface ICamera
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor.CRAFT
+{
+    /// <summary>
+    /// Поле из кубов.
+    /// </summary>
+    public interface IFieldController
+    {
+    }
+}

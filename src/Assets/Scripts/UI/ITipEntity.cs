@@ -1,0 +1,9 @@
+namespace CyreLor.UI
+{
+    /// <summary>
+    /// Подсказка.
+    /// </summary>
+    public interface ITipEntity
+    {
+    }
+}

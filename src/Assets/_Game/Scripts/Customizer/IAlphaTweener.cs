@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Делает объект полупрозрачным по сообщению Message.Zoom.
+    /// </summary>
+    public interface IAlphaTweener : ISubscriber
+    {
+    }
+}

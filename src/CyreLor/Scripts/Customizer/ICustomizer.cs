@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Настройщик вида юнита: меняет внешность по сообщениям (например, Message.SetTeam).
+    /// </summary>
+    public interface ICustomizer : ISubscriber
+    {
+    }
+}

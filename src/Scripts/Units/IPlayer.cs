@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Участник боя (место в таблице - IGameManager.GetPosition).
+    /// </summary>
+    public interface IPlayer
+    {
+    }
+}

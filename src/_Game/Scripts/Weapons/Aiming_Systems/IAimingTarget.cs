@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Цель для систем наведения внутри юнита; Send — сообщить о себе (юнит погиб).
+    /// </summary>
+    public interface IAimingTarget
+    {
+        void Send();
+    }
+}
