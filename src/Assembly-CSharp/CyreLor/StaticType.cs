@@ -2,6 +2,7 @@ namespace CyreLor
 {
     public enum StaticType
     {
+        None,
         AIDispatcher,
         AdsManager,
         Analytics,

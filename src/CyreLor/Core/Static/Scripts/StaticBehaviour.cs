@@ -9,7 +9,7 @@ namespace CyreLor
     {
         private readonly List<ISubscriber> subscribers = new List<ISubscriber>();
 
-        public abstract StaticType StaticType { get; }
+        public virtual StaticType StaticType => StaticType.None;
 
         protected List<ISubscriber> Subscribers => subscribers;
 
