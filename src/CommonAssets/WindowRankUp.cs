@@ -38,7 +38,7 @@ namespace CyreLor.CROWD
 				}
 				if (rewardAmountText)
 				{
-					rewardAmountText.text = "+" + this.rank.Rewards.Items[0].GetAmountString(Payer);
+					rewardAmountText.text = "+" + ((ReferencePrice)this.rank.Rewards.Items[0]).GetAmountString(Payer);
 				}
 			}
 		}

@@ -10,5 +10,9 @@ namespace CyreLor
         string Path { get; }
 
         bool IsBattle { get; }
+
+        MapType MapType { get; }
+
+        bool IsAvailable { get; }
     }
 }

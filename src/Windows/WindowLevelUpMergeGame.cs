@@ -103,7 +103,7 @@ namespace CyreLor
 
                 else if (refRank.Rewards != null)
                 {
-                    foreach (var item in refRank.Rewards.Items)
+                    foreach (ReferencePrice item in refRank.Rewards.Items)
                     {
                         //Is have gem rewards
                         if (item.ResourceType == ReferenceType.Resources && item.ResourceId == "resources.gems")
@@ -290,7 +290,7 @@ namespace CyreLor
                 }
 
                 Debug.LogErrorFormat("Level rewards: {0}", rewards.Items.Count);
-                foreach (var reward in rewards.Items)
+                foreach (ReferencePrice reward in rewards.Items)
                 {
                     if (reward.ResourceType == ReferenceType.Resources ||
                         reward.ResourceType == ReferenceType.Slots ||

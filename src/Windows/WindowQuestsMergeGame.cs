@@ -101,7 +101,7 @@ namespace CyreLor
                     {
                         var refer = (ReferenceQuest)rf;
 
-                        var data = (DataQuest)rf.Data;
+                        var data = (DataQuest)refer.Data;
                         if (data == null)
                         {
                             Debug.LogErrorFormat("{0} data is null! ", rf.Id);

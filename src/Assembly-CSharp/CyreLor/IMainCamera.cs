@@ -7,5 +7,8 @@ namespace CyreLor
         Camera Camera { get; }
 
         ICameraEffecter Effecter { get; }
+
+        /// <summary>За кем следит камера.</summary>
+        void SetTarget(Transform target);
     }
 }

@@ -5,6 +5,8 @@ namespace CyreLor
         None,
         Finish,
         Start,
-        Stop
+        Stop,
+        Cargo,
+        Exit
     }
 }

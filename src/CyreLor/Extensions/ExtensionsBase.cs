@@ -33,7 +33,7 @@ namespace CyreLor
         /// <summary>
         /// Значение по ключу, приведённое к типу; default, если ключа нет.
         /// </summary>
-        public static T Extract<T>(this Dictionary<string, object> dictionary, string key)
+        public static T Extract<T>(Dictionary<string, object> dictionary, string key)
         {
             if (dictionary == null || key == null || !dictionary.TryGetValue(key, out var value) || value == null)
                 return default;
@@ -74,7 +74,7 @@ namespace CyreLor
             return StaticContainer.Get(type);
         }
 
-        public static T Instance<T>(this StaticType type)
+        public static T Instance<T>(StaticType type)
         {
             return StaticContainer.Get(type) is T instance ? instance : default;
         }
@@ -84,7 +84,7 @@ namespace CyreLor
             return StaticContainer.Get(type) != null;
         }
 
-        public static void AddSubscriber(this StaticType type, ISubscriber subscriber)
+        public static void AddSubscriber(StaticType type, ISubscriber subscriber)
         {
             (StaticContainer.Get(type) as ISender)?.AddSubscriber(subscriber);
         }
@@ -134,7 +134,7 @@ namespace CyreLor
             type.Reaction(message, parameters);
         }
 
-        public static T GetRefs<T>(this ReferenceType type) where T : ReferenceCollection
+        public static T GetRefs<T>(ReferenceType type) where T : ReferenceCollection
         {
             return StaticType.ReferencesContainer.Instance<IReferencesContainer>()?.GetRefs<T>(type);
         }
@@ -145,12 +145,12 @@ namespace CyreLor
             return collection == null ? default : collection.GetRef<T>(id);
         }
 
-        public static T GetDatas<T>(this ReferenceType type) where T : DataCollection
+        public static T GetDatas<T>(ReferenceType type) where T : DataCollection
         {
             return StaticType.ProfileCommon.Instance<IPayer>()?.GetDatas<T>(type);
         }
 
-        public static T GetData<T>(this ReferenceType type, string id) where T : Data
+        public static T GetData<T>(ReferenceType type, string id) where T : Data
         {
             return type.GetDatas<DataCollection>()?.GetItem<T>(id);
         }

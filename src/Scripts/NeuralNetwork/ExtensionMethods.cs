@@ -45,6 +45,10 @@ namespace CyreLor {
             return ItemsFactory.Instance.Create<T>(type, root, parameters);
         }
 
+        public static T Create<T>(this Transform root, UIItemType type, params object[] parameters) where T : IUIItem {
+            return ItemsFactory.Instance.Create<T>(type, root, parameters);
+        }
+
         public static string ToFormatNumberSimple(this double number) {
             double nmbr = number;
             string res = "";
@@ -163,6 +167,10 @@ namespace CyreLor {
 
         public static string ToFormatNumber(this float number) {
             return ToFormatNumber((double)number, 6, false);
+        }
+
+        public static string ToFormatNumberFarm(this long number, int digits = 4) {
+            return ToFormatNumberFarm((double)number, digits);
         }
 
         public static string ToFormatNumberFarm(this double number, int digits = 4)
@@ -678,6 +686,10 @@ namespace CyreLor {
             return result;
         }
 
+        public static string StringFormat(this string format, params object[] args) {
+            return string.Format(format, args);
+        }
+
         public static int Int(this object[] parameters) {
             return parameters.Get<int>();
         }
@@ -707,7 +719,7 @@ namespace CyreLor {
         {
             return from + GetRandom(to - from);
         }
-        public static int GetRandom(int val, bool bothSignes = false)
+        public static int GetRandom(this int val, bool bothSignes = false)
         {
             InitRandom();
 
@@ -721,7 +733,7 @@ namespace CyreLor {
         {
             return _50x50() ? -val : val;
         }
-        public static float GetRandomF(float val, bool bothSignes = false)
+        public static float GetRandomF(this float val, bool bothSignes = false)
         {
             InitRandom();
 
@@ -754,11 +766,11 @@ namespace CyreLor {
             return new Color(color.r, color.g, color.b, a);
         }
 
-        public static string GetTimeString(long value, int periodsCount = 4, bool shortening = false, bool showZeros = false, bool alwaysTwoDigits = true, bool dots = false, bool secondsOnly = false, bool spaceAfterNumber = false) {
+        public static string GetTimeString(this long value, int periodsCount = 4, bool shortening = false, bool showZeros = false, bool alwaysTwoDigits = true, bool dots = false, bool secondsOnly = false, bool spaceAfterNumber = false) {
             return GetTimeString((int)value, periodsCount, shortening, showZeros, alwaysTwoDigits, dots, secondsOnly, spaceAfterNumber);
         }
 
-        public static string GetTimeString(int value, int periodsCount = 4, bool shortening = false, bool showZeros = false, bool alwaysTwoDigits = true, bool dots = false, bool secondsOnly = false, bool spaceAfterNumber = false) {
+        public static string GetTimeString(this int value, int periodsCount = 4, bool shortening = false, bool showZeros = false, bool alwaysTwoDigits = true, bool dots = false, bool secondsOnly = false, bool spaceAfterNumber = false) {
             if (value < 0) return "<0";
 
             int days = value / 86400;           //Кол-во дней осталось
@@ -851,7 +863,7 @@ namespace CyreLor {
             return result;
         }
 
-        public static string GetLocatizedInclination(int value, string key, bool withNumber = false) {
+        public static string GetLocatizedInclination(this int value, string key, bool withNumber = false) {
             string postfix = "";
             string res = value.ToString();
 
@@ -880,7 +892,7 @@ namespace CyreLor {
             return locTime;
         }
 
-        public static string GetDigitTimeString(int value, int periodsCount = 4, bool showZeros = false, bool alwaysTwoDigits = true) {
+        public static string GetDigitTimeString(this int value, int periodsCount = 4, bool showZeros = false, bool alwaysTwoDigits = true) {
             if (value < 0) return "<0";
 
             int days = value / 86400;               //Кол-во дней осталось

@@ -16,6 +16,7 @@ namespace CyreLor.UI
         [SerializeField] protected bool onScreen;
 
         private readonly List<ISubscriber> subscribers = new List<ISubscriber>();
+        private readonly List<KeyValuePair<float, System.Action>> delayedActions = new List<KeyValuePair<float, System.Action>>();
 
         protected override void Awake()
         {
@@ -29,6 +30,29 @@ namespace CyreLor.UI
         protected virtual void Start()
         {
             gameObject.SetActive(onScreen);
+        }
+
+        /// <summary>
+        /// Выполняет отложенные действия (DelayedAction), чьё время пришло.
+        /// </summary>
+        protected void Update()
+        {
+            for (int i = 0; i < delayedActions.Count; i++)
+            {
+                if (delayedActions[i].Key > Time.time) continue;
+
+                var action = delayedActions[i].Value;
+                delayedActions.RemoveAt(i--);
+                action();
+            }
+        }
+
+        /// <summary>
+        /// Выполнить action через delay секунд (пока окно активно).
+        /// </summary>
+        protected void DelayedAction(float delay, System.Action action)
+        {
+            delayedActions.Add(new KeyValuePair<float, System.Action>(Time.time + delay, action));
         }
 
         protected virtual void OnDestroy()
@@ -95,6 +119,14 @@ namespace CyreLor.UI
         {
             yield return new WaitForSeconds(timeout);
             Close();
+        }
+
+        /// <summary>
+        /// Первый int среди параметров страницы.
+        /// </summary>
+        protected int Int(object[] parameters)
+        {
+            return parameters.Int();
         }
 
         public void AddSubscriber(ISubscriber subscriber)

@@ -59,6 +59,12 @@ namespace CyreLor
                 collection.Changed = false;
         }
 
+        /// <summary>Сохранить сейчас, не дожидаясь конца кадра.</summary>
+        protected void SaveImmediate()
+        {
+            Save();
+        }
+
         protected virtual List<DataCollection> GetCollections()
         {
             return new List<DataCollection> { resources, longs, bools, strings };

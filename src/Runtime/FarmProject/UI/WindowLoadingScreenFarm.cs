@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace CyreLor.UI.FARM
 {
-	public class WindowLoadingScreenFarm : WindowLoadingScreen
+	public class WindowLoadingScreenFarm : CyreLor.COMMON.WindowLoadingScreen
 	{
 		[SerializeField]
 		private Image progressBar;

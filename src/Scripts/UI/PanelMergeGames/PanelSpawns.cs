@@ -49,7 +49,7 @@ namespace CyreLor.UI
         private void UpdateSpawns()
         {
             int activeSlots = 0;
-            foreach (var dataSlot in dataSlots.Items)
+            foreach (DataSlot dataSlot in dataSlots.Items)
             {
                 if(!dataSlot.UnitId.IsNullOrEmpty() && dataSlot.State == UnitState.Busy)
                 {

@@ -35,7 +35,7 @@ namespace CyreLor.UI
         private void UpdateWays()
         {
             int activeSlots = 0;
-            foreach (var dataSlot in dataSlots.Items)
+            foreach (DataSlot dataSlot in dataSlots.Items)
             {
                 if (!dataSlot.UnitId.IsNullOrEmpty() && dataSlot.State == UnitState.Busy)
                 {
@@ -115,7 +115,7 @@ namespace CyreLor.UI
         private void UpdateSlots()
         {
 
-            foreach (var slot in dataSlots.Items)
+            foreach (DataSlot slot in dataSlots.Items)
             {
                 ItemUnitSpawnMergeGames unit = null;
                 if (slot.State == UnitState.Busy)

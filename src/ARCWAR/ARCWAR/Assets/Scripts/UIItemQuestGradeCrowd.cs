@@ -73,7 +73,7 @@ namespace CyreLor.UI
 
             if (reward == null)
             {
-                reward = grade.Reward;
+                reward = (ReferenceRewardUniversal)grade.Reward;
             }
 
             var currentLevel = dataQuest.Level;

@@ -48,7 +48,7 @@ namespace CyreLor.UI.TRAFFIC
 			});
 
 			dataLevels.CurrentLevel.Reference.Reward.Pay(Payer);
-			dataLevels.EndLevel();
+			dataLevels.EndLevel(false, 0);
 
 			UI.Reaction(Message.RequestPage, Page.Base, x2);
 			UI.Reaction(Message.ToHangar, x2, BattleResult.Victory);

@@ -272,7 +272,7 @@ namespace CyreLor
                     {
                         IRank rank = RankSystem.GetRank(i);
                         if (rank.Rewards.Items.Count != 0)
-                            levelBonus += ((ReferenceRewardUniversal)rank.Rewards.Items[0]).Amount;
+                            levelBonus += (long)((ReferenceRewardUniversal)rank.Rewards.Items[0]).Amount;
                     }
                     for (int j = 0; j < levelBonus; j++)
                     {

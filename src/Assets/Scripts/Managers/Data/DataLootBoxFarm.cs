@@ -33,7 +33,7 @@ namespace CyreLor.FARM
 			return result;
 		}
 
-		public override bool Buy(IPayer payer, bool ads, Action<bool> callback)
+		public override bool Buy(IPayer payer, bool ads = false, Action<bool> callback = null)
 		{
 			if (ReferenceId == "lootBox.common")
 				ReferenceType.LootBox.GetDatas<DataLootBoxesFarm>().AddLootBoxes(-1);

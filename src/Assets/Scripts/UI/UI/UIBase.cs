@@ -126,6 +126,23 @@ namespace CyreLor.UI
             return items;
         }
 
+        // сообщение в UI (окна получают его через подписку на UI)
+        protected void Reaction(Message message, params object[] parameters)
+        {
+            StaticType.UI.Reaction(message, parameters);
+        }
+
+        protected IUIItem Create(UIItemType type, Transform root, params object[] parameters)
+        {
+            return type.Create(root, parameters);
+        }
+
+        protected T Create<T>(UIItemType type, Transform root, params object[] parameters)
+            where T : IUIItem
+        {
+            return type.Create<T>(root, parameters);
+        }
+
         public T GetRef<T>(ReferenceType type, string id)
             where T : Reference
         {

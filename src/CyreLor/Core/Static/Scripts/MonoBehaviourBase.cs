@@ -7,6 +7,9 @@ namespace CyreLor
     /// </summary>
     public class MonoBehaviourBase : MonoBehaviour
     {
+        /// <summary>Вибрация, запомненная наследником.</summary>
+        protected IVibrationSystem vibrationSystem;
+
         protected IUI UI => StaticType.UI.Instance<IUI>();
 
         protected IPayer Payer => StaticType.ProfileCommon.Instance<IPayer>();
@@ -20,6 +23,8 @@ namespace CyreLor
         protected IVibrationSystem VibrationSystem => StaticType.VibrationSystem.Instance<IVibrationSystem>();
 
         protected IRespawnController RespawnController => StaticType.RespawnController.Instance<IRespawnController>();
+
+        protected IPool Pool => StaticType.Pool.Instance<IPool>();
 
         protected IStatic Instance(StaticType type)
         {

@@ -3,6 +3,22 @@ namespace CyreLor {
     /// Цена или награда: проверка, оплата, сумма.
     /// </summary>
     public interface IPrice {
+        string Id { get; }
+
+        string Icon { get; }
+
+        string TextLeft { get; }
+
+        string TextRight { get; }
+
+        UnityEngine.Color Color { get; }
+
+        string ResourceId { get; }
+
+        string GetIcon(string type, string quality = "");
+
+        long GetMaximumCount(IPayer payer);
+
         double GetAmount(IPayer payer, long count = 1);
 
         string GetAmountString(IPayer payer);

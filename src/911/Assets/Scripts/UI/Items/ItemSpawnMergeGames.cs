@@ -49,7 +49,7 @@ namespace CyreLor.UI
         private bool CheckAvailable()
         {
             int cuunt = 0;
-            foreach (var slot in dataSlots.Items)
+            foreach (DataSlot slot in dataSlots.Items)
                 if (slot.DataUnit != null && slot.State == UnitState.Busy) cuunt++;
             return dataSlots.Spawns > cuunt;
         }

@@ -165,7 +165,7 @@ namespace CyreLor.UI
             Farm.Gold.Increment(10000000000);
             for (int i = 0; i < 10; i++)
             {
-                ((DataPlant)Farm.Plants.Items.GetAtRandom(continueCounterAfter: false)).UpgradeNTimes(4);
+                ((DataPlant)Farm.Plants.Items.GetAtRandom()).UpgradeNTimes(4);
             }
         }
 

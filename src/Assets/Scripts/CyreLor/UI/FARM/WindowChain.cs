@@ -61,7 +61,7 @@ namespace CyreLor.UI
             rewardSelected = k;
             toggleGroup.allowSwitchOff = false;
             UpdateUI();
-            Farm.Chain.Reference.Rewards.Items[5].ResourceId = Farm.Chain.Reference.Rewards.Items[6 + k].ResourceId;
+            ((ReferenceRewardUniversal)Farm.Chain.Reference.Rewards.Items[5]).ResourceId = ((ReferenceRewardUniversal)Farm.Chain.Reference.Rewards.Items[6 + k]).ResourceId;
         }
 
         private void SetAnimationTime(float coeff)
@@ -142,7 +142,7 @@ namespace CyreLor.UI
             {
                 for (int i = 0; i < Chain.Counter; i++)
                 {
-                    ReferenceRewardUniversal reference = Chain.Reference.Rewards.Items[i];
+                    ReferenceRewardUniversal reference = (ReferenceRewardUniversal)Chain.Reference.Rewards.Items[i];
                     if (Chain.Counter - i <= 3)
                     {
                         string path = reference.ResourceId;
@@ -171,7 +171,7 @@ namespace CyreLor.UI
                             ExtensionsBase.Reaction(StaticType.UI, Message.NewPopup, CyreLor.UI.FARM.PopupType.Box, reference.Amount);
                         }
                     }
-                    reference.Do(Payer, null, Chain.Reference.Rewards.Items[i].Amount);
+                    reference.Do(Payer, null, (long)reference.Amount);
                 }
                 ResetChain();
                 UpdateUI();

@@ -112,7 +112,7 @@ namespace CyreLor
                         case Page.PreLoading:
                             return;
                         case Page.Base:
-                            foreach (var item in dataUnits.Items)
+                            foreach (DataUnitCrowd item in dataUnits.Items)
                             {
                                 if (!item.Reference.IsDefault && !item.Show && item.Available(Payer))
                                 {
@@ -121,7 +121,7 @@ namespace CyreLor
                                     Analytics.SendEvent("skin_unlock", new() { { "skin_name", item.ReferenceId }, { "unlock_reason", item.DataPurchase != null && item.DataPurchase.Count > 0 ? "purchase" : "quest" } });
                                 }
                             }
-                            foreach (var item in dataEffects.Items)
+                            foreach (DataEffectCrowd item in dataEffects.Items)
                             {
                                 if (!item.Reference.IsDefault && !item.Show && item.Available(Payer))
                                 {
@@ -228,7 +228,7 @@ namespace CyreLor
         {
             long delta = 0;
             var winner = default(DataTop);
-            foreach (var item in dataTops.Items)
+            foreach (DataTop item in dataTops.Items)
             {
                 if (item.RewardPlace > 0 && !item.Show)
                 {
@@ -237,7 +237,7 @@ namespace CyreLor
                     Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(StaticType.UI, Message.RequestPage, true, Page.CongratulationReward, item);
                 }
             }
-            foreach (var top in dataTops.Items)
+            foreach (DataTop top in dataTops.Items)
             {
                 if (top.Members.Items.Count == 0)
                     continue;

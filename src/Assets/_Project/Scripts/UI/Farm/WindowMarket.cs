@@ -74,7 +74,7 @@ namespace CyreLor.UI.FARM
                 var items = ExtensionsBase.GetDatas<CyreLor.FARM.DataSlotsFarm>(ReferenceType.Slots);
                 for (int i = 0; i < items.Items.Count; i++)
                 {
-                    if (items.Items[i].IsFilled)
+                    if (((CyreLor.FARM.DataSlotFarm)items.Items[i]).IsFilled)
                     {
                         opened++;
                     }

@@ -45,7 +45,7 @@ namespace CyreLor.UI.FARM
             var items = ExtensionsBase.GetDatas<DataPlants>(ReferenceType.Plants);
             for (int i = 0; i < items.Items.Count; i++)
             {
-                if (items.Items[i].Reference.Group == group)
+                if ((items.Items[i] as DataPlant).Reference.Group == group)
                 {
                     plants.Add(items.Items[i] as DataPlant);
                 }

@@ -52,8 +52,8 @@ namespace CyreLor.UI.FARM
             for (int i = 0; i < data.Items.Count; i++)
             {
                 int keyIndex = i;
-                data.Items[i].OnLocalIntervalModChanged += () => IntervalChanged(keyIndex);
-                data.Items[i].OnLocalProfitsModChanged += () => ProfitChanged(keyIndex);
+                ((CyreLor.FARM.DataSlotFarm)data.Items[i]).OnLocalIntervalModChanged += () => IntervalChanged(keyIndex);
+                ((CyreLor.FARM.DataSlotFarm)data.Items[i]).OnLocalProfitsModChanged += () => ProfitChanged(keyIndex);
             }
         }
         void IntervalChanged(int index)

@@ -41,7 +41,7 @@ namespace CyreLor.UI
         {
             if (dataUnit != null)
             {
-                dataUnit.SetCurrent();
+                dataUnit.SetCurrent(true);
                 GetDatas<DataUnitsHero>(ReferenceType.Units).Current = dataUnit;
             }
         }

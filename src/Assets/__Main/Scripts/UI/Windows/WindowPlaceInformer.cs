@@ -160,7 +160,7 @@ namespace CyreLor.UI
                 }
                 items.Clear();
 
-                foreach (var member in dataTop.Members.Items)
+                foreach (DataMember member in dataTop.Members.Items)
                 {
                     var itemTop = UIItemType.ItemTop.Create<ItemTop>(parent, member, member.IsMe ? delta : 0, reward);
 

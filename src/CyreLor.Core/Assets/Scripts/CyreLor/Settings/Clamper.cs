@@ -127,5 +127,16 @@ namespace CyreLor
         {
             return clamper.current >= value;
         }
+
+        public static bool operator >(Clamper clamper, float value)
+        {
+            return clamper.current > value;
+        }
+
+        // парный к > (его требует язык)
+        public static bool operator <(Clamper clamper, float value)
+        {
+            return clamper.current < value;
+        }
     }
 }

@@ -122,7 +122,7 @@ namespace CyreLor.HERO
             }
         }
 
-        public UI.UIItemType ItemType => UIItemType.ItemSkinInformer;
+        public UIItemType ItemType => UIItemType.ItemSkinInformer;
 
         public void Initialize(object[] parameters)
         {

@@ -30,7 +30,7 @@ namespace CyreLor
 
         public Dictionary<string, long> Boughts { get; set; }
 
-        public virtual bool Buy(IPayer payer, bool ads, Action<bool> callback)
+        public virtual bool Buy(IPayer payer, bool ads = false, Action<bool> callback = null)
         {
             if (this.BuySelf(payer, ads, callback))
             {

@@ -10,7 +10,7 @@ namespace CyreLor
 
         public override double AmountValue { get { return Value; } }
 
-        public void Increment(double delta)
+        public void Increment(double delta = 1)
         {
             Value += delta;
             if (delta > 0)

@@ -19,6 +19,12 @@ namespace CyreLor
             Set(Value + delta);
         }
 
+        /// <summary>Значение текстом.</summary>
+        public string GetText()
+        {
+            return Value.ToString();
+        }
+
         public DataLong(string id, IReference reference) : base(id, reference)
         {
             Value = Reference.DefaultValue;

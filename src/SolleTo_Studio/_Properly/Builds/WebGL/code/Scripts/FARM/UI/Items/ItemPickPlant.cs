@@ -129,12 +129,12 @@ namespace CyreLor.UI.FARM
                 }
                 
                 DOTween.SetEase(DOTween.DOLocalMove(duplicateNotifier.rectTransform, target.localPosition, 0.3f), Ease.InCubic);
-                DOTween.SetEase(DOTween.SetDelay(DOTween.DORotate(target, new Vector3(0f, 0f, ((ExtensionMethods._50x50() ? -1 : 1)) * (360 + ExtensionMethods.GetRnd(1000))), 0.2f, RotateMode.Fast), 0.3f), Ease.Linear);
-                DOTween.SetEase(DOTween.SetDelay(DOTween.DOLocalMove(target, new Vector3(((ExtensionMethods._50x50() ? -1 : 1) * (100 + ExtensionMethods.GetRnd(200))), ((ExtensionMethods._50x50() ? -1 : 1) * (100 + ExtensionMethods.GetRnd(200))), 0f), 0.2f), 0.3f), Ease.OutSine);
+                DOTween.SetEase(DOTween.DORotate(target, new Vector3(0f, 0f, ((ExtensionMethods._50x50() ? -1 : 1)) * (360 + ExtensionMethods.GetRnd(1000))), 0.2f, RotateMode.Fast).SetDelay(0.3f), Ease.Linear);
+                DOTween.SetEase(DOTween.DOLocalMove(target, new Vector3(((ExtensionMethods._50x50() ? -1 : 1) * (100 + ExtensionMethods.GetRnd(200))), ((ExtensionMethods._50x50() ? -1 : 1) * (100 + ExtensionMethods.GetRnd(200))), 0f), 0.2f).SetDelay(0.3f), Ease.OutSine);
 
                 CanvasGroup cg = target.GetComponent<CanvasGroup>();
 
-                DOTween.SetEase(DOTween.SetDelay(DOTween.To(() => cg.alpha, (float z) => cg.alpha = z, 0f, 0.1f), 0.4f), Ease.Linear);
+                DOTween.SetEase(DOTween.To(() => cg.alpha, (float z) => cg.alpha = z, 0f, 0.1f).SetDelay(0.4f), Ease.Linear);
                 yield return new WaitForSeconds(0.3f);
                 allLocksBgr.gameObject.SetActive(false);
             }

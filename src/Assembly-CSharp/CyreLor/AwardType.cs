@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public enum AwardType
+    {
+        None
+    }
+}

@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+    public enum BattleResult
+    {
+        Victory,
+        Defeat
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    public enum GamePhase
+    {
+        WaitingForStart,
+        Game,
+        Result
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Получатель сообщений с типом сообщения T.
+    /// </summary>
+    public interface ISubscriber<T>
+    {
+        void Reaction(T message, params object[] parameters);
+    }
+}

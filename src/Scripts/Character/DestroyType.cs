@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Причина уничтожения (в Message.Destroy).
+    /// </summary>
+    public enum DestroyType
+    {
+        HPSystem
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Реакция на попадания и гибель (подписчик системы здоровья).
+    /// </summary>
+    public interface IHitHandler : ISubscriber
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Принадлежность команде (бойца, снаряда).
+    /// </summary>
+    public interface ITeam
+    {
+        int Team { get; set; }
+    }
+}

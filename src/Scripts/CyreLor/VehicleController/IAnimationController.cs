@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Учёт анимаций на сцене для их оптимизации (StaticType.AnimationController).
+    /// </summary>
+    public interface IAnimationController
+    {
+    }
+}
