@@ -136,7 +136,7 @@ namespace CyreLor
             stats[key] = h;
         }
 
-        public void Final(bool timeout)
+        public void Final(bool timeout = false)
         {
             if(IsMine)
             {

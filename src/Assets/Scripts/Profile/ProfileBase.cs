@@ -65,6 +65,11 @@ namespace CyreLor
             Save();
         }
 
+        protected void OnChanged()
+        {
+            Save();
+        }
+
         protected virtual List<DataCollection> GetCollections()
         {
             return new List<DataCollection> { resources, longs, bools, strings };

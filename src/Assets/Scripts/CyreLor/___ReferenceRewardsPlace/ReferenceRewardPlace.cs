@@ -17,7 +17,7 @@ namespace CyreLor
         [SerializeField]
         ReferencePriceAds priceAds;
 
-        public bool Get(IPayer payer, bool ads, Action<bool> callback)
+        public bool Get(IPayer payer, bool ads = false, Action<bool> callback = null)
         {
             if (ads)
             {

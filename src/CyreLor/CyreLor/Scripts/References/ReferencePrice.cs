@@ -153,7 +153,7 @@ namespace CyreLor {
 
         public override string PriceType => "reward.stats";
 
-        public bool Get(IPayer payer, bool ads, System.Action<bool> callback) {
+        public bool Get(IPayer payer, bool ads = false, System.Action<bool> callback = null) {
             if (ads) {
                 return priceAds.Pay(payer, (result) => {
                     if (callback != null) {

@@ -171,7 +171,7 @@ namespace CyreLor.DRSHOT
     public class ReferenceUnitDrShot : Reference
     {
         [UnityEngine.SerializeField] private Settings settings = null;
-        [UnityEngine.SerializeField] private UnitMovePattern movePattern = null;
+        [UnityEngine.SerializeField] private UnitMovePattern movePattern = default;
         [UnityEngine.SerializeField] private bool isBoss = false;
 
         public Settings Settings { get { return this.settings; } }

@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+    public enum Tags
+    {
+        Cube,
+        Field
+    }
+}
