@@ -14,13 +14,12 @@ namespace Games.Tests
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "games-tests", Guid.NewGuid().ToString("N"));
             Resources.Roots = new List<string> { Path.Combine(AppContext.BaseDirectory, "Data", "Core") };
-            Start();
         }
 
-        private static void Start()
+        private static void Start(string scene = "Core")
         {
             PlayerLoop.Reset();
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Core"));
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>(scene));
             PlayerLoop.Frame();
         }
 
@@ -31,6 +30,7 @@ namespace Games.Tests
         [Fact]
         public void PricePaysWhileTheResourceLastsThenRefuses()
         {
+            Start();
             var price = new ReferencePriceResource(new Dictionary<string, object>
             {
                 ["resourceType"] = (long)ReferenceType.Resources, ["resourceId"] = "resources.gold", ["amount"] = 60.0, ["category"] = "shop"
@@ -45,6 +45,7 @@ namespace Games.Tests
         [Fact]
         public void TimeRequirementWaitsItsPeriodFromTheLastUpdate()
         {
+            Start();
             var daily = new RequirementTimeResource(new Dictionary<string, object>
             {
                 ["resourceId"] = "resources.time.daily", ["seconds"] = 86400L
@@ -63,11 +64,27 @@ namespace Games.Tests
         [Fact]
         public void ProfileIsSavedAndLoadedBack()
         {
+            Start();
             Gold.Increment(25);
             PlayerLoop.Frame();
 
             Start();
             Assert.Equal(125, Gold.Value);
+        }
+
+        [Fact]
+        public void QuestGoesFromStartedToCompletedToCollected()
+        {
+            Start("Crowd");
+            var quest = ReferenceType.Quests.GetData<DataQuest>("quests.kills");
+            Assert.Equal(QuestState.Started, quest.State);
+
+            ReferenceType.Longs.GetData<DataLong>("longs.kills").Increment(3);
+            Assert.Equal(QuestState.Completed, quest.State);
+
+            quest.Collect(Payer);
+            Assert.Equal(QuestState.Collected, quest.State);
+            Assert.Equal(10, Gold.Value);
         }
     }
 }
