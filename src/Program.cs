@@ -8,7 +8,10 @@ namespace CyreLor
     public static class Program
     {
         // Each game's start, by the name the player is called with.
-        public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>();
+        public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
+        {
+            ["farm"] = FARM.StartFarm.Create
+        };
 
         public static int Main(string[] args)
         {

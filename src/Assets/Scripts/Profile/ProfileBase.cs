@@ -34,6 +34,8 @@ namespace CyreLor
 
         protected virtual void Start()
         {
+            if (StaticType.UI.Exists())
+                AddSubscriber(StaticType.UI.Instance());
             Deserealize(StaticType.Files.Instance<IFiles>().GetFromFile(FileName));
             loaded = true;
         }
