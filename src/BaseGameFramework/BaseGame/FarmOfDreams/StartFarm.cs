@@ -36,6 +36,21 @@ namespace CyreLor.FARM
             Load("Scene/SummaryInfo");
             Load("UI/UIMain");
             new GameObject("Profile").AddComponent<ProfileFarm>();
+            UnityStandIn.Player.ScreenExtras = Garden;
+        }
+
+        // The garden for the player's `screen`: each slot with its plant, count and income, then gold, gems and seeds.
+        private static IEnumerable<string> Garden()
+        {
+            var slots = ReferenceType.Slots.GetDatas<DataSlotsFarm>();
+            if (slots == null)
+                yield break;
+            foreach (DataSlotFarm slot in slots.Items)
+                yield return slot.IsFilled
+                    ? $"{slot.ReferenceId}: {slot.PlantId} x{slot.SeedsCount}, income {slot.IncomeValue:0.##} ({slot.IncomeReady:0.##} ready)"
+                    : $"{slot.ReferenceId}: empty, price {slot.CurrentPrice?.GetAmount(StaticType.ProfileCommon.Instance<IPayer>()):0.##}";
+            foreach (var id in new[] { "resources.gold", "resources.gems", "resources.seeds" })
+                yield return $"{id}: {ReferenceType.Resources.GetData<DataResource>(id)?.Value:0.##}";
         }
 
         private static void Load(string path)
