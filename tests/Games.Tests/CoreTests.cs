@@ -86,5 +86,20 @@ namespace Games.Tests
             Assert.Equal(QuestState.Collected, quest.State);
             Assert.Equal(10, Gold.Value);
         }
+
+        [Fact]
+        public void TimeBonusGivesItsBonusWhileActiveThenExpires()
+        {
+            new UnityStandIn.Player().Start(CyreLor.FARM.StartFarm.Create);
+            var rain = ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.rain");
+            Assert.Equal(0, rain.GetBonus(SettingName.Earning));
+
+            rain.Activate();
+            Assert.Equal(1, rain.GetBonus(SettingName.Earning));
+            Assert.InRange(rain.Left.current, 290, 300);
+
+            rain.EndTS -= 301;
+            Assert.Equal(0, rain.GetBonus(SettingName.Earning));
+        }
     }
 }

@@ -2,14 +2,17 @@ namespace CyreLor
 {
     public enum SlotState
     {
-        AddPlant,
-        AddPlantOff,
         Disabled,
         Enabled,
         Normal,
         PlantOff,
         PlantOn,
-        PlantToMaxImpossible,
-        PlantToMaxPossible
+
+        // Names DataSlotFarm.ToggleProperState sets, for the states ItemSlot draws:
+        // an empty slot the gold pays for / does not; a planted slot where more plants are affordable / are not.
+        AddPlant = Enabled,
+        AddPlantOff = Disabled,
+        PlantToMaxImpossible = PlantOn,
+        PlantToMaxPossible = PlantOff
     }
 }
