@@ -53,5 +53,174 @@ namespace Games.Tests
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
             Assert.Equal(105, Resource("resources.gold").Value);
         }
+    
+
+        // The garden after a first start: agree to the privacy policy, close the daily bonus.
+        private static Player Garden()
+        {
+            var player = Start();
+            player.Execute("tap btnAgree");
+            player.Execute("wait 1");
+            player.Execute("tap WindowDaily/btnClose");
+            player.Execute("wait 1");
+            return player;
+        }
+
+        private static DataSlotFarm Slot(int i) => ReferenceType.Slots.GetDatas<DataSlotsFarm>().GetItem<DataSlotFarm>("slot." + i);
+
+        // The garden with slot.0 planted (F2's commands).
+        private static Player Planted()
+        {
+            var player = Garden();
+            player.Execute("tap Slot_0");
+            player.Execute("wait 1");
+            player.Execute("tap ItemPickPlant(Clone)/button");
+            player.Execute("wait 1");
+            return player;
+        }
+
+        [Fact]
+        public void F2_PlantingAnEmptySlotPaysItsPriceAndPlantsIt()
+        {
+            var player = Garden();
+            Assert.False(Slot(0).IsFilled);
+            player.Execute("tap Slot_0");
+            player.Execute("wait 1");
+            Assert.Contains("WindowPickPlant/itemsParent/ItemPickPlant(Clone)/button", player.Screen());
+            player.Execute("tap ItemPickPlant(Clone)/button");
+            player.Execute("wait 1");
+            Assert.True(Slot(0).IsFilled);
+            Assert.Equal(1, Slot(0).SeedsCount);
+            Assert.Equal(90, Resource("resources.gold").Value);
+        }
+
+        [Fact]
+        public void F3_TappingAPlantedSlotCollectsItsReadyIncome()
+        {
+            var player = Planted();
+            var slot = Slot(0);
+            slot.LastCollectedTS -= slot.IncomeInterval + 1;
+            player.Execute("wait 1");
+            var ready = slot.IncomeReady;
+            Assert.True(ready > 0);
+            var gold = Resource("resources.gold").Value;
+            var season = Resource("resources.gold.season").Value;
+            var total = Resource("resources.gold.total").Value;
+            player.Execute("tap Slot_0");
+            player.Execute("wait 1");
+            Assert.Equal(gold + ready, Resource("resources.gold").Value);
+            Assert.Equal(season + ready, Resource("resources.gold.season").Value);
+            Assert.Equal(total + ready, Resource("resources.gold.total").Value);
+            Assert.Equal(0, slot.IncomeReady);
+        }
+    
+
+        [Fact]
+        public void F4_PlantModeAddsPlantsForGoldAndTheThresholdDoublesTheProfit()
+        {
+            var player = Planted();
+            player.Execute("wait 5"); // the tutorial shows the mode button
+            var slot = Slot(0);
+            var perPlant = slot.IncomeValue / slot.SeedsCount;
+            player.Execute("tap modeButton");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Plant, StaticType.UI.Instance<IUI>().CurrentPage);
+            player.Execute("tap Slot_0");
+            player.Execute("wait 1");
+            Assert.Equal(2, slot.SeedsCount);
+            Assert.Equal(85, Resource("resources.gold").Value);
+            player.Execute("tap pcmModeButton"); // 10x: up to the next ten
+            player.Execute("wait 1");
+            player.Execute("tap Slot_0");
+            player.Execute("wait 1");
+            Assert.Equal(10, slot.SeedsCount);
+            Assert.True(Resource("resources.gold").Value < 85);
+            Assert.Equal(2 * perPlant, slot.IncomeValue / slot.SeedsCount); // 10 plants: profit x2
+        }
+    
+
+        private static DataBonusFarm Bonus(string id) => ReferenceType.PermatentBonuses.GetData<DataBonusFarm>(id);
+
+        [Fact]
+        public void F5_ShopBuysAnUpgradeForGold()
+        {
+            var player = Planted();
+            player.Execute("tap btnShop");
+            player.Execute("wait 1");
+            Assert.Contains("WindowShopFarm/tab4/items/Item_0/price: text \"50\"", player.Screen());
+            player.Execute("tap Item_0/button"); // the cheapest: slot.0's delivery, grade 1 (+5 plants)
+            player.Execute("wait 1");
+            Assert.Equal(1, Bonus("pBonus.slot.delivery.0").Grade);
+            Assert.Equal(6, Slot(0).SeedsCount);
+            Assert.Equal(40, Resource("resources.gold").Value);
+        }
+    
+
+        [Fact]
+        public void F6_GemItemIsBoughtThroughPurchaseConfirmForGems()
+        {
+            var player = Planted();
+            Resource("resources.experience").Increment(100); // rank 2: the gems button shows
+            player.Execute("wait 1");
+            player.Execute("tap gemsButton");
+            player.Execute("wait 1");
+            var screen = player.Screen();
+            Assert.Contains("WindowShopFarm/tab0/items/Item_0/button", screen);
+            var gems = Resource("resources.gems").Value;
+            player.Execute("tap WindowShopFarm/tab0/items/Item_0/button"); // timeWarps.2hours, 20 gems
+            player.Execute("wait 1");
+            Assert.Contains("WindowPurchaseConfirm/btnAction", player.Screen());
+            Assert.Equal(gems, Resource("resources.gems").Value);
+            player.Execute("tap WindowPurchaseConfirm/btnAction");
+            player.Execute("wait 1");
+            Assert.Equal(gems - 20, Resource("resources.gems").Value);
+            Assert.Equal(1, ReferenceType.TimeWarps.GetData<DataTimeWarp>("timeWarps.2hours").Count);
+        }
+    
+
+        [Fact]
+        public void F7_GemPackForMoneyIsUnpaidAndGrantsNothing()
+        {
+            var player = Garden();
+            player.Execute("tap btnShop");
+            player.Execute("wait 1");
+            player.Execute("tap tab1"); // the money tab
+            player.Execute("wait 1");
+            Assert.Contains("WindowShopFarm/tab1/items/Item_0/price: text \"$0.99\"", player.Screen());
+            var gems = Resource("resources.gems").Value;
+            player.Execute("tap WindowShopFarm/tab1/items/Item_0/button");
+            player.Execute("wait 1");
+            Assert.Equal(gems, Resource("resources.gems").Value);
+        }
+    
+
+        private static string PlantsState()
+        {
+            var result = "";
+            foreach (DataPlant plant in ReferenceType.Plants.GetDatas<DataPlants>().Items)
+                result += $"{plant.ReferenceId}:{plant.Level}:{plant.UnlockState};";
+            return result;
+        }
+
+        [Fact]
+        public void F8_LootBoxOpensAPlantPartAndTheInfoPageShowsTheWeights()
+        {
+            var player = Garden();
+            player.Execute("tap btnCrops");
+            player.Execute("wait 1");
+            var plants = PlantsState();
+            player.Execute("tap ItemShop(Clone)/button"); // the gold box (50 gold), opened at once
+            player.Execute("wait 2");
+            Assert.Equal(50, Resource("resources.gold").Value);
+            Assert.NotEqual(plants, PlantsState()); // a plant got a part
+            Assert.Contains("WindowCrops/textUnlock", player.Screen());
+            player.Execute("tap unlockGOButton");
+            player.Execute("wait 1");
+            player.Execute("tap btnInfo");
+            player.Execute("wait 1");
+            var screen = player.Screen();
+            Assert.Contains("WindowLootBoxesInfo/commonValue0: text \"60%\"", screen);
+            Assert.Contains("WindowLootBoxesInfo/goldenValue3: text \"10%\"", screen);
+        }
     }
 }

@@ -39,6 +39,7 @@ namespace CyreLor.UI {
 
         private void CompleteStep () {
             ExtensionsBase.Reaction(StaticType.UI, Message.TutorialStepComplete, Farm.Tutorial.Step);
+            Farm.Tutorial.IncrementStep();
             active = false;
             launched = false;
         }

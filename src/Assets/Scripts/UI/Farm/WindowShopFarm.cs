@@ -44,6 +44,7 @@ namespace CyreLor.UI.FARM
 			
 			for (int i = 0; i < toggles.Count; i++)
 			{
+				int tab = i; toggles[i].onValueChanged.AddListener(on => { if (on) { currentTab = tab; UpdateUI(); } });
 			}
 
 			btnClose.onClick.AddListener(() => StaticType.UI.Reaction(Message.RequestPage, Page.Base));

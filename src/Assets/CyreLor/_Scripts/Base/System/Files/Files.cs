@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace CyreLor
@@ -29,7 +27,7 @@ namespace CyreLor
             var path = PathTo(name);
             if (!File.Exists(path))
                 return new Dictionary<string, object>();
-            return (Dictionary<string, object>)ToPlain(JToken.Parse(File.ReadAllText(path)));
+            return JsonHelper.FromJSON(File.ReadAllText(path));
         }
 
         public void PutIntoFile(string name, Dictionary<string, object> data)
@@ -40,27 +38,6 @@ namespace CyreLor
         private static string PathTo(string name)
         {
             return Path.Combine(Application.persistentDataPath, name + ".json");
-        }
-
-        private static object ToPlain(JToken token)
-        {
-            switch (token.Type)
-            {
-                case JTokenType.Object:
-                    return ((JObject)token).Properties().ToDictionary(p => p.Name, p => ToPlain(p.Value));
-                case JTokenType.Array:
-                    return token.Select(ToPlain).ToList();
-                case JTokenType.Integer:
-                    return token.Value<long>();
-                case JTokenType.Float:
-                    return token.Value<double>();
-                case JTokenType.Boolean:
-                    return token.Value<bool>();
-                case JTokenType.Null:
-                    return null;
-                default:
-                    return token.ToString();
-            }
         }
     }
 }

@@ -11,6 +11,7 @@ namespace CyreLor
         [SerializeField] private ReferenceBonusesFarm bonuses;
         [SerializeField] private ReferenceRewardsUniversal rewards;
         [SerializeField] private ReferenceActions actions;
+        [SerializeField] private ReferencePurchases purchases;
         [SerializeField] private ReferenceTimeWarps timeWarps;
         [SerializeField] private ReferenceLootBoxesFarm lootBoxes;
         [SerializeField] private ReferenceSilos silos;
@@ -32,6 +33,7 @@ namespace CyreLor
                 case ReferenceType.PermatentBonuses: return bonuses as T;
                 case ReferenceType.Rewards: return rewards as T;
                 case ReferenceType.Actions: return actions as T;
+                case ReferenceType.Purchases: return purchases as T;
                 case ReferenceType.TimeWarps: return timeWarps as T;
                 case ReferenceType.LootBox: return lootBoxes as T;
                 case ReferenceType.Silos: return silos as T;
