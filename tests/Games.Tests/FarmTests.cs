@@ -34,8 +34,6 @@ namespace Games.Tests
 
             player.Execute("tap btnAgree");
             player.Execute("wait 1");
-            player.Execute("tap WindowDaily/btnClose");
-            player.Execute("wait 1");
             var screen = player.Screen();
             for (var i = 0; i < 9; i++)
                 Assert.Contains($"WindowGarden/slotsParent/Slot_{i}", screen);
@@ -55,13 +53,11 @@ namespace Games.Tests
         }
     
 
-        // The garden after a first start: agree to the privacy policy, close the daily bonus.
+        // The garden after a first start: agree to the privacy policy.
         private static Player Garden()
         {
             var player = Start();
             player.Execute("tap btnAgree");
-            player.Execute("wait 1");
-            player.Execute("tap WindowDaily/btnClose");
             player.Execute("wait 1");
             return player;
         }
@@ -221,6 +217,171 @@ namespace Games.Tests
             var screen = player.Screen();
             Assert.Contains("WindowLootBoxesInfo/commonValue0: text \"60%\"", screen);
             Assert.Contains("WindowLootBoxesInfo/goldenValue3: text \"10%\"", screen);
+        }
+        private static DataFarm Farm() => ReferenceType.Farm.GetDatas<DataFarm>();
+
+        // The garden restarted past a tutorial step (11: the market button shows; 13: quests run), with gold enough to plant
+        // any slot; the rate-us prompt (on the sixth planted slot) already answered.
+        private static Player GardenAfterTutorial(long step = 11)
+        {
+            var garden = Garden();
+            var tutorial = Farm().Tutorial;
+            tutorial.Step = tutorial.StepToSave = step;
+            tutorial.Send();
+            ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Set(true);
+            Resource("resources.gold").Increment(1e9);
+            garden.Execute("wait 0.1"); // saved
+            return Start();
+        }
+
+        [Fact]
+        public void F9_NewSeasonHarvestsEverySlotAndTradesTheSeasonGoldForSeeds()
+        {
+            var player = GardenAfterTutorial();
+            for (var i = 0; i < 6; i++)
+            {
+                player.Execute($"tap Slot_{i}");
+                player.Execute("wait 1");
+                player.Execute("tap ItemPickPlant(Clone)/button");
+                player.Execute("wait 1");
+            }
+            Resource("resources.gold.season").Increment(5e6); // a season's earnings
+            player.Execute("tap btnMarket");
+            player.Execute("wait 1");
+            player.Execute("tap WindowMarket/btnMarket"); // the 600 s timer runs: an ad
+            player.Execute("wait 3");
+            Assert.Equal(Page.Harvest, StaticType.UI.Instance<IUI>().CurrentPage);
+            for (var i = 0; i < 6; i++)
+                for (var k = 0; k < 2; k++)
+                {
+                    player.Execute($"tap Slot_{i}");
+                    player.Execute("wait 0.3");
+                }
+            player.Execute("wait 2"); // the cart leaves: the next-season page
+            Assert.Equal(Page.NextSeason, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowNextSeason/value4: text \"+8\"", player.Screen());
+            player.Execute("tap WindowNextSeason/btnMarket");
+            player.Execute("wait 1");
+            Assert.Equal(8, Resource("resources.seeds").Value);
+            Assert.Equal(0, Resource("resources.gold").Value);
+            Assert.Equal(0, Resource("resources.gold.season").Value);
+            for (var i = 0; i < 9; i++)
+                Assert.False(Slot(i).IsFilled);
+            Assert.Equal(Page.NextSeasonBonus, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowNewSeasonBonus", player.Screen());
+        }
+        [Fact]
+        public void F10_RainMultipliesEarningsAndSunDoublesReadyIncome()
+        {
+            var player = Planted();
+            var slot = Slot(0);
+            var income = slot.IncomeValue;
+            player.Execute("tap btnCloud");
+            player.Execute("wait 1");
+            player.Execute("tap WindowBonusCloud/btnAction");
+            player.Execute("wait 3"); // the ad
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Equal(2 * income, slot.IncomeValue); // rain: Earning 1, x2
+            Assert.Equal(1, Resource("resources.rainActivated").Value);
+
+            slot.LastCollectedTS -= slot.IncomeInterval + 1;
+            player.Execute("wait 1");
+            var ready = slot.IncomeReady;
+            Assert.True(ready > 0);
+            player.Execute("tap btnSun");
+            player.Execute("wait 1");
+            var doubled = 0.0;
+            slot.OnIncomeIncreased += () => doubled = Math.Max(doubled, slot.IncomeReady);
+            player.Execute("tap WindowBonusSun/btnAction");
+            player.Execute("wait 3"); // the ad
+            Assert.Equal(Page.Sun, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Equal(2 * ready, doubled); // the sun doubles the ready income
+            var gold = Resource("resources.gold").Value;
+            player.Execute("tap Slot_0"); // collected in the sun
+            player.Execute("wait 1");
+            var earned = Resource("resources.gold").Value - gold;
+            Assert.True(earned > 0);
+            ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.sun").EndTS -= 61; // the sun's minute is over
+            player.Execute("wait 3");
+            Assert.Equal(Page.SunResult, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains($"WindowSunResult/val: text \"{earned}\"", player.Screen());
+        }
+        [Fact]
+        public void F11_DailyBonusClaimsTodaysReward()
+        {
+            var player = Garden();
+            player.Execute("tap btnDaily");
+            player.Execute("wait 1");
+            Assert.Equal(Page.DailyBonus, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowDaily/textButton: text \"daily_button_claim\"", player.Screen());
+            var gems = Resource("resources.gems").Value;
+            player.Execute("tap WindowDaily/btnClaim");
+            player.Execute("wait 1");
+            Assert.Equal(gems + 5, Resource("resources.gems").Value); // day 1: 5 gems
+            Assert.Equal(1, ReferenceType.RewardsCounter.GetData<DataRewardCounter>("rewards.counter.daily").Counter);
+            Assert.Contains("WindowDaily/textButton: text \"daily_button_tomorrow\"", player.Screen());
+            Assert.Contains("WindowDaily/btnClaim: button (disabled)", player.Screen());
+        }
+        [Fact]
+        public void F12_AdsChainStepsForAdsThenPaysItsRewards()
+        {
+            var player = Garden();
+            player.Execute("tap WindowTopRight/btnChain");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Chain, StaticType.UI.Instance<IUI>().CurrentPage);
+            var chain = ReferenceType.RewardsCounter.GetData<DataRewardCounter>("rewards.counter.chain");
+            player.Execute("tap WindowChain/buttonAction");
+            player.Execute("wait 3"); // the ad
+            player.Execute("tap WindowChain/buttonAction");
+            player.Execute("wait 3"); // the ad
+            Assert.Equal(2, chain.Counter);
+            Assert.False(Farm().ChainAdsRewardReady);
+            Resource("resources.time.chainAds").Increment(-2 * 10800 - 1); // the chain's time has run
+            player.Execute("wait 1");
+            Assert.True(Farm().ChainAdsRewardReady);
+            Assert.Contains("WindowChain/textButton: text \"chain_button_reward\"", player.Screen());
+            var gems = Resource("resources.gems").Value;
+            player.Execute("tap WindowChain/buttonAction"); // the rewards of the two steps: 5 gems and a box
+            player.Execute("wait 1");
+            Assert.Equal(gems + 5, Resource("resources.gems").Value);
+            Assert.Equal(0, chain.Counter);
+            Assert.Contains("ItemPopup(Clone)/text: text \"popup_gems\"", player.Screen());
+        }
+        [Fact]
+        public void F13_QuestsFillTheirSlotsAndCollectOrChange()
+        {
+            var player = GardenAfterTutorial(13); // quests run after the tutorial's step 12
+            player.Execute("wait 2");
+            var quests = ReferenceType.Quests.GetDatas<DataQuestsFarm>();
+            foreach (var id in quests.ActiveItems)
+                Assert.False(string.IsNullOrEmpty(id)); // the three slots filled
+            player.Execute("tap WindowTopRight/btnQuests");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Quests, StaticType.UI.Instance<IUI>().CurrentPage);
+
+            var first = quests.GetItem<DataQuestFarm>(quests.ActiveItems[0]);
+            var resource = first.Reference.DataResource;
+            resource.Increment(first.TargetAmount - resource.Value); // its goal reached
+            player.Execute("wait 2");
+            Assert.Equal(QuestState.Completed, first.State);
+            var rewards = ((ReferenceQuestGrade)first.Reference.Grades.Items[0]).Rewards;
+            var gems = Resource("resources.gems").Value + ((ReferenceRewardUniversal)rewards.Items[0]).Amount;
+            var experience = Resource("resources.experience").Value + ((ReferenceRewardUniversal)rewards.Items[1]).Amount;
+            player.Execute("tap ItemQuest(Clone)/buttonAction"); // collect the first
+            player.Execute("wait 1");
+            Assert.Equal(QuestState.Collected, first.State);
+            Assert.Equal(experience, Resource("resources.experience").Value);
+            Assert.True(Resource("resources.gems").Value >= gems); // (a rank up may add its own gems)
+
+            var second = quests.ActiveItems[1];
+            player.Execute("tap ItemQuest(Clone)/btnChange"); // change the second
+            player.Execute("wait 1");
+            Assert.Equal(QuestState.Collected, quests.GetItem<DataQuestFarm>(second).State);
+            Assert.Contains("ItemQuest(Clone)/text: text \"quests_new\"", player.Screen());
+            Resource("resources.time.quest2").Increment(-1201); // the second slot's time has run
+            player.Execute("wait 2");
+            Assert.NotEqual(second, quests.ActiveItems[1]); // a new quest in its slot
+            Assert.Equal(QuestState.Started, quests.GetItem<DataQuestFarm>(quests.ActiveItems[1]).State);
         }
     }
 }

@@ -78,6 +78,7 @@ namespace CyreLor.UI {
         private void Update()
         {
             if (!Application.isPlaying) return;
+            if (bonusActiveSun && bonusSun.Left <= 0.0f) UpdateSunBonus(); // the sun ran out: nothing else sends it
             if (bonusSunInactiveTime == -1.0f)
             {
                 return;

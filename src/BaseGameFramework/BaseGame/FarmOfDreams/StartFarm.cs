@@ -29,11 +29,11 @@ namespace CyreLor.FARM
             services.AddComponent<TweenAnimationDOTween>();
             services.AddComponent<VibrationSystem>();
             services.AddComponent<RankSystem>();
-            services.AddComponent<DailyBonusController>();
 
             Load("Scene/Sounds");
             Load("Scene/References");
             Load("Scene/SummaryInfo");
+            Load("Scene/DailyBonus"); // DailyBonusController as the farm set it: the player claims in WindowDaily
             Load("UI/UIMain");
             new GameObject("Profile").AddComponent<ProfileFarm>();
             UnityStandIn.Player.ScreenExtras = Garden;
