@@ -383,5 +383,182 @@ namespace Games.Tests
             Assert.NotEqual(second, quests.ActiveItems[1]); // a new quest in its slot
             Assert.Equal(QuestState.Started, quests.GetItem<DataQuestFarm>(quests.ActiveItems[1]).State);
         }
+    
+
+        [Fact]
+        public void F14_SiloIsReceivedFillsWhileAwayIsCollectedAndUpgraded()
+        {
+            var player = Planted();
+            foreach (var exp in new[] { 100, 400, 900 }) // rank 4, a rank at a time: the silo is offered
+            {
+                Resource("resources.experience").Increment(exp);
+                player.Execute("wait 1");
+            }
+            Assert.Equal(4, StaticType.RankSystem.Instance<IRankSystem>().Current.Level);
+            player.Execute("wait 7");
+            Assert.Equal(Page.SiloReceived, StaticType.UI.Instance<IUI>().CurrentPage);
+            player.Execute("tap WindowSiloReceive/btnAction");
+            player.Execute("wait 1");
+            var silos = ReferenceType.Silos.GetDatas<DataSilos>();
+            Assert.True(silos.SiloReceived);
+            Slot(0).SetAutomation(true); // slot.0 earns while away
+            silos.LastActiveTS -= 3600; // an hour away
+            player.Execute("wait 2");
+            var profit = silos.IdleProfit;
+            Assert.True(profit > 0);
+            var gold = Resource("resources.gold").Value;
+            player.Execute("tap btnSilo");
+            player.Execute("wait 1");
+            Assert.Equal(Page.SiloCollect, StaticType.UI.Instance<IUI>().CurrentPage);
+            player.Execute("tap WindowSiloCollect/btnCollect");
+            player.Execute("wait 1");
+            Assert.Equal(gold + profit, Resource("resources.gold").Value);
+            Assert.Equal(0, silos.IdleProfit);
+
+            silos.LastActiveTS -= 3600; // away again: double it for an ad
+            player.Execute("wait 2");
+            profit = silos.IdleProfit;
+            Assert.True(profit > 0);
+            gold = Resource("resources.gold").Value;
+            player.Execute("tap btnSilo");
+            player.Execute("wait 1");
+            player.Execute("tap WindowSiloCollect/btnDouble");
+            player.Execute("wait 3");
+            Assert.Equal(gold + 2 * profit, Resource("resources.gold").Value);
+
+            player.Execute("tap btnSilo");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Silo, StaticType.UI.Instance<IUI>().CurrentPage);
+            var gems = Resource("resources.gems").Value;
+            player.Execute("tap WindowSilo/btnUpgrade"); // silo.1: 50 gems
+            player.Execute("wait 1");
+            Assert.Equal(1, silos.CurrentLevel);
+            Assert.Equal(gems - 50, Resource("resources.gems").Value);
+        }
+    
+
+        // Time away: the saved timestamps moved back by the given seconds (the game is restarted after it).
+        private static void Away(double seconds)
+        {
+            var path = Path.Combine(Application.persistentDataPath, "profile.json");
+            var text = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path),
+                "\"(nonIdleTimeStamp|lastCollectedTS|lastActiveTS)\": ([0-9.]+)",
+                m => double.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture) < 1 ? m.Value
+                    : $"\"{m.Groups[1].Value}\": {(double.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture) - seconds).ToString(System.Globalization.CultureInfo.InvariantCulture)}");
+            File.WriteAllText(path, text);
+        }
+
+        [Fact]
+        public void F15_IdleIncomeOnReturnIsDoubledForAnAdAndCollected()
+        {
+            var player = Planted();
+            Slot(0).SetAutomation(true); // slot.0 earns while away
+            player.Execute("wait 1");
+            Away(7200); // two hours away
+            player = Start();
+            Assert.Equal(Page.IdleResult, StaticType.UI.Instance<IUI>().CurrentPage);
+            var ready = Farm().CurrentTotalReadyIncome;
+            Assert.True(ready > 0);
+            Assert.Contains("WindowIdleResult/buttonText: text \"idleResult_double\"", player.Screen());
+            player.Execute("tap WindowIdleResult/btnAction"); // double for an ad
+            player.Execute("wait 3");
+            Assert.InRange(Farm().CurrentTotalReadyIncome, 2 * ready, 2 * ready + Slot(0).IncomeValue); // (an interval may pass)
+            Assert.Contains("WindowIdleResult/buttonText: text \"idleResult_collect\"", player.Screen());
+            player.Execute("tap WindowIdleResult/btnAction"); // collect: back to the garden
+            player.Execute("wait 1");
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+            var gold = Resource("resources.gold").Value;
+            player.Execute("tap Slot_0"); // the idle income goes to gold
+            player.Execute("wait 1");
+            Assert.InRange(Resource("resources.gold").Value, gold + 2 * ready, gold + 2 * ready + 2 * Slot(0).IncomeValue);
+        }
+    
+
+        [Fact]
+        public void F16_StatsSeedsInfoAndTheLevelUpPopup()
+        {
+            var player = GardenAfterTutorial();
+            Resource("resources.seeds").Increment(3);
+            player.Execute("tap statButton");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Stat, StaticType.UI.Instance<IUI>().CurrentPage);
+            var screen = player.Screen();
+            Assert.Contains("WindowStat/label0: text \"stat_level\"", screen);
+            Assert.Contains("WindowStat/value0: text \"1\"", screen);
+            Assert.Contains("WindowStat/value6: text \"9\"", screen); // opened plants
+            player.Execute("tap WindowStat/btnClose");
+            player.Execute("wait 1");
+            player.Execute("tap seedsButton");
+            player.Execute("wait 1");
+            Assert.Equal(Page.SeedsInfo, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowSeedsInfo/value2: text \"3%\"", player.Screen()); // 1% a seed
+            player.Execute("tap WindowSeedsInfo/btnClose");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.DoesNotContain("WindowPopups/valueLevelUp: text \"+10\"", player.Screen());
+            Resource("resources.experience").Increment(100); // a rank up: rank 2
+            player.Execute("wait 1");
+            Assert.Contains("WindowPopups/valueLevelUp: text \"+10\"", player.Screen()); // rank 2's 10 gems
+            Assert.Contains("WindowResources/levelValue: text \"2\"", player.Screen());
+        }
+    
+
+        [Fact]
+        public void F17_SettingsToggleSoundAndMusicAndPickANewLanguage()
+        {
+            var player = Garden();
+            player.Execute("tap WindowTopRight/btnSettings");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowSettingsFarm/toggleSound: toggle on", player.Screen());
+            player.Execute("tap toggleSound");
+            player.Execute("tap toggleMusic");
+            player.Execute("wait 1");
+            Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.settings.sound").Value);
+            Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.settings.music").Value);
+            Assert.Contains("WindowSettingsFarm/toggleMusic: toggle off", player.Screen());
+
+            player.Execute("tap WindowSettingsFarm/btnLanguage");
+            player.Execute("wait 1");
+            Assert.Contains("WindowLanguage/list/buttonLanguage(Clone)/text: text \"Spanish (Latin America)\"", player.Screen());
+            player.Execute("tap buttonLanguage(Clone)"); // the new language
+            player.Execute("wait 1");
+            Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Equal("Catalan", PlayerPrefs.GetString("language")); // (the code's stand for LatAm Spanish)
+            player.Execute("tap WindowSettingsFarm/btnLanguage");
+            player.Execute("wait 1");
+            Assert.Contains("WindowLanguage/list/buttonLanguage/text: text \"Inglés\"", player.Screen()); // translated
+        }
+    
+
+        [Fact]
+        public void F18_TutorialStepsAdvanceOnTheirMessagesAndUnlockTheModeButton()
+        {
+            var player = Garden();
+            var tutorial = Farm().Tutorial;
+            player.Execute("wait 3");
+            Assert.Equal(0, tutorial.Step);
+            Assert.Contains("WindowTutorial/text: text \"tutorial_step_0\"", player.Screen());
+            Assert.DoesNotContain("WindowBotLeft/modeButton", player.Screen()); // gated until step 1 is done
+            player.Execute("tap Slot_0");
+            player.Execute("wait 1");
+            player.Execute("tap ItemPickPlant(Clone)/button"); // step 0: a slot opened; step 1: 20 gold
+            player.Execute("wait 5");
+            Assert.Equal(2, tutorial.Step);
+            Assert.Contains("WindowBotLeft/modeButton", player.Screen()); // unlocked
+            Assert.Contains("WindowTutorial/text: text \"tutorial_step_2\"", player.Screen());
+            player.Execute("tap modeButton"); // step 2: Page.Plant
+            player.Execute("wait 1");
+            Assert.Equal(3, tutorial.Step);
+            player.Execute("tap pcmModeButton");
+            player.Execute("wait 1");
+            player.Execute("tap Slot_0"); // step 3: 10 plants in slot.0
+            player.Execute("wait 1");
+            Assert.Equal(4, tutorial.Step);
+            player.Execute("tap modeButton"); // step 4: back to Page.Base; step 5: 1 gold
+            player.Execute("wait 4");
+            Assert.Equal(6, tutorial.Step);
+            Assert.Contains("WindowTutorial/text: text \"tutorial_step_6\"", player.Screen());
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace CyreLor.FARM
             services.AddComponent<Files>();
             services.AddComponent<Coroutines>();
             services.AddComponent<EventsQueue>();
-            services.AddComponent<Localization.LocalizationSystem>();
+            Load("Scene/Localization"); // LocalizationSystem with the languages the scene set
             services.AddComponent<ResourcesLoader>();
             services.AddComponent<AnalyticsBase>();
             services.AddComponent<AdsManager>();
