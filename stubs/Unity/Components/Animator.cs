@@ -9,9 +9,6 @@ namespace UnityEngine
         private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-        // The stand-in's own: the last state that Play asked for.
-        public string PlayedState { get; private set; }
-
         public bool isInitialized => isActiveAndEnabled;
 
         public void SetFloat(string name, float value) => floats[name] = value;
@@ -20,11 +17,5 @@ namespace UnityEngine
 
         // A trigger is a bool that stays set until a transition consumes it, and none does headless.
         public void SetTrigger(string name) => bools[name] = true;
-
-        public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var value) ? value : 0;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var value) && value;
-
-        public void Play(string stateName) => PlayedState = stateName;
     }
 }

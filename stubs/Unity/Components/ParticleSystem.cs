@@ -9,16 +9,6 @@ namespace UnityEngine
         private bool playing;
         private float startedAt;
 
-        public bool isPlaying
-        {
-            get
-            {
-                if (!playing || gameObject == null || !gameObject.activeInHierarchy)
-                    return false;
-                return playing = m_Looping || Time.time < startedAt + m_Duration - 1e-5f;
-            }
-        }
-
         // As in Unity, with its child systems too unless withChildren is false.
         public void Play(bool withChildren = true)
         {

@@ -105,7 +105,5 @@ namespace UnityEngine
             }
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 }

@@ -42,16 +42,6 @@ namespace DG.Tweening
             return this;
         }
 
-        internal Sequence AddCallback(TweenCallback callback, float at)
-        {
-            if (callback != null && !startupDone)
-            {
-                items.Add(new Item { At = at, Callback = callback });
-                duration = Math.Max(duration, at);
-            }
-            return this;
-        }
-
         internal Sequence AddInterval(float interval, bool prepend)
         {
             if (startupDone)
@@ -62,8 +52,6 @@ namespace DG.Tweening
                 duration += Math.Max(0f, interval);
             return this;
         }
-
-        internal float LastAppendAt => lastAppendAt;
 
         private void Shift(float by)
         {

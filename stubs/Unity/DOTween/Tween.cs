@@ -11,7 +11,6 @@ namespace DG.Tweening
         private const float Epsilon = 1e-5f;
 
         public float timeScale = 1f;
-        public object id;
         public object target;
         public TweenCallback onPlay;
         public TweenCallback onStart;
@@ -267,21 +266,6 @@ namespace DG.Tweening
                 return;
             delayComplete = true;
             GotoElapsed(FullDuration);
-        }
-
-        internal void Restart(bool includeDelay)
-        {
-            if (!active || sequenceParent != null)
-                return;
-            if (startupDone)
-                JumpTo(0f);
-            isComplete = false;
-            completedLoops = 0;
-            position = 0f;
-            elapsedDelay = 0f;
-            delayComplete = !includeDelay || delay <= 0f;
-            isPlaying = true;
-            Rewound();
         }
     }
 

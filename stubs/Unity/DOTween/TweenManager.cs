@@ -57,35 +57,5 @@ namespace DG.Tweening
                 tween.Update(dt * DOTween.timeScale * tween.timeScale);
             }
         }
-
-        // The live tweens whose target or id is the given one (all of them for null).
-        internal static List<Tween> Find(object targetOrId)
-        {
-            return tweens.FindAll(t => t.active && (targetOrId == null || Same(t.target, targetOrId) || Same(t.id, targetOrId)));
-        }
-
-        // Engine objects match by reference (two destroyed objects both equal null); ids such as strings by value.
-        private static bool Same(object a, object b)
-        {
-            if (a is UnityEngine.Object || b is UnityEngine.Object)
-                return ReferenceEquals(a, b);
-            return a != null && a.Equals(b);
-        }
-
-        internal static int Kill(object targetOrId, bool complete)
-        {
-            var found = Find(targetOrId);
-            foreach (var tween in found)
-                tween.Kill(complete);
-            return found.Count;
-        }
-
-        internal static int Complete(object targetOrId)
-        {
-            var found = Find(targetOrId);
-            foreach (var tween in found)
-                tween.Complete();
-            return found.Count;
-        }
     }
 }

@@ -11,27 +11,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
-        {
-            if (t != null && t.active)
-            {
-                t.ease = ease;
-                t.easeOvershootOrAmplitude = overshoot;
-            }
-            return t;
-        }
-
-        public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
-        {
-            if (t != null && t.active)
-            {
-                t.ease = ease;
-                t.easeOvershootOrAmplitude = amplitude;
-                t.easePeriod = period;
-            }
-            return t;
-        }
-
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             if (t != null && t.active && !t.startupDone)
@@ -49,20 +28,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-        {
-            if (t != null && t.active && !t.startupDone)
-                t.loopType = loopType;
-            return t.SetLoops(loops);
-        }
-
-        public static T SetId<T>(this T t, object id) where T : Tween
-        {
-            if (t != null && t.active)
-                t.id = id;
-            return t;
-        }
-
         public static T SetTarget<T>(this T t, object target) where T : Tween
         {
             if (t != null && t.active)
@@ -70,53 +35,10 @@ namespace DG.Tweening
             return t;
         }
 
-        // isIndependentUpdate: the tween runs on unscaled time.
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (t != null && t.active)
-                t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween
-        {
-            if (t != null && t.active && !t.startupDone)
-                t.isRelative = isRelative;
-            return t;
-        }
-
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            if (t != null && t.active)
-                t.autoKill = autoKillOnCompletion;
-            return t;
-        }
-
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null && t.active)
                 t.onStart = action;
-            return t;
-        }
-
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active)
-                t.onPlay = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active)
-                t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active)
-                t.onStepComplete = action;
             return t;
         }
 
@@ -136,18 +58,6 @@ namespace DG.Tweening
 
         public static Sequence Append(this Sequence s, Tween t) => s == null ? null : s.Add(t, s.duration);
 
-        public static Sequence Join(this Sequence s, Tween t) => s == null ? null : s.Add(t, s.LastAppendAt);
-
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s == null ? null : s.Add(t, atPosition);
-
-        public static Sequence Prepend(this Sequence s, Tween t) => s == null ? null : s.Add(t, 0f, true);
-
         public static Sequence AppendInterval(this Sequence s, float interval) => s?.AddInterval(interval, false);
-
-        public static Sequence PrependInterval(this Sequence s, float interval) => s?.AddInterval(interval, true);
-
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s?.AddCallback(callback, s.duration);
-
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) => s?.AddCallback(callback, atPosition);
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
         [SerializeField] private float m_Height = 2f;
 
         public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
         public float height { get => m_Height; set => m_Height = value; }
     }
 

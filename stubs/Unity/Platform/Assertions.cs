@@ -1,12 +1,9 @@
-// Stand-in for UnityEngine.Assertions: a failed assertion is logged as an error, as Unity does by default.
+// Stand-in for UnityEngine.Assertions: only the namespace, which src/ imports (`using UnityEngine.Assertions;`)
+// without calling anything of it.
 namespace UnityEngine.Assertions
 {
-    public static class Assert
+    // Keeps the namespace in existence for src/'s using directives.
+    internal static class Assert
     {
-        public static void IsTrue(bool condition, string message = null)
-        {
-            if (!condition)
-                Debug.LogError("Assertion failed. Value was False" + (message != null ? "\n" + message : ""));
-        }
     }
 }

@@ -5,19 +5,11 @@ namespace Unity.Jobs
 {
     public interface IJobParallelFor
     {
-        void Execute(int index);
     }
 }
 
 namespace Unity.Collections
 {
-    public enum Allocator
-    {
-        Temp = 2,
-        TempJob = 3,
-        Persistent = 4
-    }
-
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class ReadOnlyAttribute : Attribute
     {
@@ -26,13 +18,6 @@ namespace Unity.Collections
     public struct NativeArray<T> where T : struct
     {
         private readonly T[] items;
-
-        public NativeArray(int length, Allocator allocator)
-        {
-            items = new T[length];
-        }
-
-        public int Length => items?.Length ?? 0;
 
         public T this[int index]
         {

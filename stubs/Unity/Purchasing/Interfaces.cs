@@ -5,7 +5,6 @@ namespace UnityEngine.Purchasing
 {
     public interface IStoreListener
     {
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
@@ -14,11 +13,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product, string payload);
-        void InitiatePurchase(string productId, string payload);
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IPurchasingModule

@@ -19,7 +19,6 @@ namespace UnityEngine.Purchasing
         public string id { get; }
         public string storeSpecificId { get; }
         public ProductType type { get; }
-        public bool enabled => true;
 
         public override bool Equals(object obj) => obj is ProductDefinition d && d.id == id;
 
@@ -29,8 +28,6 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public string localizedPriceString => "";
-        public string localizedTitle => "";
-        public string localizedDescription => "";
         public string isoCurrencyCode => "";
         public decimal localizedPrice => 0m;
     }
@@ -44,9 +41,7 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase => true;
         public string transactionID { get; internal set; }
-        public bool hasReceipt => receipt != null;
         public string receipt { get; internal set; }
     }
 
@@ -61,11 +56,7 @@ namespace UnityEngine.Purchasing
 
         public Product[] all => products.ToArray();
 
-        public HashSet<Product> set => new HashSet<Product>(products);
-
         public Product WithID(string id) => products.FirstOrDefault(p => p.definition.id == id);
-
-        public Product WithStoreSpecificID(string id) => products.FirstOrDefault(p => p.definition.storeSpecificId == id);
     }
 
     public class PurchaseEventArgs

@@ -28,8 +28,6 @@ namespace UnityEngine.Purchasing
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
 
-        public HashSet<ProductDefinition> products => new HashSet<ProductDefinition>(definitions);
-
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             if (definitions.All(d => d.id != id))
@@ -87,11 +85,7 @@ namespace UnityEngine.Purchasing
                 InitiatePurchase(product, payload);
         }
 
-        public void InitiatePurchase(Product product) => InitiatePurchase(product, "");
-
         public void InitiatePurchase(string productId) => InitiatePurchase(productId, "");
-
-        public void ConfirmPendingPurchase(Product product) { }
 
         public T GetExtension<T>() where T : IStoreExtension => this is T extension ? extension : default;
 

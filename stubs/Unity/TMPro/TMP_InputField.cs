@@ -31,31 +31,11 @@ namespace TMPro
             }
         }
 
-        public int characterLimit
-        {
-            get => m_CharacterLimit;
-            set => m_CharacterLimit = Math.Max(0, value);
-        }
-
         public string text
         {
             get => m_Text;
             set => SetText(value, true);
         }
-
-        public SubmitEvent onEndEdit
-        {
-            get => m_OnEndEdit;
-            set => m_OnEndEdit = value;
-        }
-
-        public OnChangeEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
-
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         protected override void OnEnable() => ShowText();
 

@@ -22,12 +22,6 @@ namespace TMPro
             set => m_Font = value;
         }
 
-        public float fontSize
-        {
-            get => m_FontSize;
-            set => m_FontSize = value;
-        }
-
         public float alpha
         {
             get => color.a;
@@ -40,8 +34,6 @@ namespace TMPro
         }
 
         public void SetText(string sourceText) => text = sourceText;
-
-        public void SetText(string sourceText, bool syncTextInputBox) => text = sourceText;
 
         public string Describe() => string.IsNullOrEmpty(m_Text) ? "" : $"text \"{Shown(m_Text)}\"";
     }

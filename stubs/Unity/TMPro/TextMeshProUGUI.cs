@@ -4,8 +4,4 @@ namespace TMPro
     public class TextMeshProUGUI : TMP_Text
     {
     }
-
-    public class TextMeshPro : TMP_Text
-    {
-    }
 }

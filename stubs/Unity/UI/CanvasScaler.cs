@@ -37,26 +37,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public Vector2 referenceResolution
-        {
-            get => m_ReferenceResolution;
-            set
-            {
-                m_ReferenceResolution = value;
-                Handle();
-            }
-        }
-
-        public float matchWidthOrHeight
-        {
-            get => m_MatchWidthOrHeight;
-            set
-            {
-                m_MatchWidthOrHeight = value;
-                Handle();
-            }
-        }
-
         protected override void OnEnable() => Handle();
 
         // As Unity: a constant factor, or the screen against the reference resolution (log-blended by the match).

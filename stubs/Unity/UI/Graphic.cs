@@ -15,20 +15,7 @@ namespace UnityEngine.UI
             set => m_Color = value;
         }
 
-        public virtual bool raycastTarget
-        {
-            get => m_RaycastTarget;
-            set => m_RaycastTarget = value;
-        }
-
         public RectTransform rectTransform => transform as RectTransform;
-
-        public Canvas canvas => GetComponentInParent<Canvas>();
-
-        public virtual void SetAllDirty() { }
-        public virtual void SetLayoutDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
 
         // How a text reads on the player's `screen`: on one line, without rich-text tags.
         internal static string Shown(string text) =>
@@ -38,11 +25,5 @@ namespace UnityEngine.UI
     public abstract class MaskableGraphic : Graphic
     {
         [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set => m_Maskable = value;
-        }
     }
 }

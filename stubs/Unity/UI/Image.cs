@@ -43,43 +43,11 @@ namespace UnityEngine.UI
 
         private Sprite activeSprite => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite;
 
-        public Type type
-        {
-            get => m_Type;
-            set => m_Type = value;
-        }
-
-        public bool preserveAspect
-        {
-            get => m_PreserveAspect;
-            set => m_PreserveAspect = value;
-        }
-
-        public FillMethod fillMethod
-        {
-            get => m_FillMethod;
-            set => m_FillMethod = value;
-        }
-
         public float fillAmount
         {
             get => m_FillAmount;
             set => m_FillAmount = Mathf.Clamp01(value);
         }
-
-        public bool fillClockwise
-        {
-            get => m_FillClockwise;
-            set => m_FillClockwise = value;
-        }
-
-        public int fillOrigin
-        {
-            get => m_FillOrigin;
-            set => m_FillOrigin = value;
-        }
-
-        public virtual void SetNativeSize() { }
 
         public string Describe() => activeSprite != null ? "sprite " + activeSprite.name : "";
     }

@@ -17,28 +17,10 @@ namespace UnityEngine.UI
         private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
         private Vector2 m_Velocity;
 
-        public bool horizontal
-        {
-            get => m_Horizontal;
-            set => m_Horizontal = value;
-        }
-
         public bool vertical
         {
             get => m_Vertical;
             set => m_Vertical = value;
-        }
-
-        public Vector2 velocity
-        {
-            get => m_Velocity;
-            set => m_Velocity = value;
-        }
-
-        public ScrollRectEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
         }
 
         public Vector2 normalizedPosition

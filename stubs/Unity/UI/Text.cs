@@ -12,12 +12,6 @@ namespace UnityEngine.UI
             set => m_Text = value ?? "";
         }
 
-        public int fontSize
-        {
-            get => m_FontSize;
-            set => m_FontSize = value;
-        }
-
         public string Describe() => string.IsNullOrEmpty(m_Text) ? "" : $"text \"{Shown(m_Text)}\"";
     }
 }

@@ -47,18 +47,6 @@ namespace UnityEngine.UI
 
         public Toggle GetFirstActiveToggle() => ActiveToggles().FirstOrDefault();
 
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            var oldAllowSwitchOff = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var toggle in m_Toggles.ToArray())
-                if (sendCallback)
-                    toggle.isOn = false;
-                else
-                    toggle.SetIsOnWithoutNotify(false);
-            m_AllowSwitchOff = oldAllowSwitchOff;
-        }
-
         // As in Unity: without switch-off one toggle is on, and never more than one.
         public void EnsureValidState()
         {
