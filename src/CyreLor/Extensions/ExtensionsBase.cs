@@ -129,11 +129,6 @@ namespace CyreLor
             return type.Instance<T>();
         }
 
-        public static void Reaction(this MonoBehaviour behaviour, StaticType type, Message message, params object[] parameters)
-        {
-            type.Reaction(message, parameters);
-        }
-
         public static T GetRefs<T>(ReferenceType type) where T : ReferenceCollection
         {
             return StaticType.ReferencesContainer.Instance<IReferencesContainer>()?.GetRefs<T>(type);

@@ -5,8 +5,6 @@ namespace CyreLor
     /// </summary>
     public interface IUIItem
     {
-        UIItemType ItemType { get; }
-
         void Initialize(params object[] parameters);
 
         void DestroySelf();

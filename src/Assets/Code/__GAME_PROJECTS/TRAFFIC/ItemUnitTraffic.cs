@@ -16,8 +16,6 @@ namespace CyreLor.UI.TRAFFIC
 
 		public DataUnitTraffic DataUnit { get; private set; }
 
-		public UIItemType ItemType => UIItemType.ItemUnit;
-
 		public void Initialize(params object[] parameters)
 		{
 			if (DataUnit == null)

@@ -5,10 +5,5 @@ namespace CyreLor
     /// </summary>
     public interface IStatic : ISubscriber
     {
-        StaticType StaticType { get; }
-
-        void SaveInstance();
-
-        void DeleteInstance();
     }
 }

@@ -5,6 +5,5 @@ namespace CyreLor
     /// </summary>
     public interface ISubscriber<T>
     {
-        void Reaction(T message, params object[] parameters);
     }
 }

@@ -56,11 +56,6 @@ namespace CyreLor
             type.Reaction(message, parameters);
         }
 
-        protected void Event(StaticType type, Message message, params object[] parameters)
-        {
-            type.Event(message, parameters);
-        }
-
         protected T GetData<T>(ReferenceType type, string id) where T : Data
         {
             return type.GetData<T>(id);

@@ -11,8 +11,6 @@ namespace CyreLor
 
         public virtual StaticType StaticType => StaticType.None;
 
-        protected List<ISubscriber> Subscribers => subscribers;
-
         public virtual void Reaction(Message message, params object[] parameters)
         {
         }

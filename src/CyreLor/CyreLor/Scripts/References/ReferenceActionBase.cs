@@ -9,6 +9,5 @@ namespace CyreLor {
         public abstract IPrice Price { get; }
 
         public ReferenceActionBase(Dictionary<string, object> dictionary) : base(dictionary) { }
-        public ReferenceActionBase() { }
     }
 }

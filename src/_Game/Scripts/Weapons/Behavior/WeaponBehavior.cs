@@ -27,8 +27,6 @@ namespace CyreLor.WEAPONS
 
         public int PerformerId { get; set; }
 
-        public string Description { get => "[WeaponBehavior]" + name; set => name = value; }
-
         public void AddSubscriber(ISubscriber subscriber)
         {
             if (Subscribers.Contains(subscriber))

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace CyreLor
 {
@@ -9,7 +8,5 @@ namespace CyreLor
     [Serializable]
     public class ReferenceTimeBonusClass : ReferenceTimeBonus
     {
-        public ReferenceTimeBonusClass(Dictionary<string, object> dictionary) : base(dictionary) { }
-        public ReferenceTimeBonusClass() { }
     }
 }

@@ -50,11 +50,6 @@ namespace CyreLor
                 ReferenceType.Purchases.GetData<DataPurchase>(product.definition.id).SetInfo(new InAppItem(product));
         }
 
-        public void OnInitializeFailed(InitializationFailureReason error)
-        {
-            Debug.LogErrorFormat("InApp: initialization failed: {0}", error);
-        }
-
         public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
         {
             var product = e.purchasedProduct;
