@@ -35,6 +35,7 @@ namespace UnityEngine
         private static int buttonDownFrame = -1;
         private static int buttonUpFrame = -1;
         private static Vector2 lastPosition;
+        private static int moveFrame = -1;
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta => Vector2.zero;
@@ -45,12 +46,14 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            var position = (Vector2)mousePosition;
             var phase = buttonDownFrame == Time.frameCount ? TouchPhase.Began
                 : buttonUpFrame == Time.frameCount ? TouchPhase.Ended
-                : position == lastPosition ? TouchPhase.Stationary : TouchPhase.Moved;
-            return new Touch { position = position, deltaPosition = position - lastPosition, phase = phase };
+                : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+            return new Touch { position = mousePosition, deltaPosition = delta, phase = phase };
         }
+
+        // How far the pointer moved this frame (nothing in the frames after a move).
+        private static Vector2 delta => moveFrame == Time.frameCount ? (Vector2)mousePosition - lastPosition : Vector2.zero;
 
         public static bool GetMouseButton(int index) => index == 0 && button;
         public static bool GetMouseButtonDown(int index) => index == 0 && buttonDownFrame == Time.frameCount;
@@ -60,7 +63,6 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
-            var delta = (Vector2)mousePosition - lastPosition;
             return axisName.Contains("X") ? delta.x / 10f : axisName.Contains("Y") ? delta.y / 10f : 0f;
         }
 
@@ -78,6 +80,7 @@ namespace UnityEngine
         {
             lastPosition = mousePosition;
             mousePosition = position;
+            moveFrame = Time.frameCount + 1;
         }
 
         public static void Release()

@@ -12,21 +12,24 @@ namespace UnityEngine
         private static readonly string[] layerNames = new string[32];
         private static readonly Dictionary<string, int> layersByName = new Dictionary<string, int>();
 
-        // Unity's built-in layers, then the user layers the games ask for, numbered from 8 in a fixed order.
+        // Unity's built-in layers, then the user layers the games ask for in a fixed order: from 8, then in the slots
+        // 3, 4, 6 and 7. The games' projects name 28 layers between them, so Water (4), which no file uses, gives way.
         static LayerMask()
         {
             Define(0, "Default");
             Define(1, "TransparentFX");
             Define(2, "Ignore Raycast");
-            Define(4, "Water");
             Define(5, "UI");
             var userLayers = new[]
             {
                 "ActionSphere", "Bridge", "Garage", "KeyCell", "LocalPlayer", "Neutral", "Parallel", "ParallelWorld",
-                "PlayerObstacle", "RemotePlayer", "UnitOther", "UnitPlayer", "Unit_Ally", "VehicleOther", "VehiclePlayer"
+                "PlayerObstacle", "RemotePlayer", "UnitOther", "UnitPlayer", "Unit_Ally", "VehicleOther", "VehiclePlayer",
+                "Player", "PlayerUnit", "Unit", "Player_0", "Player_1", "Player_2", "Player_3", "Player_4", "Player_5",
+                "Player_6", "Player_7", "Player_8", "Player_9"
             };
+            var slots = new[] { 3, 4, 6, 7 };
             for (var i = 0; i < userLayers.Length; i++)
-                Define(8 + i, userLayers[i]);
+                Define(8 + i < 32 ? 8 + i : slots[i - 24], userLayers[i]);
         }
 
         private static void Define(int layer, string name)

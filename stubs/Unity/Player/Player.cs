@@ -142,12 +142,16 @@ namespace UnityStandIn
             return false;
         }
 
+        // The pointer comes to the object's point for a frame, then presses there, as a finger or mouse does.
         public string Tap(string name)
         {
             var target = Find(name);
             if (target == null)
                 return $"no active object '{name}'";
-            Input.Press(target.transform.position);
+            var point = ScreenPoint(target, out var inScene);
+            Input.Move(point);
+            PlayerLoop.Frame();
+            Input.Press(point);
             PlayerLoop.Frame();
             var data = Pointer(target);
             var handled = Send<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
@@ -156,7 +160,18 @@ namespace UnityStandIn
             handled |= Send<IPointerUpHandler>(target, data, (h, d) => h.OnPointerUp(d));
             handled |= Send<IPointerClickHandler>(target, data, (h, d) => h.OnPointerClick(d));
             PlayerLoop.Run(Settle);
-            return handled ? "" : $"'{name}' takes no tap";
+            return handled || inScene ? "" : $"'{name}' takes no tap";
+        }
+
+        // A UI object's point is its position; a scene object's is where the main camera shows it (the game reads the pointer).
+        private static Vector2 ScreenPoint(GameObject target, out bool inScene)
+        {
+            var camera = Camera.main;
+            inScene = camera != null && target.GetComponentInParent<Canvas>() == null;
+            if (!inScene)
+                return target.transform.position;
+            var viewport = camera.WorldToViewportPoint(target.transform.position);
+            return new Vector2(viewport.x * UnityEngine.Screen.width, viewport.y * UnityEngine.Screen.height);
         }
 
         public string Drag(string fromName, string toName)
@@ -210,14 +225,14 @@ namespace UnityStandIn
             };
             if (!offsets.TryGetValue(direction, out var offset))
                 return "swipe up, down, left or right";
+            // From the middle of the screen, 300 px in one frame: past the 240 px (an eighth of the height) games ask of a swipe.
             var start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+            Input.Move(start);
+            PlayerLoop.Frame();
             Input.Press(start);
             PlayerLoop.Frame();
-            for (var i = 1; i <= 4; i++)
-            {
-                Input.Move(start + offset * (100f * i));
-                PlayerLoop.Frame();
-            }
+            Input.Move(start + offset * 300f);
+            PlayerLoop.Frame();
             Input.Release();
             PlayerLoop.Frame();
             PlayerLoop.Run(Settle);
