@@ -9,6 +9,7 @@ namespace CyreLor
         private DataRewardsCounter rewardsCounter = new DataRewardsCounter();
         private DataTops tops = new DataTops();
         private DataEffectsCrowd effects = new DataEffectsCrowd();
+        private DataPurchases purchases = new DataPurchases();
 
         protected override List<DataCollection> GetCollections()
         {
@@ -18,6 +19,7 @@ namespace CyreLor
             result.Add(rewardsCounter);
             result.Add(tops);
             result.Add(effects);
+            result.Add(purchases);
             return result;
         }
 
@@ -29,6 +31,7 @@ namespace CyreLor
             rewardsCounter.Load("rewardsCounter", data);
             tops.Load("tops", data);
             effects.Load("effects", data);
+            purchases.Load("purchases", data);
             Loaded();
         }
 
@@ -40,6 +43,7 @@ namespace CyreLor
             data["rewardsCounter"] = rewardsCounter.Serialize();
             data["tops"] = tops.Serialize();
             data["effects"] = effects.Serialize();
+            data["purchases"] = purchases.Serialize();
             return data;
         }
 
@@ -57,6 +61,8 @@ namespace CyreLor
                     return tops as T;
                 case ReferenceType.Effects:
                     return effects as T;
+                case ReferenceType.Purchases:
+                    return purchases as T;
             }
             return base.GetDatas<T>(type);
         }

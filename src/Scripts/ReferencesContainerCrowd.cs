@@ -13,6 +13,7 @@ namespace CyreLor
         [SerializeField] private ReferenceRewardsCounter rewardsCounter;
         [SerializeField] private ReferenceTops tops;
         [SerializeField] private ReferenceEffectsCrowd effects;
+        [SerializeField] private ReferencePurchases purchases;
 
         public override T GetRefs<T>(ReferenceType type)
         {
@@ -36,6 +37,8 @@ namespace CyreLor
                     return tops as T;
                 case ReferenceType.Effects:
                     return effects as T;
+                case ReferenceType.Purchases:
+                    return purchases as T;
             }
             return base.GetRefs<T>(type);
         }

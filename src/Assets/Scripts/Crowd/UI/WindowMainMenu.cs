@@ -82,6 +82,11 @@ namespace CyreLor.CROWD
         	Event(Message.SetPage, Page.EditUserName, Page.Base);
         }
 
+        public void OnPlayClick()
+        {
+        	Event(Message.ToBattle);
+        }
+
 		protected override void Awake()
 		{
 			base.Awake();

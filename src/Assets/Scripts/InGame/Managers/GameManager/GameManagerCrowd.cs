@@ -222,6 +222,7 @@ namespace CyreLor
         protected override void Awake()
         {
             base.Awake();
+            StaticType.UI.AddSubscriber(this);
         }
 
         private void CheckTops()
