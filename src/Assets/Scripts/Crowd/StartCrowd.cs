@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace CyreLor.CROWD
@@ -41,6 +42,33 @@ namespace CyreLor.CROWD
             Load("Scene/AIDispatcher");
             Load("Scene/Camera");
             new GameObject("Profile").AddComponent<ProfileCrowd>();
+            UnityStandIn.Player.ScreenExtras = Round;
+        }
+
+        // For the player's `screen`: in a round, the player's crowd, its place, the top 3 and the nearest bonus;
+        // in the lobby, the crowd of the current skin and the nickname; then gold and experience.
+        private static IEnumerable<string> Round()
+        {
+            if (ReferenceType.Units.GetDatas<DataUnitsCrowd>() == null)
+                yield break;
+            var players = UnityEngine.Object.FindObjectsOfType<PlayerCrowd>();
+            var me = players.FirstOrDefault(p => p.IsMine);
+            if (me != null)
+            {
+                yield return $"crowd: {me.Count}, place {me.Position}" + (me.IsDead ? ", dead" : "") + (me.Shield ? ", shield" : "");
+                yield return "top 3: " + string.Join(", ", players.Where(p => !p.IsDead).OrderByDescending(p => p.Count).Take(3).Select(p => $"{p.Nick} {p.Count}"));
+                var bonus = StaticType.GameManager.Instance<IGameManager>().GetNearBonus(me.transform.position);
+                if (bonus != null)
+                    yield return $"nearest bonus: {bonus.name.Replace("(Clone)", "")} at {Vector3.Distance(bonus.transform.position, me.transform.position):0} m";
+            }
+            else
+            {
+                var crowd = UnityEngine.Object.FindObjectsOfType<ColliderInfo>().Where(c => c.name.StartsWith("units.")).ToArray();
+                if (crowd.Length > 0)
+                    yield return $"lobby crowd: {crowd[0].name} x{crowd.Length}, nick {ReferenceType.Strings.GetData<DataString>("strings.login").Value}";
+            }
+            foreach (var id in new[] { "resources.gold", "resources.experience" })
+                yield return $"{id}: {ReferenceType.Resources.GetData<DataResource>(id).Value:0.##}";
         }
 
         private static void Load(string path)

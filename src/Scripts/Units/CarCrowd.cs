@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// Машина на карте: отряд больше её HP разбивает её, каждый юнит отряда наносит свою долю урона.
+    /// </summary>
+    public class CarCrowd : MonoBehaviour, ICrashable
+    {
+        [SerializeField] private float hp = 20;
+        [SerializeField, CyreLor.ATTRIBUTES.EffectSelector] private int crashEffect = -1;
+
+        private float damage;
+
+        public float HP => hp;
+
+        public bool GetDamage(int performerId, float damage, Vector3 point)
+        {
+            this.damage += damage;
+            if (this.damage < hp)
+                return false;
+
+            StaticType.Effects.Instance<IEffects>().Play(crashEffect, transform.position, transform.rotation);
+            gameObject.SetActive(false);
+            return true;
+        }
+    }
+}
