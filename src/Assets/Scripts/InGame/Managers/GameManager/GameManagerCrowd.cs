@@ -432,7 +432,22 @@ namespace CyreLor
             UI.Reaction(Message.GamePhase, GamePhase.Result);
             PlayerCrowd one = null;
             var playerList = GetPlayers(out one);
+            foreach (DataTop top in dataTops.Items)
+            {
+                top.Members.Load(GetMembers(playerList));
+            }
             UI.Reaction(Message.RequestPage, Page.Result, playerList);
+        }
+
+        private Dictionary<string, object> GetMembers(List<PlayerCrowd> playerList)
+        {
+            var items = new List<object>();
+            foreach (var player in playerList)
+            {
+                items.Add(new Dictionary<string, object>() { { "id", "team." + player.Team }, { "refId", "team." + player.Team }, { "nick", player.Nick },
+                    { "score", player.Count }, { "isMe", player.IsMine }, { "place", player.Position - 1 }, { "isDead", player.IsDead } });
+            }
+            return new Dictionary<string, object>() { { "items", items } };
         }
 
         public override void AddPlayer(GameObject player)
