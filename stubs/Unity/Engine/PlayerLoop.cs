@@ -162,10 +162,9 @@ namespace UnityEngine
                 Activate(child.gameObject);
         }
 
+        // The object itself (just deactivated, or destroyed) and its children that were active themselves.
         private static void Deactivate(GameObject go)
         {
-            if (!go.activeSelf)
-                return;
             foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (mb.awoken && mb.enabled && !mb.destroyed)
@@ -173,7 +172,8 @@ namespace UnityEngine
                 StopCoroutines(mb);
             }
             foreach (var child in go.transform.children.ToArray())
-                Deactivate(child.gameObject);
+                if (child.gameObject.activeSelf)
+                    Deactivate(child.gameObject);
         }
 
         internal static void EnabledChanged(Behaviour behaviour)
