@@ -40,6 +40,7 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.fixedTime += Time.fixedDeltaTime;
                 ForEachRunning("FixedUpdate");
+                Physics.Simulate(Time.fixedDeltaTime, fixedAccumulator < Time.fixedDeltaTime);
                 StepCoroutines(Coroutine.Kind.FixedUpdate);
             }
             foreach (var mb in behaviours.ToArray())
@@ -91,6 +92,7 @@ namespace UnityEngine
             fixedAccumulator = 0f;
             Time.Reset();
             Random.InitState(0);
+            Physics.Reset();
             Resources.ClearCache();
             SceneManagement.SceneManager.Reset();
         }

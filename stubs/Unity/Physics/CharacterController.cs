@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.CharacterController: a capsule moved by Move/SimpleMove; with plain physics nothing blocks it.
+// Stand-in for UnityEngine.CharacterController: a capsule moved by Move/SimpleMove; it meets triggers, but nothing blocks it.
 namespace UnityEngine
 {
     [System.Flags]
@@ -23,6 +23,12 @@ namespace UnityEngine
 
         // Whether the last move touched ground: there is none to touch yet.
         public bool isGrounded => (flags & CollisionFlags.Below) != 0;
+
+        internal override bool GetShape(out Shape shape)
+        {
+            shape = Capsule(m_Center, m_Radius, m_Height, 1);
+            return true;
+        }
 
         public CollisionFlags Move(Vector3 motion)
         {

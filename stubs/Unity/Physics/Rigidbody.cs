@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Rigidbody: its settings and velocity are kept, but nothing moves it yet (physics is plain).
+// Stand-in for UnityEngine.Rigidbody: its velocity moves it at each physics step unless it is kinematic (Physics.cs);
+// no gravity, no pushing apart, no rotation.
 using System;
 
 namespace UnityEngine
@@ -41,11 +42,30 @@ namespace UnityEngine
         [SerializeField] private RigidbodyInterpolation m_Interpolate;
         private Vector3 m_Velocity;
 
+        public Rigidbody()
+        {
+            Physics.Register(this);
+        }
+
         public float mass { get => m_Mass; set => m_Mass = Mathf.Max(value, 1e-7f); }
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
         public RigidbodyConstraints constraints { get => m_Constraints; set => m_Constraints = value; }
         public RigidbodyInterpolation interpolation { get => m_Interpolate; set => m_Interpolate = value; }
         public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
+
+        // One physics step of its velocity, but along the frozen axes.
+        internal void Step(float deltaTime)
+        {
+            var motion = m_Velocity * deltaTime;
+            if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0)
+                motion.x = 0f;
+            if ((m_Constraints & RigidbodyConstraints.FreezePositionY) != 0)
+                motion.y = 0f;
+            if ((m_Constraints & RigidbodyConstraints.FreezePositionZ) != 0)
+                motion.z = 0f;
+            if (motion != Vector3.zero)
+                transform.position += motion;
+        }
 
         // Moves the body there at once (Unity does it at the next physics step).
         public void MovePosition(Vector3 position) => transform.position = position;
