@@ -7,7 +7,13 @@ namespace UnityEngine
     {
         None,
         Escape,
-        Space
+        Space,
+        Tab,
+        E,
+        UpArrow,
+        DownArrow,
+        RightArrow,
+        LeftArrow
     }
 
     public enum TouchPhase
@@ -31,6 +37,7 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         private static readonly Dictionary<KeyCode, int> keyDownFrames = new Dictionary<KeyCode, int>();
+        private static readonly Dictionary<KeyCode, int> keyUpFrames = new Dictionary<KeyCode, int>();
         private static bool button;
         private static int buttonDownFrame = -1;
         private static int buttonUpFrame = -1;
@@ -60,6 +67,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int index) => index == 0 && buttonUpFrame == Time.frameCount;
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keyDownFrames.TryGetValue(key, out var frame) && frame == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => keyUpFrames.TryGetValue(key, out var frame) && frame == Time.frameCount;
 
         public static float GetAxis(string axisName)
         {
@@ -93,8 +101,8 @@ namespace UnityEngine
         {
             if (held && keys.Add(key))
                 keyDownFrames[key] = Time.frameCount + 1;
-            if (!held)
-                keys.Remove(key);
+            if (!held && keys.Remove(key))
+                keyUpFrames[key] = Time.frameCount + 1;
         }
     }
 }
