@@ -22,11 +22,13 @@ namespace CyreLor
         private SettingsContainer settingsContainer;
         private ColliderInfo colliderInfo;
         private INetPlayer netPlayer;
+        private int? team;
         private readonly List<ISubscriber> subscribers = new List<ISubscriber>();
 
         public virtual bool IsMine { get => isMine; set => isMine = value; }
 
-        public int Team { get; set; }
+        /// <summary>Команда: заданная, иначе команда его сетевого игрока (INetPlayer.TeamID).</summary>
+        public int Team { get => team ?? (NetPlayer != null ? NetPlayer.TeamID : 0); set => team = value; }
 
         /// <summary>Может ли персонаж остановиться, когда ось нулевая; иначе продолжает идти в последнюю сторону.</summary>
         public bool CanStop { get; set; } = true;

@@ -30,10 +30,13 @@ namespace UnityEngine
             public float Repeat;
         }
 
-        // Runs one frame: fixed steps, Start, Update, Invoke, coroutines, LateUpdate, end of frame, destruction.
+        // Runs one frame: Start, fixed steps (and triggers), Start of what they created, Update, Invoke, coroutines,
+        // LateUpdate, end of frame, destruction.
         public static void Frame()
         {
             Time.Advance();
+            foreach (var mb in behaviours.ToArray())
+                StartIfReady(mb);
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {

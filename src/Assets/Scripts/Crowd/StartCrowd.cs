@@ -32,6 +32,9 @@ namespace CyreLor.CROWD
             services.AddComponent<RankSystem>();
             services.AddComponent<DevelopmentInfo>();
             services.AddComponent<Effects>();
+            services.AddComponent<ColliderInfoContainer>();
+            services.AddComponent<Navigation>();
+            services.AddComponent<InputController>();
 
             Load("Scene/Sounds");
             Load("Scene/References");
