@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using CyreLor.BOTS;
 using CyreLor;
 using CyreLor.CROWD;
 using UnityEngine;
@@ -38,6 +39,62 @@ namespace Games.Tests
 
         private static T Unit<T>(string id) where T : Data => ReferenceType.Units.GetData<T>(id);
 
+        private static long Long(string id) => ReferenceType.Longs.GetData<DataLong>(id).Value;
+
+        private static PlayerCrowd Me() => UnityEngine.Object.FindObjectsOfType<PlayerCrowd>().FirstOrDefault(p => p.IsMine);
+
+        // A round from the lobby: the play button, then the first seconds.
+        private static Player Round()
+        {
+            var player = Lobby();
+            player.Execute("tap btnPlay");
+            player.Execute("wait 2");
+            return player;
+        }
+
+        // Steers the leader with the arrow keys through a point: along x, then along z, a tenth of a second a key, till
+        // it is there (then a little past it on z); it keeps going afterwards. Stops early when stop() or the leader dies.
+        private static void Through(Player player, Vector3 point, Func<bool> stop = null)
+        {
+            for (var axis = 0; axis < 2; axis++)
+            {
+                float Left() => axis == 0 ? point.x - Me().transform.position.x : point.z - Me().transform.position.z;
+                var sign = Mathf.Sign(Left());
+                var key = axis == 0 ? (sign > 0 ? "RightArrow" : "LeftArrow") : (sign > 0 ? "UpArrow" : "DownArrow");
+                var past = axis == 0 ? 0.5f : -3f;
+                for (var i = 0; i < 300 && sign * Left() > past && (stop == null || !stop()) && !Me().IsDead; i++)
+                    player.Execute($"key {key} 0.1");
+            }
+        }
+
+        // Takes the nearest bonus, count times: through it, and back again while someone's touch keeps it from being taken.
+        private static void TakeBonuses(Player player, int count, Func<bool> stop = null)
+        {
+            for (var i = 0; i < count && !Me().IsDead; i++)
+            {
+                var bonus = StaticType.GameManager.Instance<IGameManager>().GetNearBonus(Me().transform.position);
+                for (var pass = 0; pass < 5 && bonus != null && (stop == null || !stop()); pass++)
+                    Through(player, bonus.transform.position, () => bonus == null || stop != null && stop());
+            }
+        }
+
+        // Chases the nearest rival crowd that the condition picks, a key a tenth of a second toward it, until done.
+        private static void Hunt(Player player, Func<PlayerCrowd, bool> prey, Func<bool> done)
+        {
+            for (var i = 0; i < 400 && !done() && !Me().IsDead; i++)
+            {
+                var rival = UnityEngine.Object.FindObjectsOfType<PlayerCrowd>().Where(p => !p.IsMine && !p.IsDead && !p.Shield && prey(p))
+                    .OrderBy(p => Vector3.Distance(p.transform.position, Me().transform.position)).FirstOrDefault();
+                if (rival == null)
+                {
+                    player.Execute("wait 0.5");
+                    continue;
+                }
+                var d = rival.transform.position - Me().transform.position;
+                player.Execute($"key {(Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0 ? "RightArrow" : "LeftArrow") : (d.z > 0 ? "UpArrow" : "DownArrow"))} 0.1");
+            }
+        }
+
         [Fact]
         public void C1_LobbyShowsTheMainMenuWithTheCrowdOfTheCurrentSkinAndKeepsTheSave()
         {
@@ -55,6 +112,137 @@ namespace Games.Tests
             Assert.DoesNotContain("WindowDailyBonus", screen);
             Assert.Contains("WindowMainMenu/btnPlay: button", screen);
             Assert.Equal(20, Resource("resources.gold").Value);
+        }
+
+        [Fact]
+        public void C2_ARoundUnderItsTimerRecruitsStealsAndKillsWithTheTopAndTheTimeInformer()
+        {
+            var player = Round();
+            var screen = player.Screen();
+            Assert.Contains("WindowHUD/PanelTimer/timer: text \"01:5", screen);
+            Assert.Contains("crowd: 5, place ", screen);
+            Assert.Contains("top 3: ", screen);
+            Assert.Contains("PanelPlayers/topMembersPlacer/ItemBattleTopRating(Clone)/positionTopText: text \"#1\"", screen);
+            Assert.Equal(10, UnityEngine.Object.FindObjectsOfType<PlayerCrowd>().Length);
+
+            TakeBonuses(player, 2);
+            Assert.True(Long("longs.recruits.session") > 0);
+            Assert.True(Me().Count > 5);
+            Hunt(player, p => p.Count > 1 && p.Count < Me().Count, () => Long("longs.steals.session") > 0);
+            Assert.True(Long("longs.steals.session") > 0);
+            Hunt(player, p => p.Count == 1, () => Long("longs.kills.session") > 0);
+            Assert.True(Long("longs.kills.session") > 0);
+            var me = Me();
+            Assert.Contains($"crowd: {me.Count}, place {me.Position}", player.Screen());
+
+            for (var i = 0; i < 200 && !player.Screen().Contains("WindowTimeInformer"); i++)
+                player.Execute("wait 0.5");
+            screen = player.Screen();
+            Assert.Contains("WindowTimeInformer/informerText: text \"60\\nsec\"", screen);
+            Assert.Contains("WindowHUD/PanelTimer/timer: text \"01:00\"", screen);
+            player.Execute("wait 3");
+            screen = player.Screen();
+            Assert.DoesNotContain("WindowTimeInformer", screen);
+            Assert.Contains("WindowHUD/PanelTimer/timer: text \"00:5", screen);
+        }
+
+        [Fact]
+        public void C3_TheArrowPointsToTheNearestBonusAndTakingItStartsItsEffect()
+        {
+            var player = Round();
+            var bonus = StaticType.GameManager.Instance<IGameManager>().GetNearBonus(Me().transform.position);
+            var screen = player.Screen();
+            Assert.Equal("magnet(Clone)", bonus.name);
+            Assert.Contains("ItemNearBonus(Clone)/image: sprite bonuses.magnet.icon", screen);
+            Assert.Contains("nearest bonus: magnet at ", screen);
+
+            TakeBonuses(player, 1);
+            Assert.True(bonus == null);
+            Assert.Contains("PanelBonuses/ItemTimeBonus(Clone)magnet/icon: sprite bonuses.magnet.icon", player.Screen());
+            Assert.Equal(24, Me().Recruiter.Collider.radius);
+            player.Execute("wait 10");
+            Assert.Equal(8, Me().Recruiter.Collider.radius);
+        }
+
+        [Fact]
+        public void C4_AStatuetteCountsForItsSkinAndABigCrowdSmashesACar()
+        {
+            var player = Round();
+            for (var i = 0; i < 10 && Long("longs.statuette.police") == 0; i++)
+            {
+                var gift = UnityEngine.Object.FindObjectsOfType<UnitGift>().OrderBy(g => Vector3.Distance(g.transform.position, Me().transform.position)).First();
+                Through(player, gift.transform.position, () => Long("longs.statuette.police") > 0);
+            }
+            var screen = player.Screen();
+            Assert.Equal(1, Long("longs.statuette.police"));
+            Assert.Contains("WindowGift/informerText: text \"1\"", screen);
+            Assert.Contains("WindowHUD/PanelTimer", screen);
+
+            TakeBonuses(player, 3, () => Me().Count > 20);
+            var car = UnityEngine.Object.FindObjectsOfType<CarCrowd>().OrderBy(c => Vector3.Distance(c.transform.position, Me().transform.position)).First();
+            Assert.True(car.HP < Me().Count);
+            for (var i = 0; i < 4 && car.gameObject.activeSelf; i++)
+            {
+                Through(player, car.transform.position);
+                player.Execute("wait 3");
+            }
+            Assert.False(car.gameObject.activeSelf);
+
+            player.Execute("wait 120");
+            player.Execute("tap btnGet");
+            player.Execute("tap WindowOwnKilled/btnOk");
+            Assert.Equal(1, Long("longs.crash.cars"));
+            Assert.Equal(Long("longs.statuette.police"), Long("longs.statuette.all"));
+        }
+
+        [Fact]
+        public void C5_TheResultPaysThePlaceRewardDoubledForAnAdThenTheLobby()
+        {
+            var player = Round();
+            TakeBonuses(player, 4);
+            player.Execute("wait 120");
+            var screen = player.Screen();
+            Assert.Contains("WindowResult/btnDouble: button", screen);
+            Assert.Equal(10, System.Text.RegularExpressions.Regex.Matches(screen, "ItemTopRating\\(Clone\\)/nicknameText").Count);
+            var mine = System.Text.RegularExpressions.Regex.Match(screen,
+                "rewardAmountText: text \"(\\d+)\"\\n.*moneyAmountText: text \"(\\d+)\"\\n.*\\n.*nicknameText: text \"Player_0\"");
+            Assert.True(mine.Success);
+            var experience = double.Parse(mine.Groups[1].Value);
+            var money = double.Parse(mine.Groups[2].Value);
+
+            player.Execute("tap btnDouble");
+            player.Execute("wait 3");
+            Assert.Equal(2 * experience, Resource("resources.experience").Value);
+            Assert.Equal(20 + 2 * money, Resource("resources.gold").Value);
+            Assert.Contains("lobby crowd: units.gangster x5", player.Screen());
+        }
+
+        [Fact]
+        public void C7_TheTopsShowTheClimbOfTheRoundOnReturnToTheLobby()
+        {
+            var player = Round();
+            TakeBonuses(player, 4);
+            player.Execute("wait 120");
+            var top = ReferenceType.Tops.GetData<DataTop>("tops.round");
+            Assert.Equal(10, top.Members.Items.Count);
+            var place = top.Place;
+            top.LastPlace = place + 3;
+
+            player.Execute("tap btnGet");
+            for (var i = 0; i < 3 && !player.Screen().Contains("WindowPlaceInformer"); i++)
+            {
+                player.Execute("tap star5");
+                player.Execute("tap WindowRateUs/btnOk");
+                player.Execute("wait 1");
+            }
+            var screen = player.Screen();
+            Assert.Contains("WindowPlaceInformer/caption: text \"tops.round\"", screen);
+            Assert.Contains("ItemTop(Clone)/deltaText: text \"3\"", screen);
+            Assert.Contains("ItemTop(Clone)/nick: text \"Player_0\"", screen);
+            Assert.Equal(place, top.LastPlace);
+            player.Execute("wait 5");
+            player.Execute("tap WindowPlaceInformer/btnOk");
+            Assert.DoesNotContain("WindowPlaceInformer", player.Screen());
         }
 
         [Fact]

@@ -444,7 +444,8 @@ namespace CyreLor
             var items = new List<object>();
             foreach (var player in playerList)
             {
-                items.Add(new Dictionary<string, object>() { { "id", "team." + player.Team }, { "refId", "team." + player.Team }, { "nick", player.Nick },
+                var id = "member." + items.Count;
+                items.Add(new Dictionary<string, object>() { { "id", id }, { "refId", id }, { "nick", player.Nick },
                     { "score", player.Count }, { "isMe", player.IsMine }, { "place", player.Position - 1 }, { "isDead", player.IsDead } });
             }
             return new Dictionary<string, object>() { { "items", items } };
