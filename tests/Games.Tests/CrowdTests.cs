@@ -43,6 +43,20 @@ namespace Games.Tests
 
         private static PlayerCrowd Me() => UnityEngine.Object.FindObjectsOfType<PlayerCrowd>().FirstOrDefault(p => p.IsMine);
 
+        private static PlayerCrowd[] Rivals() => UnityEngine.Object.FindObjectsOfType<PlayerCrowd>().Where(p => !p.IsMine && !p.IsDead).ToArray();
+
+        private static ColliderInfo[] UnitsOf(PlayerCrowd leader) =>
+            UnityEngine.Object.FindObjectsOfType<ColliderInfo>().Where(c => c.AI != null && c.AI.Owner == leader.GetComponent<PController>()).ToArray();
+
+        // Puts a unit where it touches the other (from afar, so that the touch begins), then runs a few frames.
+        private static void Touch(Player player, Component unit, Component other)
+        {
+            unit.transform.position = new Vector3(1000, 0, 1000);
+            player.Execute("wait 0.1");
+            unit.transform.position = other.transform.position;
+            player.Execute("wait 0.1");
+        }
+
         // A round from the lobby: the play button, then the first seconds.
         private static Player Round()
         {
@@ -371,6 +385,108 @@ namespace Games.Tests
             player.Execute("tap buttonGet");
             player.Execute("wait 1");
             Assert.Equal(60, Resource("resources.gold").Value);
+        }
+
+        [Fact]
+        public void ANeutralInTheLeadersActionSphereJoinsTheCrowd()
+        {
+            var player = Round();
+            var me = Me();
+            var count = me.Count;
+            var neutral = UnityEngine.Object.FindObjectsOfType<ColliderInfo>().First(c => c.AI != null && c.AI.Neutral && c.AI.Owner == null);
+            neutral.transform.position = me.transform.position + new Vector3(6, 0, 0);
+            player.Execute("wait 0.1");
+            Assert.Same(me.GetComponent<PController>(), neutral.AI.Owner);
+            Assert.True(me.Count > count);
+            Assert.Equal("PlayerUnit", LayerMask.LayerToName(neutral.gameObject.layer));
+            Assert.Equal(me.Team, neutral.PController.Team);
+        }
+
+        [Fact]
+        public void ABiggerCrowdStealsTheUnitsOfASmallerOneThatTouchThem()
+        {
+            var player = Round();
+            player.Execute("wait 9");
+            var me = Me();
+            var smaller = Rivals().First(p => p.Count > 1 && p.Count < me.Count);
+            var count = smaller.Count;
+            var theirs = UnitsOf(smaller)[0];
+            Touch(player, theirs, me);
+            Assert.Same(me.GetComponent<PController>(), theirs.AI.Owner);
+            Assert.Equal(count - 1, smaller.Count);
+            Assert.True(Long("longs.steals.session") > 0);
+
+            var mine = UnitsOf(me)[0];
+            Touch(player, mine, smaller);
+            Assert.Same(me.GetComponent<PController>(), mine.AI.Owner);
+        }
+
+        [Fact]
+        public void ALoneLeaderIsKilledByACrowdButALeaderWithUnitsIsNot()
+        {
+            var player = Round();
+            player.Execute("wait 9");
+            var me = Me();
+            var leader = Rivals().First(p => p.Count > 1 && p.Count < me.Count);
+            Touch(player, leader, me);
+            Assert.False(leader.IsDead);
+
+            var lone = Rivals().OrderBy(p => p.Count).First();
+            foreach (var unit in UnitsOf(lone))
+                Touch(player, unit, me);
+            Assert.Equal(1, lone.Count);
+            Touch(player, lone, me);
+            Assert.True(lone.IsDead);
+            Assert.Equal(1, Long("longs.kills.session"));
+            var screen = player.Screen();
+            Assert.Contains("WindowInformer/informerTopText: text \"caption_you_kill\"", screen);
+            Assert.Contains($"WindowInformer/informerBottomText: text \"{lone.Nick}\"", screen);
+            Assert.Contains("WindowHUD/PanelKills/killsAmountText: text \"1\"", screen);
+            player.Execute("wait 3");
+            Assert.DoesNotContain("WindowInformer", player.Screen());
+            Assert.Contains("WindowHUD/PanelTimer", player.Screen());
+        }
+
+        [Fact]
+        public void MyLoneLeaderKilledShowsTheKilledScreenThatPaysItsPlaceAndReturnsToTheLobby()
+        {
+            var player = Round();
+            player.Execute("wait 9");
+            var me = Me();
+            var killer = Rivals().OrderByDescending(p => p.Count).First();
+            foreach (var unit in UnitsOf(me))
+                Touch(player, unit, killer);
+            Assert.Equal(1, me.Count);
+            Touch(player, me, UnitsOf(killer)[0]);
+            Assert.True(me.IsDead);
+            var screen = player.Screen();
+            Assert.Contains($"WindowOwnKilled/killerNickNameText: text \"{killer.Nick}\"", screen);
+            Assert.Contains("WindowOwnKilled/rewardAmountText: text \"10\"", screen);
+
+            player.Execute("tap WindowOwnKilled/btnOk");
+            Assert.Equal(10, Resource("resources.experience").Value);
+            Assert.Contains("WindowMainMenu/btnPlay: button", player.Screen());
+        }
+
+        [Fact]
+        public void TheShieldOfTheRoundsStartKeepsALoneLeaderAliveAndItsUnitsUntilItEnds()
+        {
+            var player = Round();
+            var me = Me();
+            var lone = Rivals().First(p => p.Count == 1);
+            var smaller = Rivals().First(p => p.Count > 1 && p.Count < me.Count);
+            Assert.True(lone.Shield);
+            Assert.Contains("PanelBonuses/ItemTimeBonus(Clone)shield/icon: sprite bonuses.shield.icon", player.Screen());
+            Touch(player, lone, me);
+            Assert.False(lone.IsDead);
+            var theirs = UnitsOf(smaller)[0];
+            Touch(player, theirs, me);
+            Assert.Same(smaller.GetComponent<PController>(), theirs.AI.Owner);
+
+            player.Execute("wait 9");
+            Assert.False(lone.Shield);
+            Touch(player, lone, me);
+            Assert.True(lone.IsDead);
         }
     }
 }
