@@ -2,7 +2,7 @@ namespace CyreLor
 {
     public enum AIStatus
     {
-        Aggression,
-        Calmness
+        Calmness,
+        Aggression
     }
 }
