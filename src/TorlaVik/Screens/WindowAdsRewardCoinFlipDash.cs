@@ -6,7 +6,7 @@ namespace CyreLor
 {
     public class WindowVIPMergeGame : CyreLor.UI.Window
     {
-        [SerializeField] private string                purchaseId = "mergeship.purchases.vip";
+        [SerializeField] private string                purchaseId = "zalrarel.mergeship.purchases.vip";
         [SerializeField] private RectTransform          ctrLeftGiftPlacer;
         [SerializeField] private RectTransform          ctrMiddleGiftPlacer;
         [SerializeField] private RectTransform          ctrRightGiftPlacer;

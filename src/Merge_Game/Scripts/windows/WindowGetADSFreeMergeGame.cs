@@ -10,7 +10,7 @@ namespace CyreLor
 	public class WindowGetADSFreeMergeGame : Window
 	{
 		[SerializeField] [ATTRIBUTES.ReferenceSelector(ReferenceType.Purchases)]
-		private string purchaseId = "mergeship.purchases.adsremove";
+		private string purchaseId = "zalrarel.mergeship.purchases.adsremove";
 		[SerializeField] private Button buyButton;
 		[SerializeField] private TextMeshProUGUI buttonCaption;
 

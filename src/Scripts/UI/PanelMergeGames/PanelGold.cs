@@ -22,7 +22,7 @@ namespace CyreLor.UI
         private List<DataBonusSummary> summaries = new List<DataBonusSummary>();
 
         [SerializeField]
-        private string dataVipId = "azurgames.mergeship.purchases.vip";
+        private string dataVipId = "zalrarel.mergeship.purchases.vip";
 
         [SerializeField]
         private GameObject vipButton;

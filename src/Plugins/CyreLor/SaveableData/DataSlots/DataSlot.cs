@@ -116,6 +116,7 @@ namespace CyreLor
             base.Deserealize(data);
             UnitId = data.Extract<string>("unitId");
             State = (UnitState)data.Extract<long>("state");
+            BoxType = (UnitBoxType)data.Extract<long>("boxType");
             LastEarnedTS = data.Extract<double>("lastEarnedTS");
             if (UnitId.IsNullOrEmpty() && State == UnitState.Busy)
             {
@@ -129,6 +130,7 @@ namespace CyreLor
 
             dict["unitId"] = UnitId;
             dict["state"] = State;
+            dict["boxType"] = BoxType;
             dict["lastEarnedTS"] = LastEarnedTS;
 
             return dict;

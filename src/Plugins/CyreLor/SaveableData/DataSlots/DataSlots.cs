@@ -77,8 +77,9 @@ namespace CyreLor
                     if (Reference.OffLineEarningGemsPrice.Pay(payer))
                     {
                         OfflineEarning(3);
+                        return true;
                     };
-                    return true;
+                    break;
             }
 
             return false;

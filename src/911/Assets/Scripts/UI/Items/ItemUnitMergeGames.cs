@@ -26,7 +26,7 @@ namespace CyreLor.UI
         [SerializeField] private RateUsHelperMergeGames rateUsHelper;
         [SerializeField] private Transform effectParent;
         [SerializeField] private List<long> levelsOffer = new List<long>() { 10, 20, 28, 35, 40, 45 };
-        [SerializeField] private string dataVipId = "zalrarel.mergeship.puchases.vip";
+        [SerializeField] private string dataVipId = "zalrarel.mergeship.purchases.vip";
         [SerializeField, SoundMixerSelector(SoundMixer.UI)] private int soundMerge = 1;
         [SerializeField, EffectSelector] private int effectMerge = 1;
         [SerializeField, EffectSelector] private int effectMergeHighlighter = 13;
