@@ -19,7 +19,7 @@ namespace CyreLor
 
             this.bonus = parameters.Get<DataPermanentBonus>(0);
             
-            this.bonusGrade = this.bonus.CurrentGrade;
+            this.bonusGrade = this.bonus?.CurrentGrade;
 
             if (this.bonusGrade != null)
             {

@@ -62,10 +62,11 @@ namespace CyreLor.UI
 
 		private void OnClaimClick()
 		{
+			var reward = curGrade.Reward;
 			if (quest.Collect(Payer))
 			{
 				StaticType.Sounds.Instance<ISounds>().Play(soundClaim);
-				StaticType.UI.Reaction(Message.SetPage, Page.CongratulatePrice, Page.Quests, curGrade.Reward);
+				StaticType.UI.Reaction(Message.SetPage, Page.CongratulatePrice, Page.Quests, reward);
 				UpdateItem();
 			}
 		}
