@@ -6,6 +6,7 @@ namespace CyreLor
         [SerializeField] private ReferenceLevels levels;
         [SerializeField] private ReferenceUnitsSplat units;
         [SerializeField] private ReferenceRewardsWeight levelObjects;
+        [SerializeField] private ReferencePurchases purchases;
 
         
         public override T GetRefs<T>(ReferenceType type)
@@ -16,6 +17,8 @@ namespace CyreLor
                     return levels as T;
                 case ReferenceType.Units:
                     return units as T;
+                case ReferenceType.Purchases:
+                    return purchases as T;
             }
             return base.GetRefs<T>(type);
         }

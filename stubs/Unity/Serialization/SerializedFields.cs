@@ -44,6 +44,8 @@ namespace UnityEngine
         {
             if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type))
                 return true;
+            if (type.Assembly == typeof(object).Assembly) // the runtime's own classes (Dictionary, HashSet...): Unity never serializes them
+                return false;
             if (type.IsInterface || type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && !type.IsDefined(typeof(SerializableAttribute), false))
                 return false;
             return type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type);

@@ -5,6 +5,11 @@ namespace CyreLor.UI.SPLAT
 {
 	public class WindowLevels : WindowCollection
 	{
+		protected override void AfterShow(params object[] parameters)
+		{
+			base.AfterShow(parameters);
+			UpdateAll();
+		}
 	}
 
 }

@@ -119,6 +119,7 @@ namespace CyreLor
             }
             currentLevel = Instantiate(lvlPrefab);
             currentLevel.GameController = this;
+            currentLevel.Init();
             yield return null;
             if (currentUnit == null)
             {

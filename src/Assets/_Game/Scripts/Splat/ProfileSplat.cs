@@ -7,11 +7,13 @@ namespace CyreLor
     {
         private DataLevels levels = new DataLevels();
         private DataUnitsSplat units = new DataUnitsSplat();
+        private DataPurchases purchases = new DataPurchases();
         protected override List<DataCollection> GetCollections()
         {
             List<DataCollection> collections = base.GetCollections();
             collections.Add(levels);
             collections.Add(units);
+            collections.Add(purchases);
             return collections;
         }
         public override void Deserealize(Dictionary<string, object> data)
@@ -20,6 +22,7 @@ namespace CyreLor
 
             levels.Load("levels", data);
             units.Load("units", data);
+            purchases.Load("purchases", data);
 
             Loaded();
         }
@@ -28,6 +31,7 @@ namespace CyreLor
             Dictionary<string, object> data = base.Serialize();
             data["levels"] = levels.Serialize();
             data["units"] = units.Serialize();
+            data["purchases"] = purchases.Serialize();
             return data;
         }
 
@@ -39,6 +43,8 @@ namespace CyreLor
                     return levels as T;
                 case ReferenceType.Units:
                     return units as T;
+                case ReferenceType.Purchases:
+                    return purchases as T;
                 default:
                     return base.GetDatas<T>(type);
             }
