@@ -30,6 +30,7 @@ namespace CyreLor
             services.AddComponent<TweenAnimation>();
             services.AddComponent<TweenAnimationDOTween>();
             services.AddComponent<VibrationSystem>();
+            services.AddComponent<Effects>();
 
             Load("Scene/References");
             Load("UI/UIMain");

@@ -19,7 +19,7 @@ namespace CyreLor
             {
                 if (this.Current - 1 > this.Items.Count - 1)
                 {
-                    Int32 index = 20 + (Int32)((this.Current - 1) % (this.Items.Count - 1 - 20));
+                    Int32 index = this.Reference.StartCycle + (Int32)((this.Current - 1) % (this.Items.Count - 1 - this.Reference.StartCycle));
                     return (DataLevel)this.Items[index];
                 }
 
