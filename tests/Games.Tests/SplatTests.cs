@@ -124,6 +124,10 @@ namespace Games.Tests
             player.Execute("wait 3");
             Assert.Equal(Page.Result, Page);
             Assert.Equal(1, Levels.Current);
+
+            player.Execute("tap buttonNext");
+            player.Execute("tap btnPlay"); // the next level waits its fifteen seconds again
+            Assert.Contains("WindowGameMode/buttonSkip: button (disabled)", player.Screen());
         }
 
         [Fact]

@@ -22,6 +22,7 @@ namespace CyreLor.UI.SPLAT
 
 			buttonSkip.transform.StopAllTweens();
 			buttonSkip.transform.localPosition = startPosition.localPosition;
+			buttonSkip.interactable = false;
 
 			StartCoroutine(Timer());
 		}
