@@ -31,7 +31,7 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0";
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string OpenedURL { get; private set; }
-        public static bool QuitRequested { get; private set; }
+        public static bool QuitRequested { get; internal set; }
 
         // UNITY_PERSISTENT_DATA_PATH sets it, so that tests and runs each keep their own saves.
         public static string persistentDataPath

@@ -146,7 +146,7 @@ namespace UnityEngine
             if (go.isAsset || go.activeInHierarchy == wasActive)
                 return;
             if (wasActive)
-                Deactivate(go);
+                Deactivate(go, true);
             else
                 Activate(go);
         }
@@ -162,9 +162,10 @@ namespace UnityEngine
                 Activate(child.gameObject);
         }
 
-        private static void Deactivate(GameObject go)
+        // The object that was set inactive itself, then those of its children that were active.
+        private static void Deactivate(GameObject go, bool setInactive = false)
         {
-            if (!go.activeSelf)
+            if (!go.activeSelf && !setInactive)
                 return;
             foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
             {

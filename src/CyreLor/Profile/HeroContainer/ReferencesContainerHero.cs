@@ -22,6 +22,9 @@ namespace CyreLor
         [SerializeField]
         private ReferenceTowersHero towers;
 
+        [SerializeField]
+        private ReferencePurchases purchases;
+
         public override T GetRefs<T>(ReferenceType type)
         {
             switch (type)
@@ -40,6 +43,8 @@ namespace CyreLor
                     return counterRewards as T;
                 case ReferenceType.Towers:
                     return towers as T;
+                case ReferenceType.Purchases:
+                    return purchases as T;
             }
         }
     }

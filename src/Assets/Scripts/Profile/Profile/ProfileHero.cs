@@ -14,6 +14,31 @@ namespace CyreLor
 
         private DataRewardsCounter counterRewards = new DataRewardsCounter();
 
+        private DataPurchases purchases = new DataPurchases();
+
+        protected override void Start()
+        {
+            StaticType.UI.AddSubscriber(this);
+            base.Start();
+        }
+
+        public override void Reaction(Message message, params object[] parameters)
+        {
+            base.Reaction(message, parameters);
+            switch (message)
+            {
+                case Message.AddMoney:
+                    GetDatas<DataResources>(ReferenceType.Resources).GetItem<DataResource>("resources.gold").Increment();
+                    break;
+                case Message.SelectItem:
+                    if (parameters.Get<ReferenceType>(0) == ReferenceType.Seasons)
+                    {
+                        seasons.TrySetCurrent((int)parameters.Get<long>(0));
+                    }
+                    break;
+            }
+        }
+
         protected override List<DataCollection> GetCollections()
         {
             List<DataCollection> list = base.GetCollections();
@@ -22,6 +47,7 @@ namespace CyreLor
             list.Add(seasons);
             list.Add(towers);
             list.Add(counterRewards);
+            list.Add(purchases);
             return list;
         }
 
@@ -41,6 +67,8 @@ namespace CyreLor
                     return towers as T;
                 case ReferenceType.RewardsCounter:
                     return counterRewards as T;
+                case ReferenceType.Purchases:
+                    return purchases as T;
             }
         }
 
@@ -52,6 +80,7 @@ namespace CyreLor
             dictionary["seasons"] = seasons.Serialize();
             dictionary["towers"] = towers.Serialize();
             dictionary["counterRewards"] = counterRewards.Serialize();
+            dictionary["purchases"] = purchases.Serialize();
             return dictionary;
         }
 
@@ -63,6 +92,7 @@ namespace CyreLor
             seasons.Load("seasons", data);
             towers.Load("towers", data);
             counterRewards.Load("counterRewards", data);
+            purchases.Load("purchases", data);
             Event(Message.ProfileLoaded);
         }
     }

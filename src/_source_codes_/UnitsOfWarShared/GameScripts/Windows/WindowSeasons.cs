@@ -72,7 +72,7 @@ namespace CyreLor.CROWD
 
         private void OnBuyClick()
         {
-            seasons.Current.DataPurchase.Buy();
+            selectedSeason.DataPurchase.Buy();
             UpdateData();
         }
 

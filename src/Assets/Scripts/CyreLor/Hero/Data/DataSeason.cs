@@ -63,6 +63,7 @@ namespace CyreLor
         public DataSeason(string id, IReference reference) : base(id, reference)
         {
             Current = Reference.IsDefault;
+            Bought = Reference.IsDefault;
         }
 
         public DataSeason(Dictionary<string, object> data) : base(data)

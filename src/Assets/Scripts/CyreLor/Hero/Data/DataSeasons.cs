@@ -64,7 +64,7 @@ namespace CyreLor
             
             if (season != null && season.Bought)
             {
-                season.SetCurrent(true);
+                Current = season;
             }
         }
     }

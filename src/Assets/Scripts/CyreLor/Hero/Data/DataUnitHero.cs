@@ -21,6 +21,7 @@ namespace CyreLor
 
         public override bool Reward(IPrice price, IPayer payer, long count = 1)
         {
+            bought = true;
             Send();
             return base.Reward(price, payer, count);
         }
