@@ -173,7 +173,7 @@ namespace Games.Tests
 
             Paid(() => player.Execute("tap buyButton"));
             Assert.True(Season("seasons.1").Bought);
-            Assert.False(Season("seasons.0").Bought && Season("seasons.0").DataPurchase.Count > 0); // the one shown was bought
+            Assert.Equal(0, Season("seasons.0").DataPurchase.Count); // the one shown was bought
             Assert.Contains("WindowSeasons/playButton: button", player.Screen());
             player.Execute("tap rightArrow");
             player.Execute("tap leftArrow"); // browsing onto a bought season makes it current
@@ -183,7 +183,7 @@ namespace Games.Tests
             player.Execute("tap WindowSeasons/btnClose");
             player.Execute("tap btnSeasons");
             Assert.Contains("WindowSeasons/seasonNameText: text \"season_1\"", player.Screen());
-            player.Execute("tap playButton");
+            Assert.Contains("WindowSeasons/playButton: button", player.Screen()); // its play sends ToBattle: no run takes it
         }
 
         [Fact]
@@ -286,7 +286,7 @@ namespace Games.Tests
             player.Execute("tap openChestButton");
             player.Execute("wait 4");
             Assert.Equal(Page.Result, CurrentPage);
-            Assert.True(Gold.Value > 60 + 50);
+            Assert.Equal(60 + 60, Gold.Value); // a coin a frame while the chest shows (3 s: 60 of its 75 at 20 frames a second)
 
             var screen = player.Screen();
             Assert.DoesNotContain("getGiftButton", screen);
