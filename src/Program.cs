@@ -11,7 +11,8 @@ namespace CyreLor
         public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
         {
             ["farm"] = FARM.StartFarm.Create,
-            ["splat"] = StartSplat.Create
+            ["splat"] = StartSplat.Create,
+            ["hero"] = HERO.StartHero.Create
         };
 
         public static int Main(string[] args)
