@@ -11,6 +11,8 @@ namespace CyreLor
         public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
         {
             ["farm"] = FARM.StartFarm.Create,
+            ["splat"] = StartSplat.Create,
+            ["hero"] = HERO.StartHero.Create,
             ["mergeship"] = StartMergeShip.Create
         };
 
