@@ -11,7 +11,10 @@ namespace CyreLor
         public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
         {
             ["farm"] = FARM.StartFarm.Create,
-            ["crowd"] = CROWD.StartCrowd.Create
+            ["crowd"] = CROWD.StartCrowd.Create,
+            ["splat"] = StartSplat.Create,
+            ["hero"] = HERO.StartHero.Create,
+            ["mergeship"] = StartMergeShip.Create
         };
 
         public static int Main(string[] args)

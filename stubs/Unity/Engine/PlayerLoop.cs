@@ -151,7 +151,7 @@ namespace UnityEngine
             if (go.isAsset || go.activeInHierarchy == wasActive)
                 return;
             if (wasActive)
-                Deactivate(go);
+                Deactivate(go, true);
             else
                 Activate(go);
         }
@@ -167,9 +167,11 @@ namespace UnityEngine
                 Activate(child.gameObject);
         }
 
-        // The object itself (just deactivated, or destroyed) and its children that were active themselves.
-        private static void Deactivate(GameObject go)
+        // The object that was set inactive itself, then those of its children that were active.
+        private static void Deactivate(GameObject go, bool setInactive = false)
         {
+            if (!go.activeSelf && !setInactive)
+                return;
             foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (mb.awoken && mb.enabled && !mb.destroyed)

@@ -26,6 +26,7 @@ namespace UnityStandIn
         {
             PlayerLoop.Reset();
             ScreenExtras = null;
+            Application.QuitRequested = false;
             createScene();
             PlayerLoop.Frame();
         }
@@ -33,7 +34,7 @@ namespace UnityStandIn
         public void Run(TextReader input, TextWriter output)
         {
             string line;
-            while (!Quit && (line = input.ReadLine()) != null)
+            while (!Quit && !Application.QuitRequested && (line = input.ReadLine()) != null)
             {
                 var result = Execute(line);
                 if (result.Length > 0)
@@ -78,14 +79,14 @@ namespace UnityStandIn
         private static float Seconds(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
         // The first active object with that name, or at that path ("WindowShop/btnBuy"), depth-first from the roots;
-        // "name#2" is the second such object.
+        // "#n" at the end takes the n-th match instead (copies of one item: "ItemCube(Clone)/toggle#2").
         public static GameObject Find(string nameOrPath)
         {
-            var nth = 1;
             var hash = nameOrPath.LastIndexOf('#');
-            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out var n))
+            var skip = 0;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out var n) && n > 0)
             {
-                nth = n;
+                skip = n - 1;
                 nameOrPath = nameOrPath.Substring(0, hash);
             }
             var parts = nameOrPath.Split('/');
@@ -100,7 +101,7 @@ namespace UnityStandIn
                     t = t.parent;
                     matches = t != null && t.gameObject.name == parts[i];
                 }
-                if (matches && --nth == 0)
+                if (matches && skip-- == 0)
                     return go;
             }
             return null;
