@@ -61,8 +61,9 @@ namespace CyreLor.CROWD
                 yield return $"crowd: {me.Count}, place {me.Position}" + (me.IsDead ? ", dead" : "") + (me.Shield ? ", shield" : "");
                 yield return "top 3: " + string.Join(", ", players.Where(p => !p.IsDead).OrderByDescending(p => p.Count).Take(3).Select(p => $"{p.Nick} {p.Count}"));
                 var bonus = StaticType.GameManager.Instance<IGameManager>().GetNearBonus(me.transform.position);
+                var to = bonus == null ? Vector3.zero : bonus.transform.position - me.transform.position;
                 if (bonus != null)
-                    yield return $"nearest bonus: {bonus.name.Replace("(Clone)", "")} at {Vector3.Distance(bonus.transform.position, me.transform.position):0} m";
+                    yield return $"nearest bonus: {bonus.name.Replace("(Clone)", "")} at {to.magnitude:0} m (x {to.x:+0;-0;0}, z {to.z:+0;-0;0})";
             }
             else
             {
