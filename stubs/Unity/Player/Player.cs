@@ -77,9 +77,15 @@ namespace UnityStandIn
 
         private static float Seconds(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-        // The first active object with that name, or at that path ("WindowShop/btnBuy"), depth-first from the roots.
+        // The first active object with that name, or at that path ("WindowShop/btnBuy"), depth-first from the roots;
+        // "<name or path>#N" names the Nth match.
         public static GameObject Find(string nameOrPath)
         {
+            var hash = nameOrPath.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out var nth) && nth > 0)
+                nameOrPath = nameOrPath.Substring(0, hash);
+            else
+                nth = 1;
             var parts = nameOrPath.Split('/');
             foreach (var go in Active())
             {
@@ -92,7 +98,7 @@ namespace UnityStandIn
                     t = t.parent;
                     matches = t != null && t.gameObject.name == parts[i];
                 }
-                if (matches)
+                if (matches && --nth == 0)
                     return go;
             }
             return null;

@@ -134,6 +134,7 @@ namespace CyreLor.FARM
         public Action OnIncomeIncreased { get; set; }
 
         private double additionalProfits;
+        private double incomeCoeff = 1; // MultiplyCurrentIncomeTemporarily's: UpdateIncome keeps it
         private long seedsCount_lastCollecting;
 
 	    private DataResource gold;
@@ -210,7 +211,7 @@ namespace CyreLor.FARM
 
             var incomeReadyBefore = incomeReady;
 
-            incomeReady = GetIncomeForCustomIntervalsNumber(intervalsPassed + (Automation && notAutomatedIntervalCompleted ? 1 : 0));
+            incomeReady = GetIncomeForCustomIntervalsNumber(intervalsPassed + (Automation && notAutomatedIntervalCompleted ? 1 : 0)) * incomeCoeff;
 
 		    if (incomeReady > incomeReadyBefore)
                 OnIncomeIncreased?.Invoke();
@@ -481,6 +482,7 @@ namespace CyreLor.FARM
 	    {
 	        double inc = incomeReady;
 
+	        incomeCoeff *= coeff;
 	        incomeReady = IncomeReady * coeff - additionalProfits;
 
             if (IncomeReady != inc)

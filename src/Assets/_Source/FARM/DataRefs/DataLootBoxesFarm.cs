@@ -51,6 +51,7 @@ namespace CyreLor.FARM
 			if (!golden)
 			{
 				bought++;
+				ExtensionsBase.GetData<DataAction>(ReferenceType.Actions, "actions.lootBox.single").Reference.Price.Amount = CurrentPrice; // before Send: the items shown follow the new price
 			}
 			RBoxes.Increment(1);
 			Send();

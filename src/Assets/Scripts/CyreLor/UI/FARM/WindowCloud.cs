@@ -56,6 +56,7 @@ namespace CyreLor.UI
             }
             else
             {
+                if (bonusActiveRain) { bonusActiveRain = false; bonusRain.Send(); } // the rain ran out: its listeners learn it
                 bonusActiveRain = false;
                 cloudTimeIcon.gameObject.SetActive(false);
             }

@@ -29,7 +29,7 @@ namespace CyreLor.UI
             {
                 foreach (var item in items)
                 {
-                    item.Initialize();
+                    item.Initialize(items.IndexOf(item));
                 }
             }
         }
