@@ -80,6 +80,7 @@ namespace Games.Tests
         {
             var player = Garden();
             Assert.False(Slot(0).IsFilled);
+            Assert.Contains("Slot_0/startPriceLabel: text \"0\"", player.Screen()); // the first bed is free: a season starts at 0 gold
             player.Execute("tap Slot_0");
             player.Execute("wait 1");
             Assert.Contains("WindowPickPlant/itemsParent/ItemPickPlant(Clone)/button", player.Screen());
@@ -87,7 +88,16 @@ namespace Games.Tests
             player.Execute("wait 1");
             Assert.True(Slot(0).IsFilled);
             Assert.Equal(1, Slot(0).SeedsCount);
-            Assert.Equal(90, Resource("resources.gold").Value);
+            Assert.Equal(100, Resource("resources.gold").Value);
+
+            Resource("resources.gold").Increment(100);
+            player.Execute("wait 0.1");
+            player.Execute("tap Slot_1");
+            player.Execute("wait 1");
+            player.Execute("tap ItemPickPlant(Clone)/button");
+            player.Execute("wait 1");
+            Assert.True(Slot(1).IsFilled);
+            Assert.Equal(0, Resource("resources.gold").Value); // slot.1: 200
         }
 
         [Fact]
@@ -124,13 +134,13 @@ namespace Games.Tests
             player.Execute("tap Slot_0");
             player.Execute("wait 1");
             Assert.Equal(2, slot.SeedsCount);
-            Assert.Equal(85, Resource("resources.gold").Value);
+            Assert.Equal(95, Resource("resources.gold").Value);
             player.Execute("tap pcmModeButton"); // 10x: up to the next ten
             player.Execute("wait 1");
             player.Execute("tap Slot_0");
             player.Execute("wait 1");
             Assert.Equal(10, slot.SeedsCount);
-            Assert.True(Resource("resources.gold").Value < 85);
+            Assert.True(Resource("resources.gold").Value < 95);
             Assert.Equal(2 * perPlant, slot.IncomeValue / slot.SeedsCount); // 10 plants: profit x2
         }
     
@@ -143,12 +153,46 @@ namespace Games.Tests
             var player = Planted();
             player.Execute("tap btnShop");
             player.Execute("wait 1");
-            Assert.Contains("WindowShopFarm/tab4/items/Item_0/price: text \"50\"", player.Screen());
+            Assert.Contains("WindowShopFarm/items4/Item_0/price: text \"50\"", player.Screen());
+            Assert.DoesNotContain("WindowShopFarm/tabs", player.Screen()); // the tabs show from the tutorial's step 9
             player.Execute("tap Item_0/button"); // the cheapest: slot.0's delivery, grade 1 (+5 plants)
             player.Execute("wait 1");
             Assert.Equal(1, Bonus("pBonus.slot.delivery.0").Grade);
             Assert.Equal(6, Slot(0).SeedsCount);
-            Assert.Equal(40, Resource("resources.gold").Value);
+            Assert.Equal(50, Resource("resources.gold").Value);
+        }
+
+        [Fact]
+        public void F5_ShopTabsShowOnePageAtATimeAndTheSeedsTabBuysForSeeds()
+        {
+            var player = GardenAfterTutorial();
+            player.Execute("tap Slot_0");
+            player.Execute("wait 1");
+            player.Execute("tap ItemPickPlant(Clone)/button");
+            player.Execute("wait 1");
+            var income = Slot(0).IncomeValue;
+            Resource("resources.seeds").Increment(10);
+            player.Execute("tap btnShop");
+            player.Execute("wait 1");
+            player.Execute("tap tab3"); // seeds
+            player.Execute("wait 1");
+            var screen = player.Screen();
+            Assert.Contains("WindowShopFarm/tabs/tab3: toggle on", screen);
+            Assert.Contains("WindowShopFarm/tabs/tab4: toggle off", screen);
+            Assert.DoesNotContain("WindowShopFarm/items4", screen);
+            Assert.Contains("WindowShopFarm/items3/Item_1/text: text \"Wheat: profit 2X\"", screen);
+            player.Execute("tap items3/Item_1/button"); // slot.0's seeds fertilizer, 10 seeds
+            player.Execute("wait 1");
+            Assert.Equal(1, Bonus("pBonus.slot.profits.seeds.0").Grade);
+            Assert.Equal(0, Resource("resources.seeds").Value);
+            Assert.Equal(2 * income, Slot(0).IncomeValue);
+            player.Execute("tap tab2"); // home
+            player.Execute("wait 1");
+            screen = player.Screen();
+            Assert.Contains("WindowShopFarm/tabs/tab2: toggle on", screen);
+            Assert.Contains("WindowShopFarm/tabs/tab3: toggle off", screen);
+            Assert.DoesNotContain("WindowShopFarm/items3", screen);
+            Assert.Contains("WindowShopFarm/items2/Item_0/button", screen);
         }
     
 
@@ -161,9 +205,9 @@ namespace Games.Tests
             player.Execute("tap gemsButton");
             player.Execute("wait 1");
             var screen = player.Screen();
-            Assert.Contains("WindowShopFarm/tab0/items/Item_0/button", screen);
+            Assert.Contains("WindowShopFarm/items0/Item_0/button", screen);
             var gems = Resource("resources.gems").Value;
-            player.Execute("tap WindowShopFarm/tab0/items/Item_0/button"); // timeWarps.2hours, 20 gems
+            player.Execute("tap WindowShopFarm/items0/Item_0/button"); // timeWarps.2hours, 20 gems
             player.Execute("wait 1");
             Assert.Contains("WindowPurchaseConfirm/btnAction", player.Screen());
             Assert.Equal(gems, Resource("resources.gems").Value);
@@ -177,14 +221,14 @@ namespace Games.Tests
         [Fact]
         public void F7_GemPackForMoneyIsUnpaidAndGrantsNothing()
         {
-            var player = Garden();
+            var player = GardenAfterTutorial();
             player.Execute("tap btnShop");
             player.Execute("wait 1");
             player.Execute("tap tab1"); // the money tab
             player.Execute("wait 1");
-            Assert.Contains("WindowShopFarm/tab1/items/Item_0/price: text \"$0.99\"", player.Screen());
+            Assert.Contains("WindowShopFarm/items1/Item_0/price: text \"$0.99\"", player.Screen());
             var gems = Resource("resources.gems").Value;
-            player.Execute("tap WindowShopFarm/tab1/items/Item_0/button");
+            player.Execute("tap WindowShopFarm/items1/Item_0/button");
             player.Execute("wait 1");
             Assert.Equal(gems, Resource("resources.gems").Value);
         }
@@ -209,12 +253,28 @@ namespace Games.Tests
             player.Execute("wait 2");
             Assert.Equal(50, Resource("resources.gold").Value);
             Assert.NotEqual(plants, PlantsState()); // a plant got a part
-            Assert.Contains("WindowCrops/textUnlock", player.Screen());
+            var screen = player.Screen();
+            Assert.Contains("WindowCrops/textUnlock", screen);
+            Assert.Contains("boxesPanel/ItemShop(Clone)/price: text \"150\"", screen); // the next box costs 3 times more
+            Assert.Contains("boxesPanel/ItemShop(Clone)/button: button (disabled)", screen); // and 50 gold is short
+            Assert.DoesNotContain("btnCheat", screen);
+            plants = PlantsState();
+            player.Execute("tap ItemShop(Clone)/button");
+            player.Execute("wait 2");
+            Assert.Equal(plants, PlantsState());
+            var gems = Resource("resources.gems").Value;
+            player.Execute("tap ItemShop(Clone)/button#2"); // the common box, 20 gems: the player owns it
+            player.Execute("wait 2");
+            Assert.Equal(gems - 20, Resource("resources.gems").Value);
+            Assert.Contains("boxesPanel/ItemShop(Clone)/price: text \"Free\"", player.Screen());
+            player.Execute("tap ItemShop(Clone)/button"); // open it
+            player.Execute("wait 2");
+            Assert.NotEqual(plants, PlantsState());
             player.Execute("tap unlockGOButton");
             player.Execute("wait 1");
             player.Execute("tap btnInfo");
             player.Execute("wait 1");
-            var screen = player.Screen();
+            screen = player.Screen();
             Assert.Contains("WindowLootBoxesInfo/commonValue0: text \"60%\"", screen);
             Assert.Contains("WindowLootBoxesInfo/goldenValue3: text \"10%\"", screen);
         }
@@ -257,7 +317,7 @@ namespace Games.Tests
                     player.Execute($"tap Slot_{i}");
                     player.Execute("wait 0.3");
                 }
-            player.Execute("wait 2"); // the cart leaves: the next-season page
+            player.Execute("wait 3"); // the cart leaves: the next-season page
             Assert.Equal(Page.NextSeason, StaticType.UI.Instance<IUI>().CurrentPage);
             Assert.Contains("WindowNextSeason/value4: text \"+8\"", player.Screen());
             player.Execute("tap WindowNextSeason/btnMarket");
@@ -269,6 +329,42 @@ namespace Games.Tests
                 Assert.False(Slot(i).IsFilled);
             Assert.Equal(Page.NextSeasonBonus, StaticType.UI.Instance<IUI>().CurrentPage);
             Assert.Contains("WindowNewSeasonBonus", player.Screen());
+            player.Execute("tap WindowNewSeasonBonus/btnClose");
+            player.Execute("wait 1");
+            player.Execute("tap Slot_0"); // the new season starts: the first bed is free
+            player.Execute("wait 1");
+            player.Execute("tap ItemPickPlant(Clone)/button");
+            player.Execute("wait 1");
+            Assert.True(Slot(0).IsFilled);
+        }
+
+        [Fact]
+        public void X2_RateUsAsksOnTheSixthBedThenTakesTheStarsAndOk()
+        {
+            var player = GardenAfterTutorial();
+            ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Set(false);
+            for (var i = 0; i < 6; i++)
+            {
+                player.Execute($"tap Slot_{i}");
+                player.Execute("wait 1");
+                player.Execute("tap ItemPickPlant(Clone)/button");
+                player.Execute("wait 1");
+            }
+            Assert.Equal(Page.RateUs, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.DoesNotContain("WindowRateUs/star1/on", player.Screen());
+            player.Execute("tap star4");
+            player.Execute("wait 1");
+            var screen = player.Screen();
+            Assert.Contains("WindowRateUs/star4/on: sprite star", screen);
+            Assert.DoesNotContain("WindowRateUs/star5/on", screen);
+            player.Execute("tap star2"); // fewer
+            player.Execute("wait 1");
+            Assert.DoesNotContain("WindowRateUs/star3/on", player.Screen());
+            player.Execute("tap btnOk");
+            player.Execute("wait 2");
+            Assert.True(ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Value);
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowGarden/slotsParent/Slot_0", player.Screen());
         }
         [Fact]
         public void F10_RainMultipliesEarningsAndSunDoublesReadyIncome()
@@ -283,6 +379,11 @@ namespace Games.Tests
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
             Assert.Equal(2 * income, slot.IncomeValue); // rain: Earning 1, x2
             Assert.Equal(1, Resource("resources.rainActivated").Value);
+            Assert.Contains($"slot.0: plants.0.0 x1, income {2 * income}", player.Screen());
+            ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.rain").EndTS -= 301; // the rain's 5 minutes are over
+            player.Execute("wait 2");
+            Assert.Contains($"slot.0: plants.0.0 x1, income {income} ", player.Screen());
+            Assert.DoesNotContain("audio: rain", player.Screen());
 
             slot.LastCollectedTS -= slot.IncomeInterval + 1;
             player.Execute("wait 1");
@@ -290,17 +391,16 @@ namespace Games.Tests
             Assert.True(ready > 0);
             player.Execute("tap btnSun");
             player.Execute("wait 1");
-            var doubled = 0.0;
-            slot.OnIncomeIncreased += () => doubled = Math.Max(doubled, slot.IncomeReady);
             player.Execute("tap WindowBonusSun/btnAction");
             player.Execute("wait 3"); // the ad
             Assert.Equal(Page.Sun, StaticType.UI.Instance<IUI>().CurrentPage);
-            Assert.Equal(2 * ready, doubled); // the sun doubles the ready income
+            Assert.Contains($"Slot_0/incomeLabel: text \"{2 * ready}\"", player.Screen()); // the sun doubles the ready income
             var gold = Resource("resources.gold").Value;
             player.Execute("tap Slot_0"); // collected in the sun
             player.Execute("wait 1");
             var earned = Resource("resources.gold").Value - gold;
-            Assert.True(earned > 0);
+            Assert.Equal(2 * ready, earned);
+            Assert.DoesNotContain(PlayerLoop.Errors, e => e.Contains("Coroutine") || e.Contains("Resource ID"));
             ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.sun").EndTS -= 61; // the sun's minute is over
             player.Execute("wait 3");
             Assert.Equal(Page.SunResult, StaticType.UI.Instance<IUI>().CurrentPage);
@@ -313,13 +413,13 @@ namespace Games.Tests
             player.Execute("tap btnDaily");
             player.Execute("wait 1");
             Assert.Equal(Page.DailyBonus, StaticType.UI.Instance<IUI>().CurrentPage);
-            Assert.Contains("WindowDaily/textButton: text \"daily_button_claim\"", player.Screen());
+            Assert.Contains("WindowDaily/textButton: text \"Claim\"", player.Screen());
             var gems = Resource("resources.gems").Value;
             player.Execute("tap WindowDaily/btnClaim");
             player.Execute("wait 1");
             Assert.Equal(gems + 5, Resource("resources.gems").Value); // day 1: 5 gems
             Assert.Equal(1, ReferenceType.RewardsCounter.GetData<DataRewardCounter>("rewards.counter.daily").Counter);
-            Assert.Contains("WindowDaily/textButton: text \"daily_button_tomorrow\"", player.Screen());
+            Assert.Contains("WindowDaily/textButton: text \"Come back tomorrow\"", player.Screen());
             Assert.Contains("WindowDaily/btnClaim: button (disabled)", player.Screen());
         }
         [Fact]
@@ -339,14 +439,20 @@ namespace Games.Tests
             Resource("resources.time.chainAds").Increment(-2 * 10800 - 1); // the chain's time has run
             player.Execute("wait 1");
             Assert.True(Farm().ChainAdsRewardReady);
-            Assert.Contains("WindowChain/textButton: text \"chain_button_reward\"", player.Screen());
+            Assert.Contains("WindowChain/textButton: text \"Collect\"", player.Screen());
             var gems = Resource("resources.gems").Value;
             player.Execute("tap WindowChain/buttonAction"); // the rewards of the two steps: 5 gems and a box
             player.Execute("wait 1");
             Assert.Equal(gems + 5, Resource("resources.gems").Value);
             Assert.Equal(0, chain.Counter);
-            Assert.Contains("ItemPopup(Clone)/text: text \"popup_gems\"", player.Screen());
+            Assert.Contains("ItemPopup(Clone)/text: text \"+5 gems\"", player.Screen());
+            player.Execute("tap WindowChain/btnClose");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
         }
+        private static string[] QuestTexts(Player player) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(
+            player.Screen().Split('\n'), line => line.Contains("ItemQuest(Clone)/text: ")));
+
         [Fact]
         public void F13_QuestsFillTheirSlotsAndCollectOrChange()
         {
@@ -357,7 +463,23 @@ namespace Games.Tests
                 Assert.False(string.IsNullOrEmpty(id)); // the three slots filled
             player.Execute("tap WindowTopRight/btnQuests");
             player.Execute("wait 1");
+            player.Execute("tap WindowQuests/btnClose");
+            player.Execute("wait 1");
+            player.Execute("tap WindowTopRight/btnQuests"); // a second time: each item still shows its own quest
+            player.Execute("wait 1");
             Assert.Equal(Page.Quests, StaticType.UI.Instance<IUI>().CurrentPage);
+            var texts = QuestTexts(player);
+            Assert.Equal(3, texts.Length);
+            Assert.Equal(3, new System.Collections.Generic.HashSet<string>(texts).Count);
+
+            var second = quests.ActiveItems[1];
+            player.Execute("tap ItemQuest(Clone)/btnChange#2"); // change the second
+            player.Execute("wait 1");
+            Assert.Equal(QuestState.Collected, quests.GetItem<DataQuestFarm>(second).State);
+            var changed = QuestTexts(player);
+            Assert.Equal(texts[0], changed[0]);
+            Assert.EndsWith("text: text \"A new quest is coming\"", changed[1]);
+            Assert.Equal(texts[2], changed[2]);
 
             var first = quests.GetItem<DataQuestFarm>(quests.ActiveItems[0]);
             var resource = first.Reference.DataResource;
@@ -373,11 +495,6 @@ namespace Games.Tests
             Assert.Equal(experience, Resource("resources.experience").Value);
             Assert.True(Resource("resources.gems").Value >= gems); // (a rank up may add its own gems)
 
-            var second = quests.ActiveItems[1];
-            player.Execute("tap ItemQuest(Clone)/btnChange"); // change the second
-            player.Execute("wait 1");
-            Assert.Equal(QuestState.Collected, quests.GetItem<DataQuestFarm>(second).State);
-            Assert.Contains("ItemQuest(Clone)/text: text \"quests_new\"", player.Screen());
             Resource("resources.time.quest2").Increment(-1201); // the second slot's time has run
             player.Execute("wait 2");
             Assert.NotEqual(second, quests.ActiveItems[1]); // a new quest in its slot
@@ -398,6 +515,12 @@ namespace Games.Tests
             player.Execute("wait 7");
             Assert.Equal(Page.SiloReceived, StaticType.UI.Instance<IUI>().CurrentPage);
             player.Execute("tap WindowSiloReceive/btnAction");
+            player.Execute("wait 1");
+            player = Start(); // after a restart the silo holds nothing yet: its tap opens the silo's page
+            player.Execute("tap btnSilo");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Silo, StaticType.UI.Instance<IUI>().CurrentPage);
+            player.Execute("tap WindowSilo/btnClose");
             player.Execute("wait 1");
             var silos = ReferenceType.Silos.GetDatas<DataSilos>();
             Assert.True(silos.SiloReceived);
@@ -459,11 +582,11 @@ namespace Games.Tests
             Assert.Equal(Page.IdleResult, StaticType.UI.Instance<IUI>().CurrentPage);
             var ready = Farm().CurrentTotalReadyIncome;
             Assert.True(ready > 0);
-            Assert.Contains("WindowIdleResult/buttonText: text \"idleResult_double\"", player.Screen());
+            Assert.Contains("WindowIdleResult/buttonText: text \"Double it\"", player.Screen());
             player.Execute("tap WindowIdleResult/btnAction"); // double for an ad
             player.Execute("wait 3");
             Assert.InRange(Farm().CurrentTotalReadyIncome, 2 * ready, 2 * ready + Slot(0).IncomeValue); // (an interval may pass)
-            Assert.Contains("WindowIdleResult/buttonText: text \"idleResult_collect\"", player.Screen());
+            Assert.Contains("WindowIdleResult/buttonText: text \"Collect\"", player.Screen());
             player.Execute("tap WindowIdleResult/btnAction"); // collect: back to the garden
             player.Execute("wait 1");
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
@@ -483,7 +606,7 @@ namespace Games.Tests
             player.Execute("wait 1");
             Assert.Equal(Page.Stat, StaticType.UI.Instance<IUI>().CurrentPage);
             var screen = player.Screen();
-            Assert.Contains("WindowStat/label0: text \"stat_level\"", screen);
+            Assert.Contains("WindowStat/label0: text \"Level\"", screen);
             Assert.Contains("WindowStat/value0: text \"1\"", screen);
             Assert.Contains("WindowStat/value6: text \"9\"", screen); // opened plants
             player.Execute("tap WindowStat/btnClose");
@@ -528,6 +651,11 @@ namespace Games.Tests
             player.Execute("tap WindowSettingsFarm/btnLanguage");
             player.Execute("wait 1");
             Assert.Contains("WindowLanguage/list/buttonLanguage/text: text \"Inglés\"", player.Screen()); // translated
+            player.Execute("tap WindowLanguage/btnClose");
+            player.Execute("wait 1");
+            player.Execute("tap WindowSettingsFarm/btnClose");
+            player.Execute("wait 3");
+            Assert.Contains("WindowTutorial/text: text \"Toca la parcela vacía y siembra tu primer cultivo\"", player.Screen());
         }
     
 
@@ -538,7 +666,7 @@ namespace Games.Tests
             var tutorial = Farm().Tutorial;
             player.Execute("wait 3");
             Assert.Equal(0, tutorial.Step);
-            Assert.Contains("WindowTutorial/text: text \"tutorial_step_0\"", player.Screen());
+            Assert.Contains("WindowTutorial/text: text \"Tap the empty bed and plant your first crop\"", player.Screen());
             Assert.DoesNotContain("WindowBotLeft/modeButton", player.Screen()); // gated until step 1 is done
             player.Execute("tap Slot_0");
             player.Execute("wait 1");
@@ -546,7 +674,7 @@ namespace Games.Tests
             player.Execute("wait 5");
             Assert.Equal(2, tutorial.Step);
             Assert.Contains("WindowBotLeft/modeButton", player.Screen()); // unlocked
-            Assert.Contains("WindowTutorial/text: text \"tutorial_step_2\"", player.Screen());
+            Assert.Contains("WindowTutorial/text: text \"Tap the planting button to add plants\"", player.Screen());
             player.Execute("tap modeButton"); // step 2: Page.Plant
             player.Execute("wait 1");
             Assert.Equal(3, tutorial.Step);
@@ -555,10 +683,139 @@ namespace Games.Tests
             player.Execute("tap Slot_0"); // step 3: 10 plants in slot.0
             player.Execute("wait 1");
             Assert.Equal(4, tutorial.Step);
-            player.Execute("tap modeButton"); // step 4: back to Page.Base; step 5: 1 gold
+            Resource("resources.gold").Increment(200);
+            player.Execute("tap modeButton"); // step 4: back to Page.Base; step 5: 200 gold for the next bed
             player.Execute("wait 4");
             Assert.Equal(6, tutorial.Step);
-            Assert.Contains("WindowTutorial/text: text \"tutorial_step_6\"", player.Screen());
+            Assert.Contains("WindowTutorial/text: text \"Plant a crop in the next bed\"", player.Screen());
+        }
+
+        private static void Plant(Player player, int slot)
+        {
+            player.Execute($"tap Slot_{slot}");
+            player.Execute("wait 1");
+            player.Execute("tap ItemPickPlant(Clone)/button");
+            player.Execute("wait 1");
+        }
+
+        // The path of the shop item whose title is that text.
+        private static string ShopItem(Player player, string title)
+        {
+            var line = System.Linq.Enumerable.First(player.Screen().Split('\n'), l => l.EndsWith($"/title: text \"{title}\""));
+            return line.Substring(0, line.IndexOf("/title: "));
+        }
+
+        [Fact]
+        public void F18_TutorialStepsSixToSeventeenAdvanceAndUnlockWhatTheyGate()
+        {
+            var player = GardenAfterTutorial(6);
+            var tutorial = Farm().Tutorial;
+            var screen = player.Screen();
+            Assert.DoesNotContain("WindowResources/seedsButton", screen);
+            Assert.DoesNotContain("WindowBotLeft/btnMarket", screen);
+            Assert.Contains("WindowBackground/btnChain: button (disabled)", screen);
+            Plant(player, 0);
+            Plant(player, 1);
+            player.Execute("wait 6"); // step 6: a second bed; step 7: 1000 gold
+            Assert.Equal(8, tutorial.Step);
+            screen = player.Screen();
+            Assert.Contains("WindowResources/seedsButton", screen);
+            Assert.Contains("WindowResources/plantsButton", screen);
+            player.Execute("tap btnShop"); // step 8: the shop
+            player.Execute("wait 2");
+            Assert.Equal(9, tutorial.Step);
+            Assert.DoesNotContain("WindowShopFarm/tabs", player.Screen());
+            Assert.Contains("WindowTutorial/text: text \"Buy automation for your first bed\"", player.Screen());
+            player.Execute($"tap {ShopItem(player, "Automation")}/button"); // step 9: slot.0's automation
+            player.Execute("wait 1");
+            Assert.Equal(10, tutorial.Step);
+            Assert.Contains("WindowShopFarm/tabs/tab0", player.Screen());
+            player.Execute("tap WindowShopFarm/btnClose");
+            player.Execute("wait 3");
+            player.Execute("tap btnCloud"); // step 10: the rain's page
+            player.Execute("wait 1");
+            player.Execute("tap WindowBonusCloud/btnClose");
+            player.Execute("wait 6"); // step 11: 4000 gold
+            Assert.Equal(12, tutorial.Step);
+            Assert.Contains("WindowBotLeft/btnMarket", player.Screen());
+            player.Execute("tap btnSun"); // step 12: the sun's page
+            player.Execute("wait 1");
+            player.Execute("tap WindowBonusSun/btnClose");
+            player.Execute("wait 6"); // step 13: 80000 gold
+            Assert.Equal(14, tutorial.Step);
+            screen = player.Screen();
+            Assert.Contains("WindowBackground/btnChain: button", screen);
+            Assert.DoesNotContain("WindowBackground/btnChain: button (disabled)", screen);
+            Assert.False(string.IsNullOrEmpty(ReferenceType.Quests.GetDatas<DataQuestsFarm>().ActiveItems[0])); // quests run
+            for (var i = 2; i < 5; i++)
+                Plant(player, i);
+            player.Execute("wait 3"); // step 14: 5 beds
+            Assert.Equal(15, tutorial.Step);
+            player.Execute("tap btnMarket"); // step 15: the market's page
+            player.Execute("wait 1");
+            Assert.Equal(16, tutorial.Step);
+            player.Execute("tap WindowMarket/btnClose");
+            player.Execute("wait 1");
+            Plant(player, 5);
+            player.Execute("tap btnMarket");
+            player.Execute("wait 1");
+            player.Execute("tap WindowMarket/btnMarket"); // an ad: the harvest
+            player.Execute("wait 5");
+            Assert.Contains("WindowTutorial/text: text \"Harvest every bed\"", player.Screen());
+            for (var i = 0; i < 6; i++)
+                for (var k = 0; k < 12; k++)
+                {
+                    player.Execute($"tap Slot_{i}");
+                    player.Execute("wait 0.3");
+                }
+            player.Execute("wait 5"); // step 16: every bed harvested
+            Assert.Equal(17, tutorial.Step);
+            player.Execute("tap WindowNextSeason/btnMarket");
+            player.Execute("wait 1");
+            player.Execute("tap WindowNewSeasonBonus/btnClose");
+            player.Execute("wait 3");
+            Assert.Contains("WindowTutorial/text: text \"Seeds from the market raise all your profits\"", player.Screen());
+        }
+
+        [Fact]
+        public void X1_SoundsAndMusicFollowTheSettingsAndThePages()
+        {
+            var player = GardenAfterTutorial();
+            Assert.Contains("audio: music_garden, volume 1", player.Screen());
+            Assert.Contains("audio: ambient, volume 1", player.Screen());
+            player.Execute("tap btnMarket");
+            player.Execute("wait 3");
+            Assert.Contains("audio: music_market, volume 1", player.Screen());
+            Assert.DoesNotContain("audio: music_garden", player.Screen());
+            player.Execute("tap WindowMarket/btnClose");
+            player.Execute("wait 3");
+            Assert.Contains("audio: music_garden, volume 1", player.Screen());
+
+            player.Execute("tap WindowTopRight/btnSettings");
+            player.Execute("wait 1");
+            player.Execute("tap toggleMusic");
+            player.Execute("tap toggleSound");
+            player.Execute("wait 1");
+            Assert.DoesNotContain("audio: music_", player.Screen());
+            Assert.Contains("audio: ambient, volume 0", player.Screen());
+            player.Execute("tap toggleMusic");
+            player.Execute("tap toggleSound");
+            player.Execute("wait 1");
+            Assert.Contains("audio: music_garden, volume 1", player.Screen());
+            Assert.Contains("audio: ambient, volume 1", player.Screen());
+        }
+
+        [Fact]
+        public void Texts_EachLanguageHoldsTheSameKeysInItsOwnWords()
+        {
+            var folder = Path.Combine(AppContext.BaseDirectory, "Resources", "farm", "Localization");
+            System.Collections.Generic.Dictionary<string, string> Read(string language) =>
+                System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, language + ".json")));
+            var english = Read("English");
+            var latAm = Read("Catalan"); // (the code's stand for LatAm Spanish)
+            Assert.Equal(System.Linq.Enumerable.OrderBy(english.Keys, k => k), System.Linq.Enumerable.OrderBy(latAm.Keys, k => k));
+            Assert.All(english, pair => Assert.NotEqual(pair.Key, pair.Value));
+            Assert.Contains("Toca la parcela vacía y siembra tu primer cultivo", latAm.Values);
         }
     }
 }

@@ -31,6 +31,7 @@ namespace CyreLor.FARM
             services.AddComponent<RankSystem>();
 
             Load("Scene/Sounds");
+            Load("Scene/Music"); // MusicControllerSetPage: the music of the pages, on while bools.settings.music is
             Load("Scene/References");
             Load("Scene/SummaryInfo");
             Load("Scene/DailyBonus"); // DailyBonusController as the farm set it: the player claims in WindowDaily
@@ -39,7 +40,8 @@ namespace CyreLor.FARM
             UnityStandIn.Player.ScreenExtras = Garden;
         }
 
-        // The garden for the player's `screen`: each slot with its plant, count and income, then gold, gems and seeds.
+        // The garden for the player's `screen`: each slot with its plant, count and income, then gold, gems and seeds,
+        // then the sounds and music playing.
         private static IEnumerable<string> Garden()
         {
             var slots = ReferenceType.Slots.GetDatas<DataSlotsFarm>();
@@ -51,6 +53,9 @@ namespace CyreLor.FARM
                     : $"{slot.ReferenceId}: empty, price {slot.CurrentPrice?.GetAmount(StaticType.ProfileCommon.Instance<IPayer>()):0.##}";
             foreach (var id in new[] { "resources.gold", "resources.gems", "resources.seeds" })
                 yield return $"{id}: {ReferenceType.Resources.GetData<DataResource>(id)?.Value:0.##}";
+            foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+                if (source.isPlaying)
+                    yield return $"audio: {source.clip.name}, volume {source.volume:0.##}";
         }
 
         private static void Load(string path)
