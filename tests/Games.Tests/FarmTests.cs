@@ -343,6 +343,15 @@ namespace Games.Tests
         {
             var player = GardenAfterTutorial();
             ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Set(false);
+            player.Execute("tap WindowTopRight/btnSettings");
+            player.Execute("wait 1");
+            player.Execute("tap WindowSettingsFarm/btnRate"); // asked from the settings: later
+            player.Execute("wait 1");
+            Assert.Equal(Page.RateUs, StaticType.UI.Instance<IUI>().CurrentPage);
+            player.Execute("tap btnLater");
+            player.Execute("wait 1");
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Value);
             for (var i = 0; i < 6; i++)
             {
                 player.Execute($"tap Slot_{i}");
@@ -365,6 +374,9 @@ namespace Games.Tests
             Assert.True(ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Value);
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
             Assert.Contains("WindowGarden/slotsParent/Slot_0", player.Screen());
+            player.Execute("tap WindowTopRight/btnSettings");
+            player.Execute("wait 1");
+            Assert.DoesNotContain("WindowSettingsFarm/btnRate", player.Screen()); // rated: no more asking
         }
         [Fact]
         public void F10_RainMultipliesEarningsAndSunDoublesReadyIncome()
@@ -384,6 +396,7 @@ namespace Games.Tests
             player.Execute("wait 2");
             Assert.Contains($"slot.0: plants.0.0 x1, income {income} ", player.Screen());
             Assert.DoesNotContain("audio: rain", player.Screen());
+            Assert.DoesNotContain("WindowCloud/cloudTimeIcon", player.Screen());
 
             slot.LastCollectedTS -= slot.IncomeInterval + 1;
             player.Execute("wait 1");
@@ -456,6 +469,10 @@ namespace Games.Tests
         [Fact]
         public void F13_QuestsFillTheirSlotsAndCollectOrChange()
         {
+            var garden = Garden();
+            foreach (DataQuestFarm quest in ReferenceType.Quests.GetDatas<DataQuestsFarm>().Items)
+                quest.Reference.DataResource.Increment(1); // each quest's count is under way: its goal lies above it
+            garden.Execute("wait 0.1"); // saved
             var player = GardenAfterTutorial(13); // quests run after the tutorial's step 12
             player.Execute("wait 2");
             var quests = ReferenceType.Quests.GetDatas<DataQuestsFarm>();

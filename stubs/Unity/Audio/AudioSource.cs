@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.AudioSource: its inspector settings, Play/Stop/Pause that keep isPlaying for the clip's length,
-// and play on awake when its object becomes active.
+// Stand-in for UnityEngine.AudioSource: its inspector settings, and Play/Stop/Pause that keep isPlaying for the clip's length.
 using System;
 using UnityEngine.Audio;
 
@@ -88,13 +87,6 @@ namespace UnityEngine
         }
 
         public void Stop() => playing = false;
-
-        // As in Unity: a source set to play on awake plays its clip whenever its object becomes active.
-        internal void Activated()
-        {
-            if (m_PlayOnAwake && enabled && m_audioClip != null)
-                Play();
-        }
 
         public void Pause() => playing = false;
 

@@ -31,7 +31,7 @@ namespace CyreLor
 
 		public override void GetReward(IPayer payer)
 		{
-			if (CurrentGrade != null && CurrentGrade.Amount <= Data.Amount)
+			if (CurrentGrade != null && CurrentGrade.Amount <= DataResource.Value)
 			{
 				for (int i = 0; i < CurrentGrade.Rewards.Items.Count; i++)
 				{
