@@ -363,7 +363,7 @@ namespace CyreLor {
 
             string translate = key;
             if (!StaticType.Localization.Instance<ILocalization>().TryLocalize(key, out translate))
-            { System.IO.File.AppendAllText("/tmp/farm-keys.txt", key + "\n"); return key; } // TEMP-KEYS
+                return key;
 
             return translate;
         }
