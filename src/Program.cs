@@ -12,7 +12,9 @@ namespace CyreLor
         {
             ["farm"] = FARM.StartFarm.Create,
             ["splat"] = StartSplat.Create,
-            ["hero"] = HERO.StartHero.Create
+            ["hero"] = HERO.StartHero.Create,
+            ["panzers"] = PANZERS.StartPanzers.Create,
+            ["roadrescue"] = ROADRESQUE.StartRoadResque.Create
         };
 
         public static int Main(string[] args)

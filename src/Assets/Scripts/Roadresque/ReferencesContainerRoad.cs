@@ -6,6 +6,7 @@ namespace CyreLor.ROADRESQUE
     {
         [SerializeField] private ReferenceFarmResque farm;
         [SerializeField] private ReferenceActionsADS advertisements;
+        [SerializeField] private ReferenceLevels levels;
 
         public override T GetRefs<T>(ReferenceType type)
         {
@@ -15,6 +16,8 @@ namespace CyreLor.ROADRESQUE
                     return advertisements as T;
                 case ReferenceType.FarmRescue:
                     return farm as T;
+                case ReferenceType.Scenes:
+                    return levels as T;
                 default:
                     break;
             }

@@ -122,7 +122,7 @@ namespace CyreLor.ANIMAL
             {
                 if (levelData == null)
                 {
-                    levelData = ExtensionsBase.GetData<DataLong>(ReferenceType.Resources, levelLongsDataId);
+                    levelData = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, levelLongsDataId);
                     if (levelData != null)
                     {
                         levelData.OnChangedItem += UpdateLevel;

@@ -73,6 +73,8 @@ namespace CyreLor.UI
                 StopCoroutine(reviveTimecounter);
             }
             reviveTimecounter = StartCoroutine(TimeCounter());
+            UpdateCurrent();
+            UpdateBest();
         }
 
         private IEnumerator TimeCounter()
