@@ -13,6 +13,7 @@ namespace CyreLor
             ["farm"] = FARM.StartFarm.Create,
             ["splat"] = StartSplat.Create,
             ["hero"] = HERO.StartHero.Create,
+            ["mergeship"] = StartMergeShip.Create,
             ["panzers"] = PANZERS.StartPanzers.Create,
             ["roadrescue"] = ROADRESQUE.StartRoadResque.Create
         };
