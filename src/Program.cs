@@ -15,7 +15,8 @@ namespace CyreLor
             ["hero"] = HERO.StartHero.Create,
             ["mergeship"] = StartMergeShip.Create,
             ["panzers"] = PANZERS.StartPanzers.Create,
-            ["roadrescue"] = ROADRESQUE.StartRoadResque.Create
+            ["roadrescue"] = ROADRESQUE.StartRoadResque.Create,
+            ["sniperduel"] = SNIPERDUEL.StartSniperDuel.Create
         };
 
         public static int Main(string[] args)
