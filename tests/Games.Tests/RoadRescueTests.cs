@@ -27,6 +27,7 @@ namespace Games.Tests
             player.Execute("wait 1");
             var screen = player.Screen();
             Assert.Contains("PanelStates/bestPointsPlace/bestPoints: text \"0\"", screen);
+            Assert.DoesNotContain("curPoints", screen);
             Assert.Contains("PanelStates/starsCaption: text \"0\"", screen);
             Assert.Contains("PanelStates/levelCaption: text \"1\"", screen);
             Assert.Contains("WindowMainMenu/gameStart: button", screen);

@@ -22,7 +22,6 @@ namespace CyreLor.ROADRESQUE
             services.AddComponent<Files>();
             services.AddComponent<LocalizationSystem>();
             services.AddComponent<ResourcesLoader>();
-            services.AddComponent<AdsManager>();
             services.AddComponent<TweenAnimation>();
             services.AddComponent<DevelopmentInfo>();
 
