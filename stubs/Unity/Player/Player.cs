@@ -77,9 +77,17 @@ namespace UnityStandIn
 
         private static float Seconds(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-        // The first active object with that name, or at that path ("WindowShop/btnBuy"), depth-first from the roots.
+        // The first active object with that name, or at that path ("WindowShop/btnBuy"), depth-first from the roots;
+        // "#n" at the end takes the n-th match instead (copies of one item: "ItemCube(Clone)/toggle#2").
         public static GameObject Find(string nameOrPath)
         {
+            var hash = nameOrPath.LastIndexOf('#');
+            var skip = 0;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out var n) && n > 0)
+            {
+                skip = n - 1;
+                nameOrPath = nameOrPath.Substring(0, hash);
+            }
             var parts = nameOrPath.Split('/');
             foreach (var go in Active())
             {
@@ -92,7 +100,7 @@ namespace UnityStandIn
                     t = t.parent;
                     matches = t != null && t.gameObject.name == parts[i];
                 }
-                if (matches)
+                if (matches && skip-- == 0)
                     return go;
             }
             return null;
