@@ -45,11 +45,6 @@ namespace CyreLor.CRAFT
         private static void Load(string path)
         {
             var prefab = UnityEngine.Resources.Load<GameObject>(path);
-            if (prefab == null)
-            {
-                Debug.LogErrorFormat("Scene object '{0}' was not found!", path);
-                return;
-            }
             UnityEngine.Object.Instantiate(prefab).name = prefab.name;
         }
     }

@@ -22,6 +22,8 @@ namespace CyreLor.DRSHOT
 
             Load("Scene/References");
             Load("Scene/Player");
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>(); // the side view of the swing
+            camera.transform.SetPositionAndRotation(new Vector3(-10f, 0f, 0f), Quaternion.Euler(0f, 90f, 0f));
             new GameObject("Profile").AddComponent<ProfileDrShot>();
             UnityStandIn.Player.ScreenExtras = Weapon;
         }
@@ -45,11 +47,6 @@ namespace CyreLor.DRSHOT
         private static void Load(string path)
         {
             var prefab = UnityEngine.Resources.Load<GameObject>(path);
-            if (prefab == null)
-            {
-                Debug.LogErrorFormat("Scene object '{0}' was not found!", path);
-                return;
-            }
             UnityEngine.Object.Instantiate(prefab).name = prefab.name;
         }
     }
