@@ -104,5 +104,15 @@ namespace UnityEngine
             if (!held && keys.Remove(key))
                 keyUpFrames[key] = Time.frameCount + 1;
         }
+
+        // A new scene starts with nothing pressed: the frames counted before mean nothing once the count starts again.
+        internal static void Reset()
+        {
+            keys.Clear();
+            keyDownFrames.Clear();
+            keyUpFrames.Clear();
+            button = false;
+            buttonDownFrame = buttonUpFrame = moveFrame = -1;
+        }
     }
 }

@@ -91,6 +91,7 @@ namespace UnityEngine
             Errors.Clear();
             fixedAccumulator = 0f;
             Time.Reset();
+            Input.Reset();
             Random.InitState(0);
             Physics.Reset();
             Resources.ClearCache();

@@ -274,6 +274,7 @@ namespace CyreLor
             var localPostion = transform.localPosition;
             if (direction < 0 && localPostion.y < 1)
             {
+                yield return null; // StartCoroutine sets moveCoroutine when this first yields: clear it after that
                 moveCoroutine = null;
                 yield break;
             }

@@ -19,6 +19,7 @@ namespace CyreLor.CRAFT
             var services = new GameObject("Services");
             services.AddComponent<Files>();
             services.AddComponent<ResourcesLoader>();
+            services.AddComponent<InputController>(); // Message.Button: arrows, E (Use), Tab
 
             Load("Scene/References");
             Load("UI/UIMain");

@@ -171,7 +171,7 @@ namespace CyreLor.CRAFT
             Pull[key].Add(cubeInstance);
             cubeInstance.SetActive(false);
             Field.Remove(cubeInstance);
-            cubeInstance.GetComponentInChildren<Renderer>().material.color = Color.white;
+            cubeInstance.GetComponentInChildren<Renderer>(true).material.color = Color.white;
             if (cubesByStages.TryGetValue(stage, out list))
             {
                 list.Remove(cubeInstance);
