@@ -72,7 +72,7 @@ namespace Games.Tests
             player.Execute("key Tab"); // the plane hidden, the ray reaches the cube below: not on this stage, it stays
             Assert.Equal("no active object 'Plane'", player.Execute("tap Plane"));
             player.Execute("tap cube");
-            Assert.Equal(new[] { "stage 1", "cube 0,0,0: grass (faded)" }, Field(player));
+            Assert.Equal(new[] { "stage 1, plane hidden", "cube 0,0,0: grass (faded)" }, Field(player));
 
             player.Execute("key Tab");
             player.Execute("tap cube"); // the stage's plane stands in front of the cube below: a cube on stage 1

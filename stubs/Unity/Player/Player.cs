@@ -26,6 +26,7 @@ namespace UnityStandIn
         {
             PlayerLoop.Reset();
             ScreenExtras = null;
+            Application.QuitRequested = false;
             createScene();
             PlayerLoop.Frame();
         }
@@ -33,7 +34,7 @@ namespace UnityStandIn
         public void Run(TextReader input, TextWriter output)
         {
             string line;
-            while (!Quit && (line = input.ReadLine()) != null)
+            while (!Quit && !Application.QuitRequested && (line = input.ReadLine()) != null)
             {
                 var result = Execute(line);
                 if (result.Length > 0)

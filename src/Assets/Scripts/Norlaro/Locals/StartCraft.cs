@@ -29,12 +29,12 @@ namespace CyreLor.CRAFT
             UnityStandIn.Player.ScreenExtras = Field;
         }
 
-        // The field for the player's `screen`: its stage, then each placed cube by its cell and kind.
+        // The field for the player's `screen`: its stage (and its plane if Tab hid it), then each placed cube by its cell and kind.
         private static IEnumerable<string> Field()
         {
             var field = GameObject.Find("Field");
             if (field != null)
-                yield return $"stage {field.transform.position.y:0}";
+                yield return $"stage {field.transform.position.y:0}{(GameObject.Find("Plane") == null ? ", plane hidden" : "")}";
             foreach (var cube in GameObject.FindGameObjectsWithTag(Tags.Cube.Name()))
             {
                 var cell = cube.transform.position;
