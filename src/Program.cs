@@ -10,7 +10,8 @@ namespace CyreLor
         // Each game's start, by the name the player is called with.
         public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
         {
-            ["farm"] = FARM.StartFarm.Create
+            ["farm"] = FARM.StartFarm.Create,
+            ["traffic"] = TRAFFIC.StartTraffic.Create
         };
 
         public static int Main(string[] args)

@@ -21,6 +21,9 @@ namespace CyreLor.TRAFFIC
 		[SerializeField]
 		private GameObject[] passengers = new GameObject[0];
 
+		[SerializeField]
+		private InterstialAdsHelper interstialAdsHelper;
+
 		private DataLevels dataLevels;
 
 		private DataLevel currentDataLevel;
@@ -32,6 +35,9 @@ namespace CyreLor.TRAFFIC
 		public override StaticType StaticType => StaticType.GameManager;
 
 		public VehicleTraffic Vehicle => vehicle;
+
+		/// <summary>Близкие проезды текущей поездки (о каждом машина сообщает UI).</summary>
+		public int NearMisses { get; private set; }
 
 		public override void Reaction(Message message, params object[] parameters)
 		{
@@ -54,6 +60,15 @@ namespace CyreLor.TRAFFIC
 						case Page.GameMode:
 							StartGame(parameters.Get<bool>(0));
 							break;
+					}
+					break;
+				case Message.Annoncement:
+					NearMisses++;
+					break;
+				case Message.ToHangar:
+					if (!parameters.Get<bool>(0) && dataLevels.Current > 10)
+					{
+						interstialAdsHelper.ShowADS();
 					}
 					break;
 			}
@@ -114,7 +129,6 @@ namespace CyreLor.TRAFFIC
 			{
 				currentLevel.CreatePassenger(Instantiate(passengers.RandomElement()));
 			}
-			currentLevel.ResetSpawns();
 
 			if (vehicle == null)
 			{
@@ -128,6 +142,7 @@ namespace CyreLor.TRAFFIC
 			vehicle.SetWay(currentLevel.PlayerSpawn.Way);
 			vehicle.transform.rotation = currentLevel.PlayerSpawn.transform.rotation;
 			vehicle.Init(true);
+			currentLevel.ResetSpawns(); // когда машина уже есть: сигналы спавнов играют для неё
 			UI.Reaction(Message.UnitInstantiated, vehicle);
 
 			begin = null;
@@ -145,6 +160,7 @@ namespace CyreLor.TRAFFIC
 				vehicle.Revive();
 				return;
 			}
+			NearMisses = 0;
 			vehicle.StartGame();
 			currentLevel.StartGame(currentDataLevel.Reference.Reward.Clone());
 		}

@@ -43,7 +43,7 @@ namespace CyreLor.TRAFFIC
             base.Deserealize(data);
             levels.Load("levels", data);
             units.Load("units", data);
-            Event(Message.ProfileLoaded);
+            Loaded();
         }
 
         protected override void Loaded()
