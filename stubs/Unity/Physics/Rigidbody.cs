@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rigidbody: its velocity moves it at each physics step unless it is kinematic (Physics.cs);
-// no gravity, no pushing apart, no rotation.
+// its drag slows it as PhysX damps it; no gravity, no pushing apart, no rotation.
 using System;
 
 namespace UnityEngine
@@ -40,6 +40,7 @@ namespace UnityEngine
         [SerializeField] private bool m_IsKinematic;
         [SerializeField] private RigidbodyConstraints m_Constraints;
         [SerializeField] private RigidbodyInterpolation m_Interpolate;
+        [SerializeField] private float m_Drag;
         private Vector3 m_Velocity;
 
         public Rigidbody()
@@ -53,9 +54,11 @@ namespace UnityEngine
         public RigidbodyInterpolation interpolation { get => m_Interpolate; set => m_Interpolate = value; }
         public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
 
-        // One physics step of its velocity, but along the frozen axes.
+        // One physics step of its velocity, damped by its drag first, but along the frozen axes.
         internal void Step(float deltaTime)
         {
+            if (m_Drag > 0f)
+                m_Velocity *= 1f / (1f + m_Drag * deltaTime);
             var motion = m_Velocity * deltaTime;
             if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0)
                 motion.x = 0f;
