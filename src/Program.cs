@@ -14,6 +14,11 @@ namespace CyreLor
             ["splat"] = StartSplat.Create,
             ["hero"] = HERO.StartHero.Create,
             ["mergeship"] = StartMergeShip.Create,
+            ["craft"] = CRAFT.StartCraft.Create,
+            ["drshot"] = DRSHOT.StartDrShot.Create,
+            ["panzers"] = PANZERS.StartPanzers.Create,
+            ["roadrescue"] = ROADRESQUE.StartRoadResque.Create,
+            ["sniperduel"] = SNIPERDUEL.StartSniperDuel.Create,
             ["traffic"] = TRAFFIC.StartTraffic.Create
         };
 
