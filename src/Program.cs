@@ -18,7 +18,8 @@ namespace CyreLor
             ["drshot"] = DRSHOT.StartDrShot.Create,
             ["panzers"] = PANZERS.StartPanzers.Create,
             ["roadrescue"] = ROADRESQUE.StartRoadResque.Create,
-            ["sniperduel"] = SNIPERDUEL.StartSniperDuel.Create
+            ["sniperduel"] = SNIPERDUEL.StartSniperDuel.Create,
+            ["traffic"] = TRAFFIC.StartTraffic.Create
         };
 
         public static int Main(string[] args)
