@@ -10,7 +10,16 @@ namespace CyreLor
         // Each game's start, by the name the player is called with.
         public static readonly Dictionary<string, Action> Games = new Dictionary<string, Action>
         {
-            ["farm"] = FARM.StartFarm.Create
+            ["farm"] = FARM.StartFarm.Create,
+            ["splat"] = StartSplat.Create,
+            ["hero"] = HERO.StartHero.Create,
+            ["mergeship"] = StartMergeShip.Create,
+            ["craft"] = CRAFT.StartCraft.Create,
+            ["drshot"] = DRSHOT.StartDrShot.Create,
+            ["panzers"] = PANZERS.StartPanzers.Create,
+            ["roadrescue"] = ROADRESQUE.StartRoadResque.Create,
+            ["sniperduel"] = SNIPERDUEL.StartSniperDuel.Create,
+            ["traffic"] = TRAFFIC.StartTraffic.Create
         };
 
         public static int Main(string[] args)

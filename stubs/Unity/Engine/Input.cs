@@ -7,7 +7,13 @@ namespace UnityEngine
     {
         None,
         Escape,
-        Space
+        Space,
+        Tab,
+        E,
+        UpArrow,
+        DownArrow,
+        RightArrow,
+        LeftArrow
     }
 
     public enum TouchPhase
@@ -31,10 +37,12 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         private static readonly Dictionary<KeyCode, int> keyDownFrames = new Dictionary<KeyCode, int>();
+        private static readonly Dictionary<KeyCode, int> keyUpFrames = new Dictionary<KeyCode, int>();
         private static bool button;
         private static int buttonDownFrame = -1;
         private static int buttonUpFrame = -1;
         private static Vector2 lastPosition;
+        private static int moveFrame = -1;
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta => Vector2.zero;
@@ -45,22 +53,24 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            var position = (Vector2)mousePosition;
             var phase = buttonDownFrame == Time.frameCount ? TouchPhase.Began
                 : buttonUpFrame == Time.frameCount ? TouchPhase.Ended
-                : position == lastPosition ? TouchPhase.Stationary : TouchPhase.Moved;
-            return new Touch { position = position, deltaPosition = position - lastPosition, phase = phase };
+                : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+            return new Touch { position = mousePosition, deltaPosition = delta, phase = phase };
         }
+
+        // How far the pointer moved this frame (nothing in the frames after a move).
+        private static Vector2 delta => moveFrame == Time.frameCount ? (Vector2)mousePosition - lastPosition : Vector2.zero;
 
         public static bool GetMouseButton(int index) => index == 0 && button;
         public static bool GetMouseButtonDown(int index) => index == 0 && buttonDownFrame == Time.frameCount;
         public static bool GetMouseButtonUp(int index) => index == 0 && buttonUpFrame == Time.frameCount;
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keyDownFrames.TryGetValue(key, out var frame) && frame == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => keyUpFrames.TryGetValue(key, out var frame) && frame == Time.frameCount;
 
         public static float GetAxis(string axisName)
         {
-            var delta = (Vector2)mousePosition - lastPosition;
             return axisName.Contains("X") ? delta.x / 10f : axisName.Contains("Y") ? delta.y / 10f : 0f;
         }
 
@@ -78,6 +88,7 @@ namespace UnityEngine
         {
             lastPosition = mousePosition;
             mousePosition = position;
+            moveFrame = Time.frameCount + 1;
         }
 
         public static void Release()
@@ -90,8 +101,18 @@ namespace UnityEngine
         {
             if (held && keys.Add(key))
                 keyDownFrames[key] = Time.frameCount + 1;
-            if (!held)
-                keys.Remove(key);
+            if (!held && keys.Remove(key))
+                keyUpFrames[key] = Time.frameCount + 1;
+        }
+
+        // A new scene starts with nothing pressed: the frames counted before mean nothing once the count starts again.
+        internal static void Reset()
+        {
+            keys.Clear();
+            keyDownFrames.Clear();
+            keyUpFrames.Clear();
+            button = false;
+            buttonDownFrame = buttonUpFrame = moveFrame = -1;
         }
     }
 }
