@@ -14,7 +14,13 @@ namespace CyreLor
             ["crowd"] = CROWD.StartCrowd.Create,
             ["splat"] = StartSplat.Create,
             ["hero"] = HERO.StartHero.Create,
-            ["mergeship"] = StartMergeShip.Create
+            ["mergeship"] = StartMergeShip.Create,
+            ["craft"] = CRAFT.StartCraft.Create,
+            ["drshot"] = DRSHOT.StartDrShot.Create,
+            ["panzers"] = PANZERS.StartPanzers.Create,
+            ["roadrescue"] = ROADRESQUE.StartRoadResque.Create,
+            ["sniperduel"] = SNIPERDUEL.StartSniperDuel.Create,
+            ["traffic"] = TRAFFIC.StartTraffic.Create
         };
 
         public static int Main(string[] args)
