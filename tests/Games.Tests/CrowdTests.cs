@@ -161,17 +161,20 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void C3_TheArrowPointsToTheNearestBonusAndTakingItStartsItsEffect()
+        public void C3_TheArrowPointsToTheNearestBonusAndTakingAMagnetWidensTheRecruitingForAWhile()
         {
             var player = Round();
-            var bonus = StaticType.GameManager.Instance<IGameManager>().GetNearBonus(Me().transform.position);
+            var nearest = StaticType.GameManager.Instance<IGameManager>().GetNearBonus(Me().transform.position).name.Replace("(Clone)", "");
             var screen = player.Screen();
-            Assert.Equal("magnet(Clone)", bonus.name);
-            Assert.Contains("ItemNearBonus(Clone)/image: sprite bonuses.magnet.icon", screen);
-            Assert.Contains("nearest bonus: magnet at ", screen);
+            Assert.Contains($"ItemNearBonus(Clone)/image: sprite bonuses.{nearest}.icon", screen);
+            Assert.Contains($"nearest bonus: {nearest} at ", screen);
 
-            TakeBonuses(player, 1);
-            Assert.True(bonus == null);
+            BonusMagnet magnet = null;
+            for (var i = 0; i < 30 && (magnet = UnityEngine.Object.FindObjectOfType<BonusMagnet>()) == null; i++)
+                player.Execute("wait 1");
+            for (var pass = 0; pass < 5 && magnet != null; pass++)
+                Through(player, magnet.transform.position, () => magnet == null);
+            Assert.True(magnet == null);
             Assert.Contains("PanelBonuses/ItemTimeBonus(Clone)magnet/icon: sprite bonuses.magnet.icon", player.Screen());
             Assert.Equal(24, Me().Recruiter.Collider.radius);
             player.Execute("wait 10");

@@ -180,8 +180,7 @@ namespace UnityEngine
                 StopCoroutines(mb);
             }
             foreach (var child in go.transform.children.ToArray())
-                if (child.gameObject.activeSelf)
-                    Deactivate(child.gameObject);
+                Deactivate(child.gameObject);
         }
 
         internal static void EnabledChanged(Behaviour behaviour)
