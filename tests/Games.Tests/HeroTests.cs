@@ -134,7 +134,7 @@ namespace Games.Tests
             Assert.Contains("ItemSkinInformer(Clone)/selected: text \"caption_selected\"", player.Screen()); // the skin in use
             player.Execute("tap ItemLevelSkin(Clone)#4"); // units.3
             var screen = player.Screen();
-            Assert.Contains("ItemSkinInformer(Clone)/buyButton/cost: text \"caption_buy\\n$1.99\"", screen);
+            Assert.Contains("ItemSkinInformer(Clone)/buyButton/cost: text \"Buy\\n$1.99\"", screen);
             Assert.Contains("ItemLevelSkin(Clone)/skinIcon: sprite hero.3", screen);
 
             player.Execute("tap buyButton"); // unpaid
@@ -160,12 +160,12 @@ namespace Games.Tests
             player.Execute("tap btnSeasons");
             Assert.Equal(Page.GameMode, CurrentPage);
             var screen = player.Screen();
-            Assert.Contains("WindowSeasons/seasonNameText: text \"season_0\"", screen);
+            Assert.Contains("WindowSeasons/seasonNameText: text \"Season 1\"", screen);
             Assert.Contains("WindowSeasons/playButton: button", screen);
 
             player.Execute("tap rightArrow");
             screen = player.Screen();
-            Assert.Contains("WindowSeasons/seasonNameText: text \"season_1\"", screen);
+            Assert.Contains("WindowSeasons/seasonNameText: text \"Season 2\"", screen);
             Assert.Contains("WindowSeasons/seasonCostText: text \"$2.99\"", screen);
             Assert.Contains("WindowSeasons/buyButton: button", screen);
             player.Execute("tap buyButton"); // unpaid
@@ -182,7 +182,7 @@ namespace Games.Tests
 
             player.Execute("tap WindowSeasons/btnClose");
             player.Execute("tap btnSeasons");
-            Assert.Contains("WindowSeasons/seasonNameText: text \"season_1\"", player.Screen());
+            Assert.Contains("WindowSeasons/seasonNameText: text \"Season 2\"", player.Screen());
             Assert.Contains("WindowSeasons/playButton: button", player.Screen()); // its play sends ToBattle: no run takes it
         }
 

@@ -82,7 +82,7 @@ namespace Games.Tests
             Assert.Contains("Slot[0]: box Generated (level 1)", screen); // the tutorial's first case
 
             player = Played();
-            Assert.Contains("WindowMain/PanelGold/perSecond: text \"2/label_sec\"", player.Screen());
+            Assert.Contains("WindowMain/PanelGold/perSecond: text \"2/sec\"", player.Screen());
             Away(3600);
             player = Start();
             Assert.Equal(Page.OfflineEarning, CurrentPage);
@@ -305,7 +305,7 @@ namespace Games.Tests
             Do(player, "tap ItemShopOthers[permanentBonuses.trackEarning.1]/btnBuy");
             Assert.Equal(1, Bonus("permanentBonuses.trackEarning").Grade);
             Assert.Equal(10, Gems);
-            Assert.Contains("WindowMain/PanelGold/perSecond: text \"3/label_sec\"", player.Screen());
+            Assert.Contains("WindowMain/PanelGold/perSecond: text \"3/sec\"", player.Screen());
             Assert.Contains("ItemShopOthers[permanentBonuses.trackEarning.1]/owned", player.Screen());
 
             Do(player, "tap WindowShop/btnClose");
@@ -335,7 +335,7 @@ namespace Games.Tests
             Do(player, "tap WindowSpeedBoost/btnAds");
             player.Execute("wait 3"); // the ad
             Assert.Contains("WindowSpeedBoost/timer: text \"04:5", player.Screen());
-            Assert.Contains("WindowMain/PanelGold/perSecond: text \"4/label_sec\"", player.Screen());
+            Assert.Contains("WindowMain/PanelGold/perSecond: text \"4/sec\"", player.Screen());
         }
 
         [Fact]
@@ -445,7 +445,7 @@ namespace Games.Tests
             Assert.Contains("WindowCareer/stats/name: text \"Captain\"", screen);
             Assert.Contains("WindowCareer/stats/earning/ItemParamView(Clone)/value: text \"2\"", screen);
             Do(player, "tap WindowCareer/tabs/glory");
-            Assert.Contains("WindowCareer/glory/collected: text \"c_collected 0/3\"", player.Screen());
+            Assert.Contains("WindowCareer/glory/collected: text \"Collected 0/3\"", player.Screen());
             Do(player, "tap WindowCareer/tabs/settings");
             screen = player.Screen();
             Assert.Contains("WindowCareer/settings/version: text \" 1.0\"", screen);
@@ -468,7 +468,7 @@ namespace Games.Tests
             Do(player, $"drag {Unit(0)} {Unit(2)}"); // 2 more experience: rank 2
             var screen = player.Screen();
             Assert.Contains("WindowLevelUp/level: text \"2\"", screen);
-            Assert.Contains("WindowLevelUp/awards/ItemLevelUpAward(Clone)/name: text \"slot\"", screen);
+            Assert.Contains("WindowLevelUp/awards/ItemLevelUpAward(Clone)/name: text \"Slot\"", screen);
             Assert.Equal(25, Gems);
             Assert.Equal(5, ReferenceType.Slots.GetDatas<DataSlots>().Items.Count);
             Assert.Equal(3, ReferenceType.Slots.GetDatas<DataSlots>().Spawns);

@@ -21,6 +21,7 @@ namespace CyreLor
 			services.AddComponent<Files>();
 			services.AddComponent<Coroutines>();
 			services.AddComponent<EventsQueue>();
+			Load("Scene/Localization"); // LocalizationSystem with the game's language
 			services.AddComponent<ResourcesLoader>();
 			services.AddComponent<AnalyticsBase>();
 			services.AddComponent<AdsManager>();

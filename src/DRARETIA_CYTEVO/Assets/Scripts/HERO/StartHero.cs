@@ -18,6 +18,7 @@ namespace CyreLor.HERO
 
             var services = new GameObject("Services");
             services.AddComponent<Files>();
+            Load("Scene/Localization"); // LocalizationSystem with the game's language
             services.AddComponent<ResourcesLoader>();
             services.AddComponent<AnalyticsBase>();
             services.AddComponent<AdsManager>();
