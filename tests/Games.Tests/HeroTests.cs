@@ -131,7 +131,7 @@ namespace Games.Tests
             var player = MainMenu();
             player.Execute("tap btnSkins");
             Assert.Equal(Page.Shop, CurrentPage);
-            Assert.Contains("ItemSkinInformer(Clone)/selected: text \"caption_selected\"", player.Screen()); // the skin in use
+            Assert.Contains("ItemSkinInformer(Clone)/selected: text \"In use\"", player.Screen()); // the skin in use
             player.Execute("tap ItemLevelSkin(Clone)#4"); // units.3
             var screen = player.Screen();
             Assert.Contains("ItemSkinInformer(Clone)/buyButton/cost: text \"Buy\\n$1.99\"", screen);
