@@ -253,7 +253,7 @@ namespace Games.Tests
                 player.Execute("wait 1");
             }
             var screen = player.Screen();
-            Assert.Contains("WindowPlaceInformer/caption: text \"tops.round\"", screen);
+            Assert.Contains("WindowPlaceInformer/caption: text \"Top players\"", screen);
             Assert.Contains("ItemTop(Clone)/deltaText: text \"3\"", screen);
             Assert.Contains("ItemTop(Clone)/nick: text \"Player_0\"", screen);
             Assert.Equal(place, top.LastPlace);
@@ -269,7 +269,7 @@ namespace Games.Tests
             player.Execute("tap btnSkins");
             player.Execute("tap ItemObject(Clone)#2");
             var screen = player.Screen();
-            Assert.Contains("WindowSkins/skinNameText: text \"unit_ninja\"", screen);
+            Assert.Contains("WindowSkins/skinNameText: text \"Ninja\"", screen);
             Assert.Contains("WindowSkins/buttons/buy/btnBuy: button (disabled)", screen);
             Assert.Contains("lobby crowd: units.ninja x5", screen);
 
@@ -281,7 +281,7 @@ namespace Games.Tests
 
             player.Execute("tap ItemObject(Clone)#4");
             screen = player.Screen();
-            Assert.Contains("WindowSkins/skinNameText: text \"unit_ironman\"", screen);
+            Assert.Contains("WindowSkins/skinNameText: text \"Iron Man\"", screen);
             Assert.Contains("WindowSkins/buttons/unlockNow/cost: text \"$4.99\"", screen);
             player.Execute("tap btnBuyMoney");
             Assert.Equal(0, ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.citygangs.offers.ironman").Count);
@@ -292,15 +292,15 @@ namespace Games.Tests
             ReferenceType.Longs.GetData<DataLong>("longs.statuette.police").Increment(3);
             player.Execute("tap closeButton");
             player.Execute("wait 1");
-            Assert.Contains("WindowSkinUnlocked/skinName: text \"unit_ninja\"", player.Screen());
+            Assert.Contains("WindowSkinUnlocked/skinName: text \"Ninja\"", player.Screen());
             player.Execute("tap WindowSkinUnlocked/btnOk");
             player.Execute("wait 1");
-            Assert.Contains("WindowSkinUnlocked/skinName: text \"unit_police\"", player.Screen());
+            Assert.Contains("WindowSkinUnlocked/skinName: text \"Police\"", player.Screen());
             player.Execute("tap WindowSkinUnlocked/btnOk");
 
             player.Execute("tap btnSkins");
             player.Execute("tap ItemObject(Clone)#3");
-            Assert.Contains("WindowSkins/skinNameText: text \"unit_police\"", player.Screen());
+            Assert.Contains("WindowSkins/skinNameText: text \"Police\"", player.Screen());
             player.Execute("tap toggleSelect");
             player.Execute("tap closeButton");
             Assert.True(Unit<DataUnitCrowd>("units.police").IsCurrent);
@@ -339,7 +339,7 @@ namespace Games.Tests
             var player = Lobby();
             player.Execute("tap btnSettings");
             player.Execute("tap sound");
-            Assert.Contains("WindowSettings/soundSwitcherText: text \"caption_sound_off\"", player.Screen());
+            Assert.Contains("WindowSettings/soundSwitcherText: text \"Sound off\"", player.Screen());
             Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.settings.sound").Value);
             player.Execute("tap btnRateUs");
             player.Execute("tap star5");
@@ -442,7 +442,7 @@ namespace Games.Tests
             Assert.True(lone.IsDead);
             Assert.Equal(1, Long("longs.kills.session"));
             var screen = player.Screen();
-            Assert.Contains("WindowInformer/informerTopText: text \"caption_you_kill\"", screen);
+            Assert.Contains("WindowInformer/informerTopText: text \"You killed\"", screen);
             Assert.Contains($"WindowInformer/informerBottomText: text \"{lone.Nick}\"", screen);
             Assert.Contains("WindowHUD/PanelKills/killsAmountText: text \"1\"", screen);
             player.Execute("wait 3");
