@@ -228,6 +228,7 @@ namespace Games.Tests
             var money = double.Parse(mine.Groups[2].Value);
 
             player.Execute("tap btnDouble");
+            player.Execute("tap btnGet"); // the ad covers the screen: paid once
             player.Execute("wait 3");
             Assert.Equal(2 * experience, Resource("resources.experience").Value);
             Assert.Equal(20 + 2 * money, Resource("resources.gold").Value);

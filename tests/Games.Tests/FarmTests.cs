@@ -815,6 +815,13 @@ namespace Games.Tests
             player.Execute("wait 1");
             Assert.DoesNotContain("audio: music_", player.Screen());
             Assert.Contains("audio: ambient, volume 0", player.Screen());
+            player.Execute("tap WindowSettingsFarm/btnClose");
+            player.Execute("tap btnMarket"); // another page's music, then the garden's, while music is off
+            player.Execute("wait 3");
+            player.Execute("tap WindowMarket/btnClose");
+            player.Execute("wait 3");
+            player.Execute("tap WindowTopRight/btnSettings");
+            player.Execute("wait 1");
             player.Execute("tap toggleMusic");
             player.Execute("tap toggleSound");
             player.Execute("wait 1");

@@ -1,5 +1,6 @@
 // Stand-in for the ad network: Unity Ads (UnityEngine.Advertisements). Once initialized every placement is ready, and
-// an ad shows as watched: after two seconds of frames (real time) its callback answers Finished.
+// an ad shows as watched: after two seconds of frames (real time) its callback answers Finished. Until then it covers
+// the screen, as a phone's ad does: the player's input reaches nothing (isShowing).
 using System;
 using System.Collections;
 
@@ -31,6 +32,8 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId) => isInitialized;
 
+        public static bool isShowing => runner != null && runner.showing > 0;
+
         public static void Show(string placementId, ShowOptions showOptions)
         {
             if (!isInitialized)
@@ -49,12 +52,15 @@ namespace UnityEngine.Advertisements
 
         private static IEnumerator Watch(ShowOptions showOptions)
         {
+            runner.showing++;
             yield return new WaitForSecondsRealtime(AdSeconds);
+            runner.showing--;
             showOptions?.resultCallback?.Invoke(ShowResult.Finished);
         }
     }
 
     internal sealed class AdvertisementRunner : MonoBehaviour
     {
+        internal int showing;
     }
 }

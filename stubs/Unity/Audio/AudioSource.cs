@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.AudioSource: its inspector settings, and Play/Stop/Pause that keep isPlaying for the clip's length.
+// Stand-in for UnityEngine.AudioSource: its inspector settings, Play/Stop/Pause that keep isPlaying for the clip's length,
+// and play on awake when its object becomes active.
 using System;
 using UnityEngine.Audio;
 
@@ -87,6 +88,15 @@ namespace UnityEngine
         }
 
         public void Stop() => playing = false;
+
+        // As in Unity: a source set to play on awake plays its clip whenever its object becomes active; any other
+        // stays stopped (deactivating stopped it).
+        internal void Activated()
+        {
+            playing = false;
+            if (m_PlayOnAwake && enabled && m_audioClip != null)
+                Play();
+        }
 
         public void Pause() => playing = false;
 

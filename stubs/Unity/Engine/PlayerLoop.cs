@@ -164,6 +164,8 @@ namespace UnityEngine
             foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
                 if (!mb.destroyed && go.activeInHierarchy)
                     Wake(mb);
+            foreach (var source in go.components.OfType<AudioSource>().ToArray())
+                source.Activated();
             foreach (var child in go.transform.children.ToArray())
                 Activate(child.gameObject);
         }

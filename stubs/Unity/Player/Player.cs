@@ -48,6 +48,8 @@ namespace UnityStandIn
             var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 return "";
+            if (UnityEngine.Advertisements.Advertisement.isShowing && Array.IndexOf(Covered, words[0]) >= 0)
+                return $"an ad covers the screen: '{line.Trim()}' reaches nothing";
             switch (words[0])
             {
                 case "tap" when words.Length > 1:
@@ -75,6 +77,9 @@ namespace UnityStandIn
                     return $"unknown command: {line.Trim()} (tap, drag, hold, swipe, key, type, wait, screen, quit)";
             }
         }
+
+        // The commands that an ad, while it plays, keeps from the game.
+        private static readonly string[] Covered = { "tap", "drag", "hold", "swipe", "key", "type" };
 
         private static float Seconds(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
