@@ -30,6 +30,12 @@ namespace Games.Tests
 
         private static string[] Bullets(Player player) => player.Screen().Split('\n').Where(l => l.StartsWith("bullet at ")).ToArray();
 
+        private static Vector3 At(string bullet)
+        {
+            var xyz = bullet.Substring(10).Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(xyz[0], xyz[1], xyz[2]);
+        }
+
         [Fact]
         public void R2_TheWeaponSwingsAndATapFiresABulletThatFliesUntilItsLifetimeEnds()
         {
@@ -49,8 +55,12 @@ namespace Games.Tests
             Assert.NotEqual(fired[0], flown[0]);
             var bullet = UnityEngine.Object.FindObjectOfType<BulletDrShot>();
             Assert.True(Vector3.Distance(bullet.transform.position, GameObject.Find("weaponPoint").transform.position) > 5f);
+            player.Execute("wait 1");
+            var later = Bullets(player);
+            Assert.Single(later);
+            Assert.True(Vector3.Dot((At(flown[0]) - At(fired[0])).normalized, (At(later[0]) - At(flown[0])).normalized) > 0.999f); // it flies on straight, not with the swing
 
-            player.Execute("wait 2");
+            player.Execute("wait 1");
             Assert.Empty(Bullets(player)); // its 3 s are over
         }
 

@@ -437,7 +437,7 @@ namespace CyreLor.DRSHOT
         private void Fire()
         {
             UnityEngine.GameObject bullet = Instantiate(ResourcesLoader.Load<UnityEngine.GameObject>(weapon.BulletPrefab));
-            bullet.transform.SetParent(bulletPoint, false);
+            bullet.transform.SetPositionAndRotation(bulletPoint.position, bulletPoint.rotation);
         }
     }
 
