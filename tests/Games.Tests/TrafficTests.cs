@@ -68,7 +68,11 @@ namespace Games.Tests
             Assert.Contains("speed 18.9", player.Screen()); // the top speed (20) as the drag leaves it
             player.Execute("hold 5");
             Assert.Equal(Page.Result, CurrentPage);
-            Assert.Contains("WindowResult/rewardText: text \"100\"", player.Screen());
+            var screen = player.Screen();
+            Assert.Contains("WindowResult/rewardText: text \"100\"", screen);
+            var money = Array.Find(screen.Split('\n'), l => l.Contains("/money/text: "));
+            player.Execute("wait 10");
+            Assert.Contains(money, player.Screen()); // the car stopped where no traffic passes: no near misses after the finish
 
             player.Execute("tap okButton");
             player.Execute("tap start");
