@@ -279,7 +279,7 @@ namespace UnityStandIn
         public string Screen()
         {
             var text = new StringBuilder();
-            foreach (var go in Active())
+            foreach (var go in Active().Where(g => !Transparent(g)))
             {
                 var shown = go.GetComponents<IShown>().Where(s => !(s is Behaviour b) || b.enabled)
                     .Select(s => s.Describe()).Where(s => !string.IsNullOrEmpty(s)).ToArray();
@@ -290,6 +290,16 @@ namespace UnityStandIn
                 foreach (var line in ScreenExtras())
                     text.AppendLine(line);
             return text.ToString().TrimEnd();
+        }
+
+        // Under a CanvasGroup faded out to nothing (up to one that ignores its parents): nothing of it shows.
+        private static bool Transparent(GameObject go)
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+                foreach (var group in t.GetComponents<CanvasGroup>().Where(g => g.enabled))
+                    if (group.alpha <= 0f || group.ignoreParentGroups)
+                        return group.alpha <= 0f;
+            return false;
         }
 
         public static string Path(GameObject go) =>
