@@ -90,7 +90,7 @@ namespace CyreLor
 		{
 			DataUnitsHero dataUnitsHero = ExtensionsBase.GetDatas<DataUnitsHero>(ReferenceType.Units);
 			List<IReference> items = dataRoulette.Reference.Rewards.Items;
-			int count = items.Count;
+			int count = Mathf.Min(items.Count, dataUnitsHero.Items.FindAll(x => !((DataUnitHero)x).Bought).Count);
 			List<DataUnitHero> list = new List<DataUnitHero>();
 			while (list.Count < count)
 			{

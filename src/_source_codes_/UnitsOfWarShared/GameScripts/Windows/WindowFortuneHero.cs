@@ -153,7 +153,7 @@ namespace CyreLor.CROWD
         private void FillRoulettePage()
         {
             var rewards = this.GetData<DataLootBox>(ReferenceType.LootBox, "roulettes.main").Reference.Rewards.Items;
-            int itemsCount = rewards.Count;
+            int itemsCount = Mathf.Min(rewards.Count, allUnits.Items.FindAll(x => !((DataUnitHero)x).Bought).Count);
             List<DataUnitHero> randomOfferItems = new List<DataUnitHero>();
             DataUnitHero unitHeroItem = null;
 
