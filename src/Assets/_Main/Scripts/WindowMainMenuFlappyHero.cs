@@ -91,7 +91,7 @@ namespace CyreLor.ANIMAL
                 {
                     dailyDaysBefore = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, dailyDatesBeforeId);
                 }
-                if (DateTime.Now.DayOfYear > dailyDaysBefore.Value)
+                if (DateTime.Now.DayOfYear != dailyDaysBefore.Value)
                 {
                     UI.Reaction(Message.RequestPage, Page.DailyBonus, Page.Base);
                 }
