@@ -72,6 +72,7 @@ namespace Games.Tests
             Assert.Equal(30, Gold.Value);
             Assert.Contains("towers.main: grade 1, cost 100", screen);
             Assert.DoesNotContain("WindowMainMenu/buildButton", screen);
+            Assert.Contains("WindowMainMenu/buildIn: text \"Gold needed to build\"", screen);
             Assert.Contains("WindowMainMenu/buildIn/amount: text \"70\"", screen);
 
             player = Start();
@@ -91,8 +92,14 @@ namespace Games.Tests
             Assert.Equal(Page.Base, CurrentPage);
             Assert.Equal(60, Gold.Value);
 
-            Start();
+            for (var i = 1; i < 9; i++)
+                Unit($"units.{i}").Reward(null, null); // all but 5 skins owned: fewer than the roulette's 6 rewards
+            player.Execute("wait 0.1");
+            player = Start();
             Assert.Equal(Page.Base, CurrentPage); // the same day: no prompt
+            Assert.Contains("WindowMainMenu/gameStart: button", player.Screen());
+            AfterARun(player, Page.Roulette); // the wheel too offers the skins still unowned
+            Assert.Contains("WindowFortune/rollIn/amount: text \"40\"", player.Screen());
 
             Long("longs.daily.days").Increment(-1); // a day later
             player.Execute("wait 0.1");
@@ -103,6 +110,11 @@ namespace Games.Tests
             player.Execute("tap collectButtonV");
             player.Execute("wait 3");
             Assert.Equal(75, Gold.Value);
+
+            Long("longs.daily.days").Set(DateTime.Now.DayOfYear + 1); // the last claim on a later day of the year: last year
+            player.Execute("wait 0.1");
+            Start();
+            Assert.Equal(Page.DailyBonus, CurrentPage);
         }
 
         [Fact]
@@ -117,6 +129,7 @@ namespace Games.Tests
             Assert.Contains("WindowsDailyBonus/verticalViewPort/extraCurrentMarkV: text \"today\"", player.Screen());
             player.Execute("tap collectButtonV");
             Assert.Contains("WindowCongratulation/rewardIcon: sprite hero.", player.Screen());
+            Assert.Contains("WindowCongratulation/caption: text \"You got\"", player.Screen());
             Assert.DoesNotContain("WindowsDailyBonus", player.Screen());
             Assert.Equal(2, ReferenceType.Units.GetDatas<DataUnitsHero>().Items.FindAll(u => ((DataUnitHero)u).Bought).Count);
             player.Execute("wait 4");
@@ -245,11 +258,13 @@ namespace Games.Tests
             var player = MainMenu();
             AfterARun(player, Page.Result);
             var screen = player.Screen();
+            Assert.Contains("WindowDeathHero/prizeIn: text \"Gold needed for a prize\"", screen);
             Assert.Contains("WindowDeathHero/prizeIn/amountContainer/amount: text \"40\"", screen); // 100 - 60
             Assert.DoesNotContain("rollFortuneButton", screen);
 
             Gold.Increment(90);
             player.Execute("wait 0.1");
+            Assert.Contains("WindowDeathHero/winPrize: text \"Win a prize!\"", player.Screen());
             player.Execute("tap rollFortuneButton");
             Assert.DoesNotContain("WindowDeathHero", player.Screen());
             Assert.Contains("WindowFortune/startFortune/cost: text \"100\"", player.Screen());
@@ -270,6 +285,7 @@ namespace Games.Tests
             Assert.Contains($"WindowCongratulation/rewardIcon: sprite hero.{won[0].ReferenceId.Substring(6)}", player.Screen());
             player.Execute("wait 4");
             Assert.Equal(Page.Roulette, CurrentPage);
+            Assert.Contains("WindowFortune/rollIn: text \"Gold needed to roll\"", player.Screen());
             Assert.Contains("WindowFortune/rollIn/amount: text \"50\"", player.Screen()); // too little gold for another roll
             player.Execute("tap closeButton");
             Assert.Equal(Page.Result, CurrentPage);
@@ -290,6 +306,7 @@ namespace Games.Tests
 
             var screen = player.Screen();
             Assert.DoesNotContain("getGiftButton", screen);
+            Assert.Contains("WindowDeathHero/giftIn: text \"Next gift in\"", screen);
             Assert.Contains("WindowDeathHero/giftIn/time: text \"", screen); // an hour to wait
             player.Execute("tap getGiftButton");
             Assert.Equal(Page.Result, CurrentPage);
