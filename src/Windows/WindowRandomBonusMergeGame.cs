@@ -100,7 +100,7 @@ namespace CyreLor
                         .AddToQueue(StaticType.UI, Message.RequestPage, false, Page.BonusInfo, rewardItem);
 
 
-                Show(false);
+                Close();
             }
         }
 

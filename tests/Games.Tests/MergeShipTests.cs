@@ -363,6 +363,9 @@ namespace Games.Tests
                 Assert.True(ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.earningboost").Left.current > 0);
             else
                 AssertGold(gold + 4 * 600); // ten minutes of the level 3 ship's earnings
+            player.Execute("wait 1");
+            var info = bonus.EndsWith("[0]") ? "x2 earning for 5 minutes" : "10 minutes of earnings";
+            Assert.Contains($"WindowCongratulate/text: text \"{info}\"", player.Screen());
         }
 
         [Fact]
