@@ -302,20 +302,27 @@ namespace Games.Tests
             var player = Played();
             Do(player, "tap btnShop");
             Do(player, "tap WindowShop/tabOthers");
+            Assert.DoesNotContain("\"Owned\"", player.Screen());
             Do(player, "tap ItemShopOthers[permanentBonuses.trackEarning.1]/btnBuy");
             Assert.Equal(1, Bonus("permanentBonuses.trackEarning").Grade);
             Assert.Equal(10, Gems);
-            Assert.Contains("WindowMain/PanelGold/perSecond: text \"3/sec\"", player.Screen());
-            Assert.Contains("ItemShopOthers[permanentBonuses.trackEarning.1]/owned", player.Screen());
+            var screen = player.Screen();
+            Assert.Contains("WindowMain/PanelGold/perSecond: text \"3/sec\"", screen);
+            Assert.Contains("ItemShopOthers[permanentBonuses.trackEarning.1]/owned: text \"Owned\"", screen);
+            Assert.Single(screen.Split('\n'), line => line.Contains("\"Owned\"")); // on the bought grade only
 
             Do(player, "tap WindowShop/btnClose");
-            Resource("resources.gold").Increment(1000);
+            Resource("resources.gold").Increment(6000);
             Do(player, "tap btnTycoon");
             var gold = Gold;
             Do(player, "tap ItemShopTycoon(Clone)/btnBuy"); // the offline earnings, grade 1 for 1000 gold
             Assert.Equal(1, Bonus("permanentBonuses.offlineEarnings").Grade);
             AssertGold(gold - 1000);
             Assert.Equal(2, StaticType.SummaryInfo.Instance<ISummaryInfo>().GetSummary(SettingName.OfflineEarning).Bonus);
+            Do(player, "tap ItemShopTycoon(Clone)/btnBuy"); // grade 2, the last: its price and sale hide
+            screen = player.Screen();
+            Assert.Contains("ItemShopTycoon(Clone)/btnBuy/text: text \"Max level\"", screen);
+            Assert.Single(screen.Split('\n'), line => line.Contains("/sale") && line.Contains("\"0%\"")); // the speed's only
         }
 
         [Fact]
