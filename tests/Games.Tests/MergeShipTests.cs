@@ -407,8 +407,12 @@ namespace Games.Tests
         public void M15_AFinishedQuestIsClaimedAndTheCongratulationShowsItsReward()
         {
             var player = Played();
+            player.Execute("wait 3"); // the ship's first lap: the top places the player
             Do(player, "tap btnQuests");
-            Assert.Contains("ItemQuestView(Clone)/name: text \"Get 1 ships of level 2\"", player.Screen());
+            var screen = player.Screen();
+            Assert.Contains("ItemQuestView(Clone)/name: text \"Get 1 ships of level 2\"", screen);
+            Assert.Contains("ItemQuestView(Clone)/progress: text \"9999/100\"", screen); // the rating quest: the place, lower is better
+            Assert.Contains("ItemQuestView(Clone)/slider: slider 0.01", screen);
             Do(player, "tap btnClaim");
             Assert.Equal(23, Gems);
             Assert.Contains("WindowCongratulate/text: text \"+3\"", player.Screen());

@@ -113,7 +113,7 @@ namespace CyreLor.UI
 
 			if (sliderProgress != null)
 			{
-				double proportion = currentProgress / targetProgress;
+				double proportion = quest.Reference.LowerBetter ? (currentProgress > 0 ? targetProgress / currentProgress : 0) : currentProgress / targetProgress;
 				sliderProgress.value = (float) (proportion > 1 ? 1 : (proportion < 0 ? 0 : proportion));
 			}
 
