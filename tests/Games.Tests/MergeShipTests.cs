@@ -467,6 +467,8 @@ namespace Games.Tests
             Do(player, "tap btnRestore");
             Do(player, "tap WindowCareer/tabs/stats");
             Do(player, "tap btnEditName");
+            Assert.Equal("", player.Type("WindowEditUsername/input", "   ")); // spaces only: cleared, no name to take
+            Assert.Contains("WindowEditUsername/btnContinue: button (disabled)", player.Screen());
             Do(player, "type WindowEditUsername/input Admiral");
             Do(player, "tap btnContinue");
             Assert.Contains("WindowCareer/stats/name: text \"Admiral\"", player.Screen());
