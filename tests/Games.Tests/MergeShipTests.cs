@@ -151,6 +151,7 @@ namespace Games.Tests
             Do(player, "tap " + Unit(0));
             Assert.Equal(UnitState.Normal, Slot(0).State);
             Assert.Contains("Slot[0]: level 1", player.Screen());
+            Assert.Contains("audio: box_open, volume 1", player.Screen()); // its sound
         }
 
         [Fact]
