@@ -151,6 +151,7 @@ namespace Games.Tests
             Do(player, "tap " + Unit(0));
             Assert.Equal(UnitState.Normal, Slot(0).State);
             Assert.Contains("Slot[0]: level 1", player.Screen());
+            Assert.Contains("audio: box_open, volume 1", player.Screen()); // its sound
         }
 
         [Fact]
@@ -302,20 +303,27 @@ namespace Games.Tests
             var player = Played();
             Do(player, "tap btnShop");
             Do(player, "tap WindowShop/tabOthers");
+            Assert.DoesNotContain("\"Owned\"", player.Screen());
             Do(player, "tap ItemShopOthers[permanentBonuses.trackEarning.1]/btnBuy");
             Assert.Equal(1, Bonus("permanentBonuses.trackEarning").Grade);
             Assert.Equal(10, Gems);
-            Assert.Contains("WindowMain/PanelGold/perSecond: text \"3/sec\"", player.Screen());
-            Assert.Contains("ItemShopOthers[permanentBonuses.trackEarning.1]/owned", player.Screen());
+            var screen = player.Screen();
+            Assert.Contains("WindowMain/PanelGold/perSecond: text \"3/sec\"", screen);
+            Assert.Contains("ItemShopOthers[permanentBonuses.trackEarning.1]/owned: text \"Owned\"", screen);
+            Assert.Single(screen.Split('\n'), line => line.Contains("\"Owned\"")); // on the bought grade only
 
             Do(player, "tap WindowShop/btnClose");
-            Resource("resources.gold").Increment(1000);
+            Resource("resources.gold").Increment(6000);
             Do(player, "tap btnTycoon");
             var gold = Gold;
             Do(player, "tap ItemShopTycoon(Clone)/btnBuy"); // the offline earnings, grade 1 for 1000 gold
             Assert.Equal(1, Bonus("permanentBonuses.offlineEarnings").Grade);
             AssertGold(gold - 1000);
             Assert.Equal(2, StaticType.SummaryInfo.Instance<ISummaryInfo>().GetSummary(SettingName.OfflineEarning).Bonus);
+            Do(player, "tap ItemShopTycoon(Clone)/btnBuy"); // grade 2, the last: its price and sale hide
+            screen = player.Screen();
+            Assert.Contains("ItemShopTycoon(Clone)/btnBuy/text: text \"Max level\"", screen);
+            Assert.Single(screen.Split('\n'), line => line.Contains("/sale") && line.Contains("\"0%\"")); // the speed's only
         }
 
         [Fact]
@@ -363,6 +371,9 @@ namespace Games.Tests
                 Assert.True(ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.earningboost").Left.current > 0);
             else
                 AssertGold(gold + 4 * 600); // ten minutes of the level 3 ship's earnings
+            player.Execute("wait 1");
+            var info = bonus.EndsWith("[0]") ? "x2 earning for 5 minutes" : "10 minutes of earnings";
+            Assert.Contains($"WindowCongratulate/text: text \"{info}\"", player.Screen());
         }
 
         [Fact]
@@ -397,8 +408,12 @@ namespace Games.Tests
         public void M15_AFinishedQuestIsClaimedAndTheCongratulationShowsItsReward()
         {
             var player = Played();
+            player.Execute("wait 3"); // the ship's first lap: the top places the player
             Do(player, "tap btnQuests");
-            Assert.Contains("ItemQuestView(Clone)/name: text \"Get 1 ships of level 2\"", player.Screen());
+            var screen = player.Screen();
+            Assert.Contains("ItemQuestView(Clone)/name: text \"Get 1 ships of level 2\"", screen);
+            Assert.Contains("ItemQuestView(Clone)/progress: text \"9999/100\"", screen); // the rating quest: the place, lower is better
+            Assert.Contains("ItemQuestView(Clone)/slider: slider 0.01", screen);
             Do(player, "tap btnClaim");
             Assert.Equal(23, Gems);
             Assert.Contains("WindowCongratulate/text: text \"+3\"", player.Screen());
@@ -453,6 +468,8 @@ namespace Games.Tests
             Do(player, "tap btnRestore");
             Do(player, "tap WindowCareer/tabs/stats");
             Do(player, "tap btnEditName");
+            Assert.Equal("", player.Type("WindowEditUsername/input", "   ")); // spaces only: cleared, no name to take
+            Assert.Contains("WindowEditUsername/btnContinue: button (disabled)", player.Screen());
             Do(player, "type WindowEditUsername/input Admiral");
             Do(player, "tap btnContinue");
             Assert.Contains("WindowCareer/stats/name: text \"Admiral\"", player.Screen());
