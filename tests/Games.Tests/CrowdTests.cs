@@ -172,8 +172,10 @@ namespace Games.Tests
             BonusMagnet magnet = null;
             for (var i = 0; i < 30 && (magnet = UnityEngine.Object.FindObjectOfType<BonusMagnet>()) == null; i++)
                 player.Execute("wait 1");
-            for (var pass = 0; pass < 5 && magnet != null; pass++)
-                Through(player, magnet.transform.position, () => magnet == null);
+            var neutrals = UnityEngine.Object.FindObjectsOfType<ColliderInfo>().Where(c => c.AI != null && c.AI.Neutral && c.AI.Owner == null).ToArray();
+            for (var i = 0; i < neutrals.Length; i++)
+                neutrals[i].transform.position = magnet.transform.position + Quaternion.Euler(0, 360f * i / neutrals.Length, 0) * new Vector3(6, 0, 0);
+            Through(player, magnet.transform.position, () => magnet == null);
             Assert.True(magnet == null);
             Assert.Contains("PanelBonuses/ItemTimeBonus(Clone)magnet/icon: sprite bonuses.magnet.icon", player.Screen());
             Assert.Equal(24, Me().Recruiter.Collider.radius);

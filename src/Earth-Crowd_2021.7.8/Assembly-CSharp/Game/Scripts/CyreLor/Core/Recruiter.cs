@@ -56,6 +56,7 @@ namespace CyreLor
             currentLine = 1;
             colliderInfo = GetComponentInParent<ColliderInfo>();
             colliderInfo.Attacker.Recruiter = this;
+            colliderInfo.Attacker.Owner = pController;
             if (pController.IsMine)
             {
                 UI.Reaction(Message.Kills, kills);
