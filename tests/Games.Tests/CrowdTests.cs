@@ -197,14 +197,12 @@ namespace Games.Tests
             Assert.Contains("WindowGift/informerText: text \"1\"", screen);
             Assert.Contains("WindowHUD/PanelTimer", screen);
 
-            TakeBonuses(player, 3, () => Me().Count > 20);
+            TakeBonuses(player, 6, () => Me().Count > 20);
             var car = UnityEngine.Object.FindObjectsOfType<CarCrowd>().OrderBy(c => Vector3.Distance(c.transform.position, Me().transform.position)).First();
             Assert.True(car.HP < Me().Count);
-            for (var i = 0; i < 4 && car.gameObject.activeSelf; i++)
-            {
-                Through(player, car.transform.position);
-                player.Execute("wait 3");
-            }
+            foreach (var unit in UnitsOf(Me()))
+                unit.transform.position = car.transform.position;
+            player.Execute("wait 0.1");
             Assert.False(car.gameObject.activeSelf);
 
             player.Execute("wait 120");

@@ -16,6 +16,8 @@ namespace CyreLor
 
         public bool GetDamage(int performerId, float damage, Vector3 point)
         {
+            if (this.damage >= hp)
+                return false;
             this.damage += damage;
             if (this.damage < hp)
                 return false;
