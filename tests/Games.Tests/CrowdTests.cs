@@ -267,6 +267,7 @@ namespace Games.Tests
         {
             var player = Lobby();
             player.Execute("tap btnSkins");
+            Assert.Contains("ItemSkinInformer(Clone)/selected/selectedCaption: text \"Selected\"", player.Screen());
             player.Execute("tap ItemObject(Clone)#2");
             var screen = player.Screen();
             Assert.Contains("WindowSkins/skinNameText: text \"Ninja\"", screen);

@@ -111,8 +111,7 @@ namespace CyreLor.CROWD
         public void Initialize(params object[] parameters)
         {
             dataObjects = parameters.Get<DataObjectsCrowd>();
-            dataObject = parameters.Get<DataObjectCrowd>();
-            UpdateData();
+            UpdateItem(parameters.Get<DataObjectCrowd>());
         }
         public void Move(int index) { }
         public void DestroySelf() { Destroy(gameObject); }
