@@ -343,6 +343,11 @@ namespace Games.Tests
             Assert.Contains("WindowSettings/soundSwitcherText: text \"Sound off\"", player.Screen());
             Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.settings.sound").Value);
             player.Execute("tap btnRateUs");
+            player.Execute("tap btnLater");
+            Assert.DoesNotContain("WindowRateUs", player.Screen());
+            Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Value);
+            player.Execute("tap btnSettings");
+            player.Execute("tap btnRateUs");
             player.Execute("tap star5");
             player.Execute("tap WindowRateUs/btnOk");
             Assert.True(ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Value);
