@@ -144,7 +144,7 @@ namespace Games.Tests
             Assert.True(Me().Count > 5);
             Hunt(player, p => p.Count > 1 && p.Count < Me().Count, () => Long("longs.steals.session") > 0);
             Assert.True(Long("longs.steals.session") > 0);
-            Hunt(player, p => p.Count == 1, () => Long("longs.kills.session") > 0);
+            Hunt(player, p => p.Count < Me().Count, () => Long("longs.kills.session") > 0);
             Assert.True(Long("longs.kills.session") > 0);
             var me = Me();
             Assert.Contains($"crowd: {me.Count}, place {me.Position}", player.Screen());
@@ -494,6 +494,8 @@ namespace Games.Tests
 
             player.Execute("wait 9");
             Assert.False(lone.Shield);
+            foreach (var unit in UnitsOf(lone))
+                Touch(player, unit, me);
             Touch(player, lone, me);
             Assert.True(lone.IsDead);
         }
