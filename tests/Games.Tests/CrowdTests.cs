@@ -226,11 +226,12 @@ namespace Games.Tests
             Assert.True(mine.Success);
             var experience = double.Parse(mine.Groups[1].Value);
             var money = double.Parse(mine.Groups[2].Value);
+            var gold = Resource("resources.gold").Value;
 
             player.Execute("tap btnDouble");
             player.Execute("wait 3");
             Assert.Equal(2 * experience, Resource("resources.experience").Value);
-            Assert.Equal(20 + 2 * money, Resource("resources.gold").Value);
+            Assert.Equal(gold + 2 * money, Resource("resources.gold").Value);
             Assert.Contains("lobby crowd: units.gangster x5", player.Screen());
         }
 
