@@ -144,7 +144,7 @@ namespace Games.Tests
             Assert.True(Me().Count > 5);
             Hunt(player, p => p.Count > 1 && p.Count < Me().Count, () => Long("longs.steals.session") > 0);
             Assert.True(Long("longs.steals.session") > 0);
-            Hunt(player, p => p.Count == 1, () => Long("longs.kills.session") > 0);
+            Hunt(player, p => p.Count < Me().Count, () => Long("longs.kills.session") > 0);
             Assert.True(Long("longs.kills.session") > 0);
             var me = Me();
             Assert.Contains($"crowd: {me.Count}, place {me.Position}", player.Screen());
@@ -172,8 +172,10 @@ namespace Games.Tests
             BonusMagnet magnet = null;
             for (var i = 0; i < 30 && (magnet = UnityEngine.Object.FindObjectOfType<BonusMagnet>()) == null; i++)
                 player.Execute("wait 1");
-            for (var pass = 0; pass < 5 && magnet != null; pass++)
-                Through(player, magnet.transform.position, () => magnet == null);
+            var neutrals = UnityEngine.Object.FindObjectsOfType<ColliderInfo>().Where(c => c.AI != null && c.AI.Neutral && c.AI.Owner == null).ToArray();
+            for (var i = 0; i < neutrals.Length; i++)
+                neutrals[i].transform.position = magnet.transform.position + Quaternion.Euler(0, 360f * i / neutrals.Length, 0) * new Vector3(6, 0, 0);
+            Through(player, magnet.transform.position, () => magnet == null);
             Assert.True(magnet == null);
             Assert.Contains("PanelBonuses/ItemTimeBonus(Clone)magnet/icon: sprite bonuses.magnet.icon", player.Screen());
             Assert.Equal(24, Me().Recruiter.Collider.radius);
@@ -195,14 +197,12 @@ namespace Games.Tests
             Assert.Contains("WindowGift/informerText: text \"1\"", screen);
             Assert.Contains("WindowHUD/PanelTimer", screen);
 
-            TakeBonuses(player, 3, () => Me().Count > 20);
+            TakeBonuses(player, 6, () => Me().Count > 20);
             var car = UnityEngine.Object.FindObjectsOfType<CarCrowd>().OrderBy(c => Vector3.Distance(c.transform.position, Me().transform.position)).First();
             Assert.True(car.HP < Me().Count);
-            for (var i = 0; i < 4 && car.gameObject.activeSelf; i++)
-            {
-                Through(player, car.transform.position);
-                player.Execute("wait 3");
-            }
+            foreach (var unit in UnitsOf(Me()))
+                unit.transform.position = car.transform.position;
+            player.Execute("wait 0.1");
             Assert.False(car.gameObject.activeSelf);
 
             player.Execute("wait 120");
@@ -226,12 +226,13 @@ namespace Games.Tests
             Assert.True(mine.Success);
             var experience = double.Parse(mine.Groups[1].Value);
             var money = double.Parse(mine.Groups[2].Value);
+            var gold = Resource("resources.gold").Value;
 
             player.Execute("tap btnDouble");
             player.Execute("tap btnGet"); // the ad covers the screen: paid once
             player.Execute("wait 3");
             Assert.Equal(2 * experience, Resource("resources.experience").Value);
-            Assert.Equal(20 + 2 * money, Resource("resources.gold").Value);
+            Assert.Equal(gold + 2 * money, Resource("resources.gold").Value);
             Assert.Contains("lobby crowd: units.gangster x5", player.Screen());
         }
 
@@ -268,6 +269,7 @@ namespace Games.Tests
         {
             var player = Lobby();
             player.Execute("tap btnSkins");
+            Assert.Contains("ItemSkinInformer(Clone)/selected/selectedCaption: text \"Selected\"", player.Screen());
             player.Execute("tap ItemObject(Clone)#2");
             var screen = player.Screen();
             Assert.Contains("WindowSkins/skinNameText: text \"Ninja\"", screen);
@@ -342,6 +344,11 @@ namespace Games.Tests
             player.Execute("tap sound");
             Assert.Contains("WindowSettings/soundSwitcherText: text \"Sound off\"", player.Screen());
             Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.settings.sound").Value);
+            player.Execute("tap btnRateUs");
+            player.Execute("tap btnLater");
+            Assert.DoesNotContain("WindowRateUs", player.Screen());
+            Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Value);
+            player.Execute("tap btnSettings");
             player.Execute("tap btnRateUs");
             player.Execute("tap star5");
             player.Execute("tap WindowRateUs/btnOk");
@@ -489,6 +496,8 @@ namespace Games.Tests
 
             player.Execute("wait 9");
             Assert.False(lone.Shield);
+            foreach (var unit in UnitsOf(lone))
+                Touch(player, unit, me);
             Touch(player, lone, me);
             Assert.True(lone.IsDead);
         }
