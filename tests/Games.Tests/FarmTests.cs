@@ -248,13 +248,17 @@ namespace Games.Tests
             var player = Garden();
             player.Execute("tap btnCrops");
             player.Execute("wait 1");
+            var screen = player.Screen();
+            Assert.DoesNotContain("Coming soon!", screen); // unlocked plants show no lock
+            Assert.DoesNotContain("unlockGOButton", screen); // no part found yet
+            player.Execute("tap unlockGOButton");
             var plants = PlantsState();
             player.Execute("tap ItemShop(Clone)/button"); // the gold box (50 gold), opened at once
             player.Execute("wait 2");
             Assert.Equal(50, Resource("resources.gold").Value);
             Assert.NotEqual(plants, PlantsState()); // a plant got a part
-            var screen = player.Screen();
-            Assert.Contains("WindowCrops/textUnlock", screen);
+            screen = player.Screen();
+            Assert.Contains("WindowCrops/unlockGO/textUnlock", screen);
             Assert.Contains("boxesPanel/ItemShop(Clone)/price: text \"150\"", screen); // the next box costs 3 times more
             Assert.Contains("boxesPanel/ItemShop(Clone)/button: button (disabled)", screen); // and 50 gold is short
             Assert.DoesNotContain("btnCheat", screen);
