@@ -332,14 +332,17 @@ namespace Games.Tests
             for (var i = 0; i < 9; i++)
                 Assert.False(Slot(i).IsFilled);
             Assert.Equal(Page.NextSeasonBonus, StaticType.UI.Instance<IUI>().CurrentPage);
-            Assert.Contains("WindowNewSeasonBonus", player.Screen());
+            player.Execute("wait 3");
+            Assert.Contains("WindowNewSeasonBonus/val: text \"16%\"", player.Screen());
             player.Execute("tap WindowNewSeasonBonus/btnClose");
             player.Execute("wait 1");
+            Assert.DoesNotMatch(@"Slot_\d/(.*/)?(countLabel|priceLabel|plantIcon)", player.Screen()); // the emptied beds show no plant
             player.Execute("tap Slot_0"); // the new season starts: the first bed is free
             player.Execute("wait 1");
             player.Execute("tap ItemPickPlant(Clone)/button");
             player.Execute("wait 1");
             Assert.True(Slot(0).IsFilled);
+            Assert.Contains("slot.0: plants.0.0 x1, income 2.32 ", player.Screen()); // 8 seeds: +16%, 2% a seed as the pages say
         }
 
         [Fact]
@@ -635,7 +638,7 @@ namespace Games.Tests
             player.Execute("tap seedsButton");
             player.Execute("wait 1");
             Assert.Equal(Page.SeedsInfo, StaticType.UI.Instance<IUI>().CurrentPage);
-            Assert.Contains("WindowSeedsInfo/value2: text \"3%\"", player.Screen()); // 1% a seed
+            Assert.Contains("WindowSeedsInfo/value2: text \"6%\"", player.Screen()); // 2% a seed
             player.Execute("tap WindowSeedsInfo/btnClose");
             player.Execute("wait 1");
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
