@@ -544,6 +544,7 @@ namespace Games.Tests
             player.Execute("tap btnSilo");
             player.Execute("wait 1");
             Assert.Equal(Page.Silo, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowSilo/delta: text \"+1 hour \"", player.Screen()); // an upgrade adds an hour
             player.Execute("tap WindowSilo/btnClose");
             player.Execute("wait 1");
             var silos = ReferenceType.Silos.GetDatas<DataSilos>();
@@ -581,6 +582,7 @@ namespace Games.Tests
             player.Execute("wait 1");
             Assert.Equal(1, silos.CurrentLevel);
             Assert.Equal(gems - 50, Resource("resources.gems").Value);
+            Assert.Contains("WindowSilo/description: text \"The silo keeps the income of automated beds for 2 hours 0 minutes while you are away\"", player.Screen());
         }
     
 
