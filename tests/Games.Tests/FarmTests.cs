@@ -445,11 +445,14 @@ namespace Games.Tests
         [Fact]
         public void F12_AdsChainStepsForAdsThenPaysItsRewards()
         {
-            var player = Garden();
+            Garden();
+            var player = Start(); // restarted: the chain's four choices come from the save
             player.Execute("tap WindowTopRight/btnChain");
             player.Execute("wait 1");
             Assert.Equal(Page.Chain, StaticType.UI.Instance<IUI>().CurrentPage);
             var chain = ReferenceType.RewardsCounter.GetData<DataRewardCounter>("rewards.counter.chain");
+            for (var i = 0; i < 4; i++) // each shows its own plant
+                Assert.Contains($"WindowChain/choose{i}/icon: sprite {((ReferenceRewardUniversal)chain.Reference.Rewards.Items[6 + i]).ResourceId.Replace("plants.", "plant_").Replace('.', '_')}\n", player.Screen());
             player.Execute("tap WindowChain/buttonAction");
             player.Execute("wait 3"); // the ad
             player.Execute("tap WindowChain/buttonAction");

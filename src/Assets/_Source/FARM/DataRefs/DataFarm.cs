@@ -427,6 +427,7 @@ namespace CyreLor.FARM
 					for (int i = 0; i < 4; i++)
 					{
 						(Chain.Reference.Rewards.Items[6 + i] as ReferenceRewardUniversal).ResourceId = chainPlants[i];
+						(Chain.Reference.Rewards.Items[6 + i] as ReferenceRewardUniversal).Icon = Plants.GetItem<DataPlant>(chainPlants[i]).Reference.Icon;
 					}
 
 					if (Rank.Current.Level < 3)

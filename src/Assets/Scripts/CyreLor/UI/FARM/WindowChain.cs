@@ -75,6 +75,7 @@ namespace CyreLor.UI
             for (int i = 0; i < toggles.Count; i++)
             {
                 toggles[i].isOn = false;
+                itemsChoose[i].Initialize(Chain.Reference.Rewards.Items[6 + i], 0, true);
             }
             UpdateUI();
         }
