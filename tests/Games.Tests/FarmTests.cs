@@ -495,6 +495,7 @@ namespace Games.Tests
             player.Execute("tap WindowTopRight/btnQuests"); // a second time: each item still shows its own quest
             player.Execute("wait 1");
             Assert.Equal(Page.Quests, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.DoesNotContain("/time: ", player.Screen()); // a timer only while a slot waits for its next quest
             var texts = QuestTexts(player);
             Assert.Equal(3, texts.Length);
             Assert.Equal(3, new System.Collections.Generic.HashSet<string>(texts).Count);
@@ -507,6 +508,9 @@ namespace Games.Tests
             Assert.Equal(texts[0], changed[0]);
             Assert.EndsWith("text: text \"A new quest is coming\"", changed[1]);
             Assert.Equal(texts[2], changed[2]);
+            var screen = player.Screen();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "ItemQuest\\(Clone\\)/clock/time: ")); // the changed one waits
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "/val1: ").Count); // and shows no rewards
 
             var first = quests.GetItem<DataQuestFarm>(quests.ActiveItems[0]);
             var resource = first.Reference.DataResource;
@@ -526,6 +530,13 @@ namespace Games.Tests
             player.Execute("wait 2");
             Assert.NotEqual(second, quests.ActiveItems[1]); // a new quest in its slot
             Assert.Equal(QuestState.Started, quests.GetItem<DataQuestFarm>(quests.ActiveItems[1]).State);
+            for (var i = 0; i < 30 && quests.ActiveItems[1] != "quests.goldSpend"; i++) // until the gold purchases quest comes
+            {
+                player.Execute("tap ItemQuest(Clone)/btnChange");
+                Resource("resources.time.quest2").Increment(-1201);
+                player.Execute("wait 2");
+            }
+            Assert.Matches("ItemQuest\\(Clone\\)/text: text \"Make purchases with gold: \\d+\"", player.Screen()); // quests.goldSpend counts purchases
         }
     
 
