@@ -421,6 +421,12 @@ namespace Games.Tests
             var earned = Resource("resources.gold").Value - gold;
             Assert.Equal(2 * ready, earned);
             Assert.DoesNotContain(PlayerLoop.Errors, e => e.Contains("Coroutine") || e.Contains("Resource ID"));
+            player.Execute("wait 0.1"); // saved
+            player = Start(); // a restart in the sun: it still doubles, and still ends with its result
+            slot = Slot(0);
+            slot.LastCollectedTS -= slot.IncomeInterval + 1;
+            player.Execute("wait 1");
+            Assert.Contains($"Slot_0/incomeLabel: text \"{2 * ready}\"", player.Screen());
             ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.sun").EndTS -= 61; // the sun's minute is over
             player.Execute("wait 3");
             Assert.Equal(Page.SunResult, StaticType.UI.Instance<IUI>().CurrentPage);

@@ -33,6 +33,7 @@ namespace CyreLor.UI {
             btnSun.onClick.AddListener(() => { if (!bonusActiveSun) { ExtensionsBase.Reaction(StaticType.UI, Message.RequestPage, Page.BonusSun); } });
             bonusSun = ExtensionsBase.GetData<DataTimeBonus>(ReferenceType.TimeBonuses, "timeBonuses.sun");
             bonusSun.OnChangedItem += UpdateSunBonus;
+            UpdateSunBonus();
         }
 
         private void UpdateSunBonus()

@@ -560,6 +560,7 @@ namespace CyreLor.FARM
                     }
 
                     UpdateProfitsModBonuses();
+                    incomeCoeff = Farm.IsBonusSunActive ? 2 : 1; // the sun doubles while it lasts
 
                     var automationBonus = ReferenceType.PermatentBonuses.GetData<DataBonusFarm>(Reference.AutomationBonusID);
 		            automationBonus.OnChangedItem += () => SetAutomation(automationBonus.Grade == 1);

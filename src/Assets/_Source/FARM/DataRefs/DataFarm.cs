@@ -192,6 +192,7 @@ namespace CyreLor.FARM
 
 			harvestModeEnabled = ExtensionsBase.Extract<bool>(fullData, "harvestMode");
 			firstSeasonEnded = ExtensionsBase.Extract<bool>(fullData, "firstSeasonEnded");
+			sunProfits = ExtensionsBase.Extract<double>(fullData, "sunProfits");
 			nonIdleTimeStamp = ExtensionsBase.Extract<double>(fullData, "nonIdleTimeStamp");
 
 			dailyPlant12 = ExtensionsBase.Extract<string>(fullData, "dailyPlant12");
@@ -240,6 +241,7 @@ namespace CyreLor.FARM
 
 			answer["harvestMode"] = harvestModeEnabled;
 			answer["firstSeasonEnded"] = firstSeasonEnded;
+			answer["sunProfits"] = sunProfits;
 			answer["nonIdleTimeStamp"] = nonIdleTimeStamp;
 
 			for (int i = 0; i < chainPlants.Count; i++)
