@@ -309,6 +309,12 @@ namespace Games.Tests
                 player.Execute("tap ItemPickPlant(Clone)/button");
                 player.Execute("wait 1");
             }
+            player.Execute("tap btnShop");
+            player.Execute("wait 1");
+            player.Execute("tap WindowShopFarm/items4/Item_0/button"); // slot.0's delivery: +5 plants
+            player.Execute("wait 1");
+            player.Execute("tap WindowShopFarm/btnClose");
+            player.Execute("wait 1");
             Resource("resources.gold.season").Increment(5e6); // a season's earnings
             player.Execute("tap btnMarket");
             player.Execute("wait 1");
@@ -343,6 +349,9 @@ namespace Games.Tests
             player.Execute("wait 1");
             Assert.True(Slot(0).IsFilled);
             Assert.Contains("slot.0: plants.0.0 x1, income 2.32 ", player.Screen()); // 8 seeds: +16%, 2% a seed as the pages say
+            player.Execute("tap btnShop");
+            player.Execute("wait 1");
+            Assert.Contains("WindowShopFarm/items4/Item_0/text: text \"Wheat: +5 plants\"", player.Screen()); // deliveries start over
         }
 
         [Fact]
