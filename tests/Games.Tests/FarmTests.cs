@@ -248,13 +248,17 @@ namespace Games.Tests
             var player = Garden();
             player.Execute("tap btnCrops");
             player.Execute("wait 1");
+            var screen = player.Screen();
+            Assert.DoesNotContain("Coming soon!", screen); // unlocked plants show no lock
+            Assert.DoesNotContain("unlockGOButton", screen); // no part found yet
+            player.Execute("tap unlockGOButton");
             var plants = PlantsState();
             player.Execute("tap ItemShop(Clone)/button"); // the gold box (50 gold), opened at once
             player.Execute("wait 2");
             Assert.Equal(50, Resource("resources.gold").Value);
             Assert.NotEqual(plants, PlantsState()); // a plant got a part
-            var screen = player.Screen();
-            Assert.Contains("WindowCrops/textUnlock", screen);
+            screen = player.Screen();
+            Assert.Contains("WindowCrops/unlockGO/textUnlock", screen);
             Assert.Contains("boxesPanel/ItemShop(Clone)/price: text \"150\"", screen); // the next box costs 3 times more
             Assert.Contains("boxesPanel/ItemShop(Clone)/button: button (disabled)", screen); // and 50 gold is short
             Assert.DoesNotContain("btnCheat", screen);
@@ -305,6 +309,12 @@ namespace Games.Tests
                 player.Execute("tap ItemPickPlant(Clone)/button");
                 player.Execute("wait 1");
             }
+            player.Execute("tap btnShop");
+            player.Execute("wait 1");
+            player.Execute("tap WindowShopFarm/items4/Item_0/button"); // slot.0's delivery: +5 plants
+            player.Execute("wait 1");
+            player.Execute("tap WindowShopFarm/btnClose");
+            player.Execute("wait 1");
             Resource("resources.gold.season").Increment(5e6); // a season's earnings
             player.Execute("tap btnMarket");
             player.Execute("wait 1");
@@ -328,14 +338,20 @@ namespace Games.Tests
             for (var i = 0; i < 9; i++)
                 Assert.False(Slot(i).IsFilled);
             Assert.Equal(Page.NextSeasonBonus, StaticType.UI.Instance<IUI>().CurrentPage);
-            Assert.Contains("WindowNewSeasonBonus", player.Screen());
+            player.Execute("wait 3");
+            Assert.Contains("WindowNewSeasonBonus/val: text \"16%\"", player.Screen());
             player.Execute("tap WindowNewSeasonBonus/btnClose");
             player.Execute("wait 1");
+            Assert.DoesNotMatch(@"Slot_\d/(.*/)?(countLabel|priceLabel|plantIcon)", player.Screen()); // the emptied beds show no plant
             player.Execute("tap Slot_0"); // the new season starts: the first bed is free
             player.Execute("wait 1");
             player.Execute("tap ItemPickPlant(Clone)/button");
             player.Execute("wait 1");
             Assert.True(Slot(0).IsFilled);
+            Assert.Contains("slot.0: plants.0.0 x1, income 2.32 ", player.Screen()); // 8 seeds: +16%, 2% a seed as the pages say
+            player.Execute("tap btnShop");
+            player.Execute("wait 1");
+            Assert.Contains("WindowShopFarm/items4/Item_0/text: text \"Wheat: +5 plants\"", player.Screen()); // deliveries start over
         }
 
         [Fact]
@@ -414,6 +430,12 @@ namespace Games.Tests
             var earned = Resource("resources.gold").Value - gold;
             Assert.Equal(2 * ready, earned);
             Assert.DoesNotContain(PlayerLoop.Errors, e => e.Contains("Coroutine") || e.Contains("Resource ID"));
+            player.Execute("wait 0.1"); // saved
+            player = Start(); // a restart in the sun: it still doubles, and still ends with its result
+            slot = Slot(0);
+            slot.LastCollectedTS -= slot.IncomeInterval + 1;
+            player.Execute("wait 1");
+            Assert.Contains($"Slot_0/incomeLabel: text \"{2 * ready}\"", player.Screen());
             ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.sun").EndTS -= 61; // the sun's minute is over
             player.Execute("wait 3");
             Assert.Equal(Page.SunResult, StaticType.UI.Instance<IUI>().CurrentPage);
@@ -438,11 +460,14 @@ namespace Games.Tests
         [Fact]
         public void F12_AdsChainStepsForAdsThenPaysItsRewards()
         {
-            var player = Garden();
+            Garden();
+            var player = Start(); // restarted: the chain's four choices come from the save
             player.Execute("tap WindowTopRight/btnChain");
             player.Execute("wait 1");
             Assert.Equal(Page.Chain, StaticType.UI.Instance<IUI>().CurrentPage);
             var chain = ReferenceType.RewardsCounter.GetData<DataRewardCounter>("rewards.counter.chain");
+            for (var i = 0; i < 4; i++) // each shows its own plant
+                Assert.Contains($"WindowChain/choose{i}/icon: sprite {((ReferenceRewardUniversal)chain.Reference.Rewards.Items[6 + i]).ResourceId.Replace("plants.", "plant_").Replace('.', '_')}\n", player.Screen());
             player.Execute("tap WindowChain/buttonAction");
             player.Execute("wait 3"); // the ad
             player.Execute("tap WindowChain/buttonAction");
@@ -485,6 +510,7 @@ namespace Games.Tests
             player.Execute("tap WindowTopRight/btnQuests"); // a second time: each item still shows its own quest
             player.Execute("wait 1");
             Assert.Equal(Page.Quests, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.DoesNotContain("/time: ", player.Screen()); // a timer only while a slot waits for its next quest
             var texts = QuestTexts(player);
             Assert.Equal(3, texts.Length);
             Assert.Equal(3, new System.Collections.Generic.HashSet<string>(texts).Count);
@@ -497,6 +523,9 @@ namespace Games.Tests
             Assert.Equal(texts[0], changed[0]);
             Assert.EndsWith("text: text \"A new quest is coming\"", changed[1]);
             Assert.Equal(texts[2], changed[2]);
+            var screen = player.Screen();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "ItemQuest\\(Clone\\)/clock/time: ")); // the changed one waits
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "/val1: ").Count); // and shows no rewards
 
             var first = quests.GetItem<DataQuestFarm>(quests.ActiveItems[0]);
             var resource = first.Reference.DataResource;
@@ -516,6 +545,13 @@ namespace Games.Tests
             player.Execute("wait 2");
             Assert.NotEqual(second, quests.ActiveItems[1]); // a new quest in its slot
             Assert.Equal(QuestState.Started, quests.GetItem<DataQuestFarm>(quests.ActiveItems[1]).State);
+            for (var i = 0; i < 30 && quests.ActiveItems[1] != "quests.goldSpend"; i++) // until the gold purchases quest comes
+            {
+                player.Execute("tap ItemQuest(Clone)/btnChange");
+                Resource("resources.time.quest2").Increment(-1201);
+                player.Execute("wait 2");
+            }
+            Assert.Matches("ItemQuest\\(Clone\\)/text: text \"Make purchases with gold: \\d+\"", player.Screen()); // quests.goldSpend counts purchases
         }
     
 
@@ -537,6 +573,7 @@ namespace Games.Tests
             player.Execute("tap btnSilo");
             player.Execute("wait 1");
             Assert.Equal(Page.Silo, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Contains("WindowSilo/delta: text \"+1 hour \"", player.Screen()); // an upgrade adds an hour
             player.Execute("tap WindowSilo/btnClose");
             player.Execute("wait 1");
             var silos = ReferenceType.Silos.GetDatas<DataSilos>();
@@ -574,6 +611,7 @@ namespace Games.Tests
             player.Execute("wait 1");
             Assert.Equal(1, silos.CurrentLevel);
             Assert.Equal(gems - 50, Resource("resources.gems").Value);
+            Assert.Contains("WindowSilo/description: text \"The silo keeps the income of automated beds for 2 hours 0 minutes while you are away\"", player.Screen());
         }
     
 
@@ -631,7 +669,7 @@ namespace Games.Tests
             player.Execute("tap seedsButton");
             player.Execute("wait 1");
             Assert.Equal(Page.SeedsInfo, StaticType.UI.Instance<IUI>().CurrentPage);
-            Assert.Contains("WindowSeedsInfo/value2: text \"3%\"", player.Screen()); // 1% a seed
+            Assert.Contains("WindowSeedsInfo/value2: text \"6%\"", player.Screen()); // 2% a seed
             player.Execute("tap WindowSeedsInfo/btnClose");
             player.Execute("wait 1");
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
