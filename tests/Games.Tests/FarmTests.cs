@@ -80,7 +80,7 @@ namespace Games.Tests
         {
             var player = Garden();
             Assert.False(Slot(0).IsFilled);
-            Assert.Contains("Slot_0/startPriceLabel: text \"0\"", player.Screen()); // the first bed is free: a season starts at 0 gold
+            Assert.Contains("Slot_0/emptyGO/startPriceLabel: text \"0\"", player.Screen()); // the first bed is free: a season starts at 0 gold
             player.Execute("tap Slot_0");
             player.Execute("wait 1");
             Assert.Contains("WindowPickPlant/itemsParent/ItemPickPlant(Clone)/button", player.Screen());
@@ -769,6 +769,7 @@ namespace Games.Tests
             Assert.DoesNotContain("WindowResources/seedsButton", screen);
             Assert.DoesNotContain("WindowBotLeft/btnMarket", screen);
             Assert.Contains("WindowBackground/btnChain: button (disabled)", screen);
+            Assert.DoesNotContain("WindowTopRight/btnQuests", screen); // no quests before step 12 is done
             Plant(player, 0);
             Plant(player, 1);
             player.Execute("wait 6"); // step 6: a second bed; step 7: 1000 gold
@@ -801,6 +802,7 @@ namespace Games.Tests
             screen = player.Screen();
             Assert.Contains("WindowBackground/btnChain: button", screen);
             Assert.DoesNotContain("WindowBackground/btnChain: button (disabled)", screen);
+            Assert.Contains("WindowTopRight/btnQuests: button", screen);
             Assert.False(string.IsNullOrEmpty(ReferenceType.Quests.GetDatas<DataQuestsFarm>().ActiveItems[0])); // quests run
             for (var i = 2; i < 5; i++)
                 Plant(player, i);

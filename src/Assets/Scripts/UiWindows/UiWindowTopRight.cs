@@ -24,6 +24,7 @@ namespace CyreLor.UI {
         protected override void Init () {
             if(!Application.isPlaying) return;
             base.Init();
+            btnQuests.gameObject.SetActive(Farm.Tutorial.Step > 12);
             btnShop.onClick.AddListener(() => {
                 ntfShopActive = false;
                 ExtensionsBase.Reaction(StaticType.UI, Message.RequestPage, Page.Shop);
