@@ -42,7 +42,7 @@ namespace CyreLor
 			UnityStandIn.Player.ScreenExtras = Field;
 		}
 
-		// The field for the player's `screen`: each slot's unit (its level) or box, the track's units, gold and gold per second, gems, the sounds playing.
+		// The field for the player's `screen`: each slot's unit (its level) or box, the track's units, gold and gold per second, gems.
 		private static IEnumerable<string> Field()
 		{
 			var slots = ReferenceType.Slots.GetDatas<DataSlots>();
@@ -55,9 +55,6 @@ namespace CyreLor
 			yield return $"track: {slots.Items.FindAll(slot => ((DataSlot)slot).DataUnit != null && ((DataSlot)slot).State == UnitState.Busy).Count}/{slots.Spawns}";
 			yield return $"gold: {ReferenceType.Resources.GetData<DataResource>("resources.gold").Value:0.##}, {slots.EarningInSecond:0.##}/s";
 			yield return $"gems: {ReferenceType.Resources.GetData<DataResource>("resources.gems").Value:0.##}";
-			foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
-				if (source.isPlaying)
-					yield return $"audio: {source.clip.name}, volume {source.volume:0.##}";
 		}
 
 		private static void Load(string path)

@@ -289,6 +289,8 @@ namespace UnityStandIn
             if (ScreenExtras != null)
                 foreach (var line in ScreenExtras())
                     text.AppendLine(line);
+            foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying))
+                text.AppendLine($"audio: {source.clip.name}, volume {source.volume:0.##}");
             return text.ToString().TrimEnd();
         }
 

@@ -40,8 +40,7 @@ namespace CyreLor.FARM
             UnityStandIn.Player.ScreenExtras = Garden;
         }
 
-        // The garden for the player's `screen`: each slot with its plant, count and income, then gold, gems and seeds,
-        // then the sounds and music playing.
+        // The garden for the player's `screen`: each slot with its plant, count and income, then gold, gems and seeds.
         private static IEnumerable<string> Garden()
         {
             var slots = ReferenceType.Slots.GetDatas<DataSlotsFarm>();
@@ -53,9 +52,6 @@ namespace CyreLor.FARM
                     : $"{slot.ReferenceId}: empty, price {slot.CurrentPrice?.GetAmount(StaticType.ProfileCommon.Instance<IPayer>()):0.##}";
             foreach (var id in new[] { "resources.gold", "resources.gems", "resources.seeds" })
                 yield return $"{id}: {ReferenceType.Resources.GetData<DataResource>(id)?.Value:0.##}";
-            foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
-                if (source.isPlaying)
-                    yield return $"audio: {source.clip.name}, volume {source.volume:0.##}";
         }
 
         private static void Load(string path)
