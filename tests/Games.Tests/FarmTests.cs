@@ -545,10 +545,12 @@ namespace Games.Tests
             player.Execute("wait 2");
             Assert.NotEqual(second, quests.ActiveItems[1]); // a new quest in its slot
             Assert.Equal(QuestState.Started, quests.GetItem<DataQuestFarm>(quests.ActiveItems[1]).State);
-            for (var i = 0; i < 30 && quests.ActiveItems[1] != "quests.goldSpend"; i++) // until the gold purchases quest comes
-            {
+            var goldSpend = quests.GetItem<DataQuestFarm>("quests.goldSpend");
+            for (var i = 0; i < 60 && !(quests.ActiveItems.Contains(goldSpend.ReferenceId) && goldSpend.State == QuestState.Started); i++)
+            { // until the gold purchases quest stands in a slot, whichever (a slot never draws one that stands in another)
                 player.Execute("tap ItemQuest(Clone)/btnChange");
-                Resource("resources.time.quest2").Increment(-1201);
+                foreach (var slot in new[] { 1, 2, 3 })
+                    Resource("resources.time.quest" + slot).Increment(-1201); // the changed or collected slot's next comes
                 player.Execute("wait 2");
             }
             Assert.Matches("ItemQuest\\(Clone\\)/text: text \"Make purchases with gold: \\d+\"", player.Screen()); // quests.goldSpend counts purchases

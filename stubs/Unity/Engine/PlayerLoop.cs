@@ -250,16 +250,28 @@ namespace UnityEngine
                 target.destroyed = true;
         }
 
+        // Unity runs every OnDestroy while the objects and their components are still whole; then they go.
         private static void DestroyHierarchy(GameObject go)
         {
+            EndBehaviours(go);
+            MarkDestroyed(go);
+        }
+
+        private static void EndBehaviours(GameObject go)
+        {
             foreach (var child in go.transform.children.ToArray())
-                DestroyHierarchy(child.gameObject);
+                EndBehaviours(child.gameObject);
             foreach (var c in go.components.ToArray())
-            {
                 if (c is MonoBehaviour mb)
                     EndBehaviour(mb);
+        }
+
+        private static void MarkDestroyed(GameObject go)
+        {
+            foreach (var child in go.transform.children.ToArray())
+                MarkDestroyed(child.gameObject);
+            foreach (var c in go.components.ToArray())
                 c.destroyed = true;
-            }
             go.destroyed = true;
             sceneObjects.Remove(go);
         }
