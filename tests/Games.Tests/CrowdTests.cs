@@ -210,6 +210,15 @@ namespace Games.Tests
             player.Execute("tap WindowOwnKilled/btnOk");
             Assert.Equal(1, Long("longs.crash.cars"));
             Assert.Equal(Long("longs.statuette.police"), Long("longs.statuette.all"));
+
+            player.Execute("tap btnPlay"); // a second round: the map's cars are whole again
+            player.Execute("wait 2");
+            Assert.True(car.gameObject.activeSelf);
+            TakeBonuses(player, 6, () => Me().Count > 20);
+            foreach (var unit in UnitsOf(Me()))
+                unit.transform.position = car.transform.position;
+            player.Execute("wait 0.1");
+            Assert.False(car.gameObject.activeSelf);
         }
 
         [Fact]
