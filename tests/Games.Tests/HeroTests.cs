@@ -111,6 +111,14 @@ namespace Games.Tests
             player.Execute("wait 3");
             Assert.Equal(75, Gold.Value);
 
+            Long("longs.daily.days").Increment(-2); // a day missed: the week starts again, day 1 shown and paid
+            player.Execute("wait 0.1");
+            player = Start();
+            Assert.Contains("verticalViewPort/0/ItemDailyBonus(Clone)/today: text \"today\"", player.Screen());
+            player.Execute("tap collectButtonV");
+            player.Execute("wait 3");
+            Assert.Equal(85, Gold.Value);
+
             Long("longs.daily.days").Set(DateTime.Now.DayOfYear + 1); // the last claim on a later day of the year: last year
             player.Execute("wait 0.1");
             Start();

@@ -209,6 +209,7 @@ namespace CyreLor
 			if (dayOfYear - dailyDaysBefore.Value >= 2)
 			{
 				dailyCurrent.Set(0L);
+				dataDaily.Counter = 0;
 			}
 			if (dataDaily != null)
 			{
