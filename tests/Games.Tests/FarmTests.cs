@@ -637,6 +637,12 @@ namespace Games.Tests
             Away(7200); // two hours away
             player = Start();
             Assert.Equal(Page.IdleResult, StaticType.UI.Instance<IUI>().CurrentPage);
+            player.Execute("tap WindowIdleResult/btnClose"); // the double declined: the garden
+            player.Execute("wait 1");
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+            Away(7200); // away again
+            player = Start();
+            Assert.Equal(Page.IdleResult, StaticType.UI.Instance<IUI>().CurrentPage);
             var ready = Farm().CurrentTotalReadyIncome;
             Assert.True(ready > 0);
             Assert.Contains("WindowIdleResult/buttonText: text \"Double it\"", player.Screen());
