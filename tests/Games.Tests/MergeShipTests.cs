@@ -114,10 +114,13 @@ namespace Games.Tests
             for (var i = 0; i < 3; i++)
                 Do(player, "tap btnFastBuy");
             Do(player, "tap btnShop");
+            Assert.DoesNotContain("WindowShop/noSlots/", player.Screen()); // the warning and its close button hidden
             var gold = Gold;
             Do(player, "tap ItemPriceViewUnit[units.ship001.gold]");
             Assert.Contains("WindowShop/noSlots/panel/text: text \"4/4\"", player.Screen());
             AssertGold(gold);
+            Do(player, "tap WindowShop/noSlots/panel/buttonClose");
+            Assert.DoesNotContain("WindowShop/noSlots/", player.Screen());
 
             Resource("resources.gold").Set(0); // the unit's price is now in gems
             Resource("resources.gems").Set(1);
@@ -315,6 +318,7 @@ namespace Games.Tests
             Do(player, "tap WindowShop/btnClose");
             Resource("resources.gold").Increment(6000);
             Do(player, "tap btnTycoon");
+            Assert.DoesNotContain(player.Screen().Split('\n'), line => line.StartsWith("UIMain/Base(Clone)/WindowShopTycoon/") && line.EndsWith("text \"0\"")); // a gold price has no level
             var gold = Gold;
             Do(player, "tap ItemShopTycoon(Clone)/btnBuy"); // the offline earnings, grade 1 for 1000 gold
             Assert.Equal(1, Bonus("permanentBonuses.offlineEarnings").Grade);
