@@ -142,6 +142,8 @@ namespace CyreLor.UI.FARM
 
         private List<PlantPair> animatingPairs = new List<PlantPair>();
 
+        private Action bonusSunHandler;
+
         /// <summary>
         /// Дата игрока ресурс опыт
         /// </summary>
@@ -283,10 +285,11 @@ namespace CyreLor.UI.FARM
             DataSlot.ToggleProperState(Payer, pcmValue);
 
             DataTimeBonus bonusSun = Farm.BonusSun;
-            bonusSun.OnChangedItem = (Action)Delegate.Combine(bonusSun.OnChangedItem, new Action(() =>
+            bonusSunHandler = () =>
             {
                 DataSlot.ToggleProperState(Payer, pcmValue);
-            }));
+            };
+            bonusSun.OnChangedItem = (Action)Delegate.Combine(bonusSun.OnChangedItem, bonusSunHandler);
 
             if (DataPlant == null)
             {
@@ -831,6 +834,28 @@ namespace CyreLor.UI.FARM
         public void DestroySelf()
         {
             ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
+            if (DataSlot != null)
+            {
+                DataSlot.OnStateChange -= ToggleVisualState;
+                DataSlot.OnPlantAdded = (Action)Delegate.Remove(DataSlot.OnPlantAdded, new Action(OnPlantAdded));
+                DataSlot.OnSeedsAdded = (Action)Delegate.Remove(DataSlot.OnSeedsAdded, new Action(OnSeedsAdded));
+                DataSlot.OnIncomeIncreased = (Action)Delegate.Remove(DataSlot.OnIncomeIncreased, new Action(OnIncomeIncreased));
+                DataSlot.OnLocalIntervalModChanged = (Action)Delegate.Remove(DataSlot.OnLocalIntervalModChanged, new Action(Shake));
+                DataSlot.OnLocalProfitsModChanged = (Action)Delegate.Remove(DataSlot.OnLocalProfitsModChanged, new Action(Shake));
+                DataSlot.OnClear = (Action)Delegate.Remove(DataSlot.OnClear, new Action(OnClear));
+
+                DataResource gold = Gold;
+                gold.OnChangedItem = (Action)Delegate.Remove(gold.OnChangedItem, new Action(OnGoldChanged));
+
+                DataTimeBonus bonusSun = Farm.BonusSun;
+                bonusSun.OnChangedItem = (Action)Delegate.Remove(bonusSun.OnChangedItem, bonusSunHandler);
+
+                if (DataPlant != null)
+                {
+                    DataPlant plant = this.DataPlant;
+                    plant.OnLevelUp = (Action)Delegate.Remove(plant.OnLevelUp, new Action(ToggleGroundSprite));
+                }
+            }
             Destroy(gameObject);
         }
         public void Reaction(Message message, params object[] parameters)
