@@ -65,7 +65,7 @@ namespace CyreLor.UI
                     rewardAmountText.text = playerCrowd.RewardPlace.GetAmountString(Payer) ?? "";
                 }
 
-                moneyAmountText.text = playerCrowd.Reward.GetAmountString(Payer) ?? "";
+                moneyAmountText.text = playerCrowd.Reward != null ? (playerCrowd.Reward.GetAmountString(Payer) ?? "") : "";
 
                 if (skinsAmountText != null)
                 {
