@@ -91,6 +91,10 @@ namespace CyreLor.UI.TRAFFIC
 		protected override void AfterShow(params object[] parameters)
 		{
 			base.AfterShow(parameters);
+			if (dataUnits != null)
+			{
+				dataUnits.OnChangedCollection -= OnChangeUnits;
+			}
 			dataUnits = referenceType.GetDatas<DataUnitsTraffic>();
 			dataUnits.OnChangedCollection += OnChangeUnits;
 
@@ -121,12 +125,18 @@ namespace CyreLor.UI.TRAFFIC
 			if (coroutine != null)
 			{
 				StopCoroutine(coroutine);
+				if (moveCoroutine != null)
+				{
+					StopCoroutine(moveCoroutine);
+					Items[result].SetLocked(true);
+				}
 			}
 
 			coroutine = StartCoroutine(RandomBuyAnimation());
 		}
 
 		Coroutine coroutine;
+		Coroutine moveCoroutine;
 
 		private IEnumerator Move(float time, int count, Dictionary<DataUnitTraffic, ItemUnitTraffic> items)
 		{
@@ -172,13 +182,14 @@ namespace CyreLor.UI.TRAFFIC
 			Dictionary<DataUnitTraffic, ItemUnitTraffic> items = Items;
 
 			lastUnit = null;
-			yield return StartCoroutine(Move(0.05f, Random.Range(8, 11), items));
+			yield return moveCoroutine = StartCoroutine(Move(0.05f, Random.Range(8, 11), items));
 			lastUnit = null;
-			yield return StartCoroutine(Move(0.1f, Random.Range(5, 9), items));
+			yield return moveCoroutine = StartCoroutine(Move(0.1f, Random.Range(5, 9), items));
 			lastUnit = null;
-			yield return StartCoroutine(Move(0.15f, Random.Range(3, 6), items));
+			yield return moveCoroutine = StartCoroutine(Move(0.15f, Random.Range(3, 6), items));
 			lastUnit = null;
-			yield return StartCoroutine(Move(0.2f, 3, items));
+			yield return moveCoroutine = StartCoroutine(Move(0.2f, 3, items));
+			moveCoroutine = null;
 			lastUnit = null;
 
 			result = availableToBuy.RandomElement();
