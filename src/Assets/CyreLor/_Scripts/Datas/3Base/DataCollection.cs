@@ -185,6 +185,10 @@ namespace CyreLor {
 			}
 			Data data = this.Items [Items.Count - 1];
 			this.Items.Remove(data);
+			this.Dictionary.Remove(data.ReferenceId);
+			this.DictionaryId.Remove(data.Id);
+			data.OnChangedItem -= Send;
+			Send();
 		}
 
 		public bool Contains (string key) {
