@@ -120,6 +120,8 @@ namespace CyreLor {
 			}
 			tempList.Remove(remove);
 			Save(tempList);
+			itemsDict = null;
+			itemsSorted = null;
 		}
 
 		public void Update (Dictionary <string, object> item) {
@@ -130,6 +132,8 @@ namespace CyreLor {
 				List <IReference> tempList = Items;
 				tempList.Add(refCreate);
 				Save(tempList);
+				itemsDict = null;
+				itemsSorted = null;
 			} else {
 				reference.Deserealize(item);
 			}
