@@ -67,7 +67,10 @@ namespace CyreLor.UI
                     break;
 
                 case Message.ToBattle: 
-                    SetWeaponNames(WeaponSlot.Primary);
+                    if (setting == SettingName.Cage)
+                    {
+                        SetWeaponNames(WeaponSlot.Primary);
+                    }
                     break;
             }
         }
