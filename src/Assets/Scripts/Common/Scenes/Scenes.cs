@@ -228,7 +228,7 @@ namespace CyreLor
 
         protected virtual IMapEntity GetMapEntity(string path)
         {
-            if (!this.MapsDictionary.TryGetValue(path, out IMapEntity mapEntity))
+            if (!this.MapsDictionary.TryGetValue(path.ToLower(), out IMapEntity mapEntity))
             {
                 Debug.LogErrorFormat(this, "Scene by name '{0}' is not found!", path);
                 return null;

@@ -20,11 +20,11 @@ namespace CyreLor
         protected override IMapEntity GetMapEntity(string path)
         {
             IMapEntity mapEntity = null;
-            if (!this.MapsDictionary.TryGetValue(path, out mapEntity))
+            if (!this.MapsDictionary.TryGetValue(path.ToLower(), out mapEntity))
             {
                 Debug.LogWarningFormat(this, "Scene by name '{0}' is not found!", path);
                 mapEntity = new MapEntitySimple(path);
-                this.MapsDictionary[path] = mapEntity;
+                this.MapsDictionary[path.ToLower()] = mapEntity;
             }
 
             return mapEntity;
