@@ -72,7 +72,7 @@ namespace CyreLor
 
 		private SoundEventBase GetTrueRandom()
 		{
-			if (this.denyEvents.Count >= this.uniqueRandomElementsCount)
+			if (this.denyEvents.Count >= Mathf.Min(this.uniqueRandomElementsCount, this.events.Count))
 			{
 				this.denyEvents.RemoveAt(0);
 			}
@@ -214,7 +214,7 @@ namespace CyreLor
 		public override AudioSource Play(params object[] parameters)
 		{
 			var source = this.output.Play(parameters);
-			source.outputAudioMixerGroup = this.audioMixerGroup;
+			if (source != null) source.outputAudioMixerGroup = this.audioMixerGroup;
 
 			return source;
 		}
@@ -243,7 +243,7 @@ namespace CyreLor
 		{
 			while (true)
 			{
-				if (source.clip == null)
+				if (source == null || source.clip == null)
 				{
 					break;
 				}
@@ -262,6 +262,7 @@ namespace CyreLor
 		{
 			AudioSource source = this.output.Play(parameters);
 
+			if (source == null) return null;
 			source.transform.SetParent(parameters.Get<Transform>(0));
 			source.transform.localPosition = Vector3.zero;
 
@@ -327,7 +328,7 @@ namespace CyreLor
 		public override AudioSource Play(params object[] parameters)
 		{
 			AudioSource source = this.output.Play(parameters);
-			source.pitch = this.pitch.Random;
+			if (source != null) source.pitch = this.pitch.Random;
 
 			return source;
 		}
@@ -342,7 +343,7 @@ namespace CyreLor
 		public override AudioSource Play(params object[] parameters)
 		{
 			AudioSource source = this.output.Play(parameters);
-			source.volume = this.volume.Random;
+			if (source != null) source.volume = this.volume.Random;
 
 			return source;
 		}
