@@ -152,7 +152,7 @@ namespace CyreLor
             {
                 int botsToCreate = StaticType.Connector.Instance<IConnector>().MaxPlayersCount - StaticType.Connector.Instance<IConnector>().PlayersCount;
                 botsToCreate /= 5;
-                for (int i = 0; i < botsToCreate; i++)
+                for (int i = 0; i < botsToCreate && currentBots < Mathf.Min(maxBots, StaticType.Connector.Instance<IConnector>().MaxPlayersCount); i++)
                 {
                     AddBot();
                 }
