@@ -270,7 +270,7 @@ namespace CyreLor
                     long levelBonus = 0;
                     for (int j = 2; j < bot.Player.Rank.Level - 1; j++)
                     {
-                        IRank rank = RankSystem.GetRank(i);
+                        IRank rank = RankSystem.GetRank(j);
                         if (rank.Rewards.Items.Count != 0)
                             levelBonus += (long)((ReferenceRewardUniversal)rank.Rewards.Items[0]).Amount;
                     }
