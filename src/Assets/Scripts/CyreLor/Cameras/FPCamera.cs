@@ -21,8 +21,9 @@ namespace CyreLor
             Cursor.lockState = CursorLockMode.Confined;
         }
 
-        void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             this.RemoveSubscriber(StaticType.Input);
         }
 
