@@ -76,7 +76,7 @@ namespace CyreLor
         protected override void Move(float deltaTime)
         {
             CalculateMovement();
-            character.SimpleMove(movement * deltaTime);
+            character.SimpleMove(movement);
         }
 
         void Jump(float deltaTime)
