@@ -35,7 +35,7 @@ namespace CyreLor
         public DataSeason GetRandom(List<DataSeason> inScene)
         {
             DataSeason item = (DataSeason)Items.RandomElement();
-            while (inScene.Contains(item))
+            while (inScene.Contains(item) && Items.Cast<DataSeason>().Any(s => !inScene.Contains(s)))
             {
                 item = (DataSeason)Items.RandomElement();
             };
