@@ -35,7 +35,7 @@ namespace CyreLor
         public DataUnitHero GetRandom(List<DataUnitHero> inScene)
         {
             DataUnitHero item = (DataUnitHero)Items.RandomElement();
-            while (inScene.Contains(item))
+            while (inScene.Contains(item) && Items.Any(i => !inScene.Contains(i as DataUnitHero)))
             {
                 item = (DataUnitHero)Items.RandomElement();
             };
