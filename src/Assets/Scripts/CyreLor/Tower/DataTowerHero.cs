@@ -35,7 +35,7 @@ namespace CyreLor
 
         public bool Upgrade(IPayer payer)
         {
-            if (Level > Reference.Grades.Items.Count - 1)
+            if (Level >= Reference.Grades.Items.Count - 1)
             {
                 return false;
             }
