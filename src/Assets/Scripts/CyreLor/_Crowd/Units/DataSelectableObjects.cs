@@ -37,7 +37,16 @@ namespace CyreLor
         public DataSelectableObject GetRandom(List<DataSelectableObject> inScene)
         {
             var unit = (DataSelectableObject)Items.RandomElement();
-            while (inScene.Contains(unit))
+            bool anyFree = false;
+            foreach (DataSelectableObject item in Items)
+            {
+                if (!inScene.Contains(item))
+                {
+                    anyFree = true;
+                    break;
+                }
+            }
+            while (anyFree && inScene.Contains(unit))
             {
                 unit = (DataSelectableObject)Items.RandomElement();
             }
