@@ -24,11 +24,24 @@ namespace CyreLor
         public DataUnitCrowd GetRandom(List<DataUnitCrowd> inScene)
         {
             var unit = (DataUnitCrowd)Items.RandomElement();
-            while (inScene.Contains(unit))
+            var hasFree = HasFree(inScene);
+            while (hasFree && inScene.Contains(unit))
             {
                 unit = (DataUnitCrowd)Items.RandomElement();
             }
             return unit;
+        }
+
+        private bool HasFree(List<DataUnitCrowd> inScene)
+        {
+            foreach (DataUnitCrowd item in Items)
+            {
+                if (!inScene.Contains(item))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public new DataUnitCrowd Random
