@@ -77,7 +77,7 @@ namespace CyreLor.FARM
 				quest = (DataQuestFarm) Items.GetAtRandom();
 				questId = quest.ReferenceId;
 
-				quested = ActiveItems.Contains(questId);
+				quested = ActiveItems.Contains(questId) && (Items.Count > 3 || ActiveItems[slot] != questId);
 
 			} while (Items.Count > 2 & quested);
 
