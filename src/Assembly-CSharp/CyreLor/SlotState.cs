@@ -12,7 +12,7 @@ namespace CyreLor
         // an empty slot the gold pays for / does not; a planted slot where more plants are affordable / are not.
         AddPlant = Enabled,
         AddPlantOff = Disabled,
-        PlantToMaxImpossible = PlantOn,
-        PlantToMaxPossible = PlantOff
+        PlantToMaxPossible = PlantOn,
+        PlantToMaxImpossible = PlantOff
     }
 }

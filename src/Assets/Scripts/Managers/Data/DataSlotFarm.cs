@@ -431,7 +431,7 @@ namespace CyreLor.FARM
 
 	        if (State != SlotState.Normal)
 	        {
-	            State = Gold.Value >= AddSeedsPrice(payer, pcmValue) ? SlotState.PlantToMaxImpossible : SlotState.PlantToMaxPossible;
+	            State = Gold.Value >= AddSeedsPrice(payer, pcmValue) ? SlotState.PlantToMaxPossible : SlotState.PlantToMaxImpossible;
 	            return;
 	        }
 
