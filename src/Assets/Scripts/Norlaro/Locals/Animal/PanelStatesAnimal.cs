@@ -92,7 +92,7 @@ namespace CyreLor.ANIMAL
             {
                 if (progressData == null)
                 {
-                    progressData = ExtensionsBase.GetData<DataLong>(ReferenceType.Resources, progressLongsId);
+                    progressData = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, progressLongsId);
                     if (progressData != null)
                     {
                         progressData.OnChangedItem += UpdateProgress;
@@ -138,7 +138,7 @@ namespace CyreLor.ANIMAL
             {
                 if (farmNameData == null)
                 {
-                    farmNameData = ExtensionsBase.GetData<DataString>(ReferenceType.Resources, farmNameStringsDataId);
+                    farmNameData = ExtensionsBase.GetData<DataString>(ReferenceType.Strings, farmNameStringsDataId);
                     if (farmNameData != null)
                     {
                         farmNameData.OnChangedItem += UpdateName;
@@ -201,9 +201,9 @@ namespace CyreLor.ANIMAL
 
         private void UpdateProgress()
         {
-            if (progressSlider != null && LevelData != null)
+            if (progressSlider != null && ProgressData != null)
             {
-                progressSlider.value = (float)LevelData.Value;
+                progressSlider.value = (float)ProgressData.Value;
             }
         }
         private void UpdateLevel()
