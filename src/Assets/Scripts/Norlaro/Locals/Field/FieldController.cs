@@ -139,17 +139,17 @@ namespace CyreLor.CRAFT
         private Vector3 GetPosition(Vector3 position)
         {
             float newX = size * (int)(position.x / size);
-            if (position.x < 0f)
+            if (position.x < 0f && newX > position.x)
             {
-                newX--;
+                newX -= size;
             }
 
             float newY = size * (int)(position.y / size);
 
             float newZ = size * (int)(position.z / size);
-            if (position.z < 0f)
+            if (position.z < 0f && newZ > position.z)
             {
-                newZ--;
+                newZ -= size;
             }
 
             position.Set(newX, newY, newZ);
