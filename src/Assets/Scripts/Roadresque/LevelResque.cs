@@ -49,8 +49,8 @@ namespace CyreLor.ROADRESQUE
         {
             for (int i = 0; i < blocksCount; i++)
             {
-                Instantiate(blocks5m.RandomElement());
-                Instantiate(blocksRoads.RandomElement());
+                Instantiate(blocks5m.RandomElement(), transform);
+                Instantiate(blocksRoads.RandomElement(), transform);
             }
         }
 

@@ -38,7 +38,7 @@ namespace CyreLor.ROADRESQUE
             var level = UnityEngine.Object.FindObjectOfType<LevelResque>();
             if (level == null)
                 yield break;
-            var blocks = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.name.StartsWith("block"))
+            var blocks = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == level.transform && t.name.StartsWith("block"))
                 .GroupBy(t => t.name.Replace("(Clone)", "")).Select(g => $"{g.Key} x{g.Count()}");
             yield return $"level {level.name.Replace("(Clone)", "")}: {string.Join(", ", blocks)}";
             if (level.Passenger != null)
