@@ -73,9 +73,13 @@ namespace CyreLor.UI
                             ownMemberItem = ExtensionMethods.Create<ItemTopPlayer>(UIItemType.ItemBattleTopRating, 
                                                                   ownNonTopMemberPlacer, players[i], i+1);
                         }
-                        else if (!ownMemberItem.gameObject.activeSelf)
+                        else
                         {
-                            ownMemberItem.gameObject.SetActive(true);
+                            ownMemberItem.UpdateData(players[i]);
+                            if (!ownMemberItem.gameObject.activeSelf)
+                            {
+                                ownMemberItem.gameObject.SetActive(true);
+                            }
                         }
                     }
                     else if (ownMemberItem != null && ownMemberItem.gameObject.activeSelf)
