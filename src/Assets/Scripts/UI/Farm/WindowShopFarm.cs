@@ -202,6 +202,7 @@ namespace CyreLor.UI.FARM
 			{
 				itemsTemp[i].DestroySelf();
 			}
+			if (itemsTemp.Count > count) itemsTemp.RemoveRange(count, itemsTemp.Count - count);
 		}
     }
 }
