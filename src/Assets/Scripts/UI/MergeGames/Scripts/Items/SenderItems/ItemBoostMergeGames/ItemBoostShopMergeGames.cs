@@ -68,7 +68,7 @@ namespace CyreLor.UI
         public void UpdateItem()
         {
             priceInfo = bonusData.Price;
-            if (unitName != null) {
+            if (unitName != null && priceInfo != null) {
                 unitName.text = priceInfo.TextLeft.Translate();
             }
             
