@@ -161,6 +161,7 @@ namespace CyreLor.UI
 
         private void OnDestroy()
         {
+            ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
             ExtensionsBase.RemoveSubscriber(StaticType.RankSystem, this);
             if (rank != null)
             {
