@@ -40,6 +40,7 @@ namespace CyreLor.UI
                     {
                         StopCoroutine(showCoroutine);
                     }
+                    selfRect.gameObject.SetActive(true);
                     showCoroutine = StartCoroutine(OnShowNoSlotCaption());
                 }
             }
