@@ -45,16 +45,17 @@ namespace CyreLor.UI
                 toggle.onValueChanged.AddListener(OnChange);
             if(slider != null)
                 slider.onValueChanged.AddListener(OnChange);
+            bool isOn = toggle != null ? toggle.isOn : slider != null ? slider.value > 0 : data != null && data.Value;
             if (targetImage != null)
             {
-                if(toggle.isOn && onOptionSprite != null)
+                if(isOn && onOptionSprite != null)
                     targetImage.sprite = onOptionSprite;
                 else if(offOptionSprite != null)
                     targetImage.sprite = offOptionSprite;
             }
             
             if (targetTextContainer != null)
-                targetTextContainer.text = toggle.isOn ? onTextKey.Translate() : offTextKey.Translate();
+                targetTextContainer.text = isOn ? onTextKey.Translate() : offTextKey.Translate();
         }
 
         private void OnButtonClick()
