@@ -218,7 +218,7 @@ namespace CyreLor {
         private void Refresh() {
             StackBattle.Clear();
             StackBattle.AddRange(NormaliseStack(StackBase));
-            Event(Message.StackWeaponTaken, WeaponSlot.Primary, StackBattle[0].WeaponID, StackBattle);
+            Event(Message.StackWeaponTaken, WeaponSlot.Primary, StackBattle.Count > 0 ? StackBattle[0].WeaponID : -1, StackBattle);
         }
 
         public List<StackItem> NormaliseStack() {
