@@ -32,7 +32,7 @@ namespace CyreLor.UI
             }
         }
 
-        private void OnDestroy()
+        protected virtual void OnDestroy()
         {
             if (dataFeature != null)
             {

@@ -27,8 +27,10 @@ namespace CyreLor.UI
             }
         }
 
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
+
             if (dataTop != null)
             {
                 dataTop.OnChangedItem -= OnChangedTop;
