@@ -20,14 +20,14 @@ namespace CyreLor.UI
             yield return null;
             RectTransform rect = (RectTransform)gridLayout.transform;
             float pudding = gridLayout.padding.right + gridLayout.padding.left;
-            pudding *= 2;
-            float width = (rect.rect.width - pudding) / gridLayout.constraintCount - (gridLayout.spacing.x / gridLayout.constraintCount - 1);
+            pudding += gridLayout.spacing.x * (gridLayout.constraintCount - 1);
+            float width = (rect.rect.width - pudding) / gridLayout.constraintCount;
 
             float height = width;
             if(maxRows > 0)
             {
                 float padding = gridLayout.padding.top + gridLayout.padding.bottom;
-                float maxWidth = (rect.rect.height - padding) / maxRows - (gridLayout.spacing.y / maxRows - 1);
+                float maxWidth = (rect.rect.height - padding) / maxRows - gridLayout.spacing.y * (maxRows - 1) / maxRows;
 
                 height = Mathf.Min(width, maxWidth);
 
