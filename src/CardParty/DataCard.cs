@@ -20,7 +20,7 @@ namespace CyreLor
 
         public DataCard(Dictionary<string, object> data) : base(data)
         {
-
+            color = ((ReferenceCard)Reference).Suit < 2;
         }
 
         public override void Deserealize(Dictionary<string, object> data)
