@@ -8,7 +8,7 @@ namespace CyreLor
     {
         public DataCard Random => (DataCard)Items.RandomElement();
 
-        protected override ReferenceType ReferenceType => ReferenceType.Units;
+        protected override ReferenceType ReferenceType => ReferenceType.Cards;
 
         protected override Data Create(Dictionary<string, object> dictionary)
         {
