@@ -42,8 +42,11 @@ namespace CyreLor
 
         public ReferenceRewardUniversal Get()
         {
-            var price = (ReferenceRewardUniversal)this.Reference.Rewards.Items[Counter];
-            Counter++;
+            var price = (ReferenceRewardUniversal)this.Reference.Rewards.Items[System.Math.Min(Counter, this.Reference.Rewards.Items.Count - 1)];
+            if (Counter < this.Reference.Rewards.Items.Count)
+            {
+                Counter++;
+            }
             if (Counter >= this.Reference.Rewards.Items.Count && this.Reference.AutoCycle)
             {
                 Counter = 0;
@@ -59,7 +62,7 @@ namespace CyreLor
 
         public double GetAmount(IPayer payer)
         {
-            var price = (ReferenceRewardUniversal)this.Reference.Rewards.Items[Counter];
+            var price = (ReferenceRewardUniversal)this.Reference.Rewards.Items[System.Math.Min(Counter, this.Reference.Rewards.Items.Count - 1)];
             return price.GetAmount(payer, 1);
         }
 
