@@ -30,13 +30,15 @@ namespace CyreLor
         {
             var result = base.Serialize();
             if (settings == null) { settings = new Settings(); }
-            settings.Deserealize(result.Extract<Dictionary<string, object>>("settings"));
+            result["settings"] = settings.Serialize();
             return result;
         }
 
         public override void Deserealize(Dictionary<string, object> dictionary)
         {
             base.Deserealize(dictionary);
+            settings = new Settings();
+            settings.Deserealize(dictionary.Extract<Dictionary<string, object>>("settings"));
         }
     }
 }
