@@ -17,6 +17,9 @@ namespace CyreLor {
                     case TweenParameter.Scale:
                         coroutine = TweenScaleCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback);
                         break;
+                    case TweenParameter.Rotate:
+                        coroutine = TweenRotateCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback);
+                        break;
                     default:
                         coroutine = TweenPositionCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback);
                         break;
@@ -27,6 +30,34 @@ namespace CyreLor {
 
         void OnEnd(Transform transform) {
             coroutines.Remove(transform);
+        }
+
+        private IEnumerator TweenRotateCoroutine(Transform transform, Vector3 startValue, Vector3 target, float timer, float delay, TweenMode mode, int cycles, System.Action<Transform> onEnd, System.Action onEndCallback) {
+            string name = transform.name;
+            while (cycles != 0) {
+                float del = delay;
+                while (del > 0) {
+                    del -= Time.deltaTime;
+                    yield return null;
+                }
+                float time = 0;
+                while (time < timer) {
+                    time = Mathf.Min(time + Time.deltaTime, timer);
+                    if (transform == null) {
+                        Debug.LogError(name + " is NULL");
+                        yield break;
+                    }
+                    transform.localEulerAngles = Vector3.Lerp(startValue, target, time / timer);
+                    yield return null;
+                }
+                yield return null;
+                if (mode == TweenMode.Yoyo) {
+                    yield return StartCoroutine(TweenRotateCoroutine(transform, target, startValue, timer, 0f, TweenMode.OneWay, 1, null, null));
+                }
+                cycles--;
+                onEndCallback?.Invoke();
+            }
+            onEnd?.Invoke(transform);
         }
 
         private IEnumerator TweenScaleCoroutine(Transform transform, Vector3 startValue, Vector3 target, float timer, float delay, TweenMode mode, int cycles, System.Action<Transform> onEnd, System.Action onEndCallback) {
