@@ -100,7 +100,8 @@ namespace CyreLor {
         }
 
         public override void SetTimeScale(string id, float val) {
-            Get(id).timeScale = val;
+            var tween = Get(id);
+            if (tween != null) tween.timeScale = val;
         }
 
         private string Add(DG.Tweening.Tween tween) {
