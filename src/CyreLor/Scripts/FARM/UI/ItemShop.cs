@@ -278,7 +278,15 @@ namespace CyreLor.UI.FARM {
 			this.frame.color = this.GetColor(this.data.Price.ResourceId, true, false);
 			this.header.color = this.GetColor(this.data.Price.ResourceId, false, true);
 		}
-		private void UpdateButton() => this.button.interactable = this.data.EnoughMoney;
+		private void UpdateButton()
+		{
+			if (this == null)
+			{
+				this.data.Resource.OnChangedItem -= this.UpdateButton;
+				return;
+			}
+			this.button.interactable = this.data.EnoughMoney;
+		}
 		private Color GetColor(String id, Boolean frame = false, Boolean header = false)
 		{
 			switch (id)
