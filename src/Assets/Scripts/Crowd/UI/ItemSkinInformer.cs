@@ -74,7 +74,7 @@ namespace CyreLor.CROWD
                 if (selectedContainer != null)
                     selectedContainer.gameObject.SetActive(dataObject.Available(Payer));
 
-                if(unawailableContainer.gameObject.activeSelf)
+                if(unawailableContainer != null && unawailableContainer.gameObject.activeSelf)
                 {
                     if (progressSlider != null)
                         progressSlider.value = (float)dataObject.Reference.Requirement.Percent(Payer);
@@ -88,7 +88,7 @@ namespace CyreLor.CROWD
 
                 if (unitTypeCaption != null)
                 {
-                    if (!unawailableContainer.gameObject.activeSelf && !selectedContainer.gameObject.activeSelf)
+                    if ((unawailableContainer == null || !unawailableContainer.gameObject.activeSelf) && (selectedContainer == null || !selectedContainer.gameObject.activeSelf))
                     {
 	                    unitTypeCaption.text = dataObject.Reference.TypeUnit.Translate();
                         unitTypeCaption.gameObject.SetActive(true);

@@ -89,7 +89,7 @@ namespace CyreLor.HERO
                     selectedContainer.gameObject.SetActive(dataUnit.Available(Payer));
                 }
 
-                if (unawailableContainer.gameObject.activeSelf)
+                if (unawailableContainer != null && unawailableContainer.gameObject.activeSelf)
                 {
                     if (progressSlider != null)
                     {
@@ -108,7 +108,7 @@ namespace CyreLor.HERO
 
                 if (unitTypeCaption != null)
                 {
-                    if (!unawailableContainer.gameObject.activeSelf && !selectedContainer.gameObject.activeSelf)
+                    if ((unawailableContainer == null || !unawailableContainer.gameObject.activeSelf) && (selectedContainer == null || !selectedContainer.gameObject.activeSelf))
                     {
                         unitTypeCaption.text = dataUnit.Reference.TypeUnit.Translate();
                         unitTypeCaption.gameObject.SetActive(true);   
