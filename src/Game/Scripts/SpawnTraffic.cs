@@ -164,6 +164,17 @@ namespace CyreLor.TRAFFIC
 
 		private VehicleTraffic GetVehicle()
 		{
+			while (poolTraffic.Count > 0)
+			{
+				int last = poolTraffic.Count - 1;
+				VehicleTraffic pooled = poolTraffic[last];
+				poolTraffic.RemoveAt(last);
+				if (pooled != null)
+				{
+					pooled.gameObject.SetActive(value: true);
+					return pooled;
+				}
+			}
 			return Pool.Get<VehicleTraffic>("vehicle_logic", "Prefabs/Vehicles/vehicles.logic");
 		}
 
@@ -182,7 +193,7 @@ namespace CyreLor.TRAFFIC
 			}
 			SetWay(vehicleTraffic, way);
 			vehicleTraffic.CanRotate = this.canRotation;
-			vehicleTraffic.OnEndMove = (Action<VehicleTraffic, bool>)Delegate.Combine(vehicleTraffic.OnEndMove, new Action<VehicleTraffic, bool>(OnEndWay));
+			vehicleTraffic.OnEndMove = (Action<VehicleTraffic, bool>)Delegate.Combine(Delegate.Remove(vehicleTraffic.OnEndMove, new Action<VehicleTraffic, bool>(OnEndWay)), new Action<VehicleTraffic, bool>(OnEndWay));
 
 			vehicleTraffic.IsTrain = speed.min > 25f;
 
