@@ -33,7 +33,7 @@ namespace CyreLor
 
         void Update()
         {
-            if(wheelCollider == null)
+            if(wheelCollider == null || wheelTransform == wheelCollider.transform)
             {
                 return;
             }
