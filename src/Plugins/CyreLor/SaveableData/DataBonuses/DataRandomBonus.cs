@@ -108,9 +108,12 @@ namespace CyreLor
         {
             var c = data.Extract<Dictionary<string, object>>("boughts");
             Boughts = new Dictionary<string, long>();
-            foreach (var item in c)
+            if (c != null)
             {
-                Boughts[item.Key] = (long)item.Value;
+                foreach (var item in c)
+                {
+                    Boughts[item.Key] = (long)item.Value;
+                }
             }
         }
         public override Dictionary<string, object> Serialize()

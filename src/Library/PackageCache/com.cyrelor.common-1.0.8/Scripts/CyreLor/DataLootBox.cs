@@ -123,9 +123,12 @@ namespace CyreLor
             base.Deserealize(data);
             var boughts = data.Extract<Dictionary<string, object>>("boughts");
             this.Boughts = new Dictionary<string, long>();
-            foreach (var bought in boughts)
+            if (boughts != null)
             {
-                this.Boughts[bought.Key] = (long)bought.Value;
+                foreach (var bought in boughts)
+                {
+                    this.Boughts[bought.Key] = (long)bought.Value;
+                }
             }
             this.CountADS = data.Extract<double>("count");
         }
