@@ -58,6 +58,7 @@ namespace CyreLor
                 if (this.Step < this.Reference.Steps.Items.Count)
                 {
                     this.Step = this.Reference.Steps.Items.Count;
+                    this.StepToSave = this.Step;
                     this.Send();
                 }
             }
@@ -79,7 +80,12 @@ namespace CyreLor
         {
             get
             {
-                return this.Reference.Steps.ItemsByLevel[this.Step - 1];
+                ReferenceTutorialStep step;
+                if (this.Reference.Steps.ItemsByLevel.TryGetValue(this.Step - 1, out step))
+                {
+                    return step;
+                }
+                return null;
             }
         }
 
