@@ -478,6 +478,12 @@ namespace Games.Tests
             Do(player, "tap btnContinue");
             Assert.Contains("WindowCareer/stats/name: text \"Admiral\"", player.Screen());
             Assert.Equal("Admiral", ReferenceType.Strings.GetData<DataString>("strings.login").Value);
+
+            Do(player, "tap WindowCareer/tabs/settings");
+            Do(player, "tap WindowCareer/btnClose");
+            Do(player, "tap btnCareer"); // it opens on the stats tab again
+            Assert.Contains("WindowCareer/stats/name: text \"Admiral\"", player.Screen());
+            Assert.DoesNotContain("WindowCareer/settings/version", player.Screen());
         }
 
         [Fact]

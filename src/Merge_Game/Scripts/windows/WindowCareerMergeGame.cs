@@ -165,11 +165,11 @@ namespace CyreLor
 
 			if (parameters.Get<int>(0) == (int) CareerTabType.Settings)
 			{
-				settingsToggle.Select();
+				settingsToggle.isOn = true;
 			}
 			else
 			{
-				statsToggle.Select();
+				statsToggle.isOn = true;
 			}
 
 			UpdateTab();
