@@ -35,7 +35,7 @@ namespace CyreLor.FARM
 
 		public bool Buy(IPayer payer)
 		{
-			if(!NextGrade.Price.Pay(payer))
+			if(NextGrade == null || !NextGrade.Price.Pay(payer))
 			{
 				return false;
 			}

@@ -23,7 +23,8 @@ namespace CyreLor
 
         public bool Buy(IPayer payer)
         {
-            if (!NextGrade.Price.Pay(payer)) return false;
+            var nextGrade = NextGrade;
+            if (nextGrade == null || !nextGrade.Price.Pay(payer)) return false;
             Grade = Grade + 1;
             Send();
             return true;
