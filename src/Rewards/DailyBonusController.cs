@@ -53,7 +53,7 @@ namespace CyreLor
 
             if (byMonth)
             {
-                if (DateTime.Now.Month > month.Value)
+                if (DateTime.Now.Month != month.Value)
                 {
                     month.Set(DateTime.Now.Month);
                     dataDaily.Counter = 0;
