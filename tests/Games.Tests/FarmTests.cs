@@ -665,11 +665,14 @@ namespace Games.Tests
         {
             var player = GardenAfterTutorial();
             Resource("resources.seeds").Increment(3);
+            player.Execute("wait 60");
             player.Execute("tap statButton");
             player.Execute("wait 1");
             Assert.Equal(Page.Stat, StaticType.UI.Instance<IUI>().CurrentPage);
             var screen = player.Screen();
             Assert.Contains("WindowStat/label0: text \"Level\"", screen);
+            Assert.Contains("WindowStat/label5: text \"Minutes played\"", screen);
+            Assert.Contains("WindowStat/value5: text \"1\"", screen); // a second a second
             Assert.Contains("WindowStat/value0: text \"1\"", screen);
             Assert.Contains("WindowStat/value6: text \"9\"", screen); // opened plants
             player.Execute("tap WindowStat/btnClose");
