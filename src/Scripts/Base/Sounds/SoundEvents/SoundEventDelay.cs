@@ -22,7 +22,8 @@ namespace CyreLor
 			}
 
 			this.source = output.Play(parameters);
-			this.source.Pause();
+			if (this.source != null)
+				this.source.Pause();
 
 			StaticType.Coroutines.Instance<ICoroutines>().StartStaticCoroutine(this, Delay(delay.Random));
 
