@@ -44,7 +44,13 @@ namespace CyreLor
 
             if (play)
             {
-                this.source = StaticType.Sounds.Instance<ISounds>().Play(clips.RandomElement(), parent.transform.position, loop ? source : null, loop);
+                var playedSource = StaticType.Sounds.Instance<ISounds>().Play(clips.RandomElement(), parent.transform.position, loop ? source : null, loop);
+                if (playedSource == null)
+                {
+                    played = false;
+                    return;
+                }
+                this.source = playedSource;
                 this.source.loop = loop;
                 this.source.transform.SetParent(parent.transform);
                 this.source.transform.localPosition = Vector3.zero;
@@ -62,7 +68,7 @@ namespace CyreLor
         {
             source.volume = play ? 0f : source.volume;
 
-            var startTime = time * source.volume;
+            var startTime = play ? time : time * source.volume;
 
             while (time > 0f)
             {
