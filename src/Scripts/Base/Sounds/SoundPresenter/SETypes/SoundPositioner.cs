@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace CyreLor
@@ -48,7 +49,7 @@ namespace CyreLor
 
         private int GetTrueRandom()
         {
-            if (denySounds.Count >= uniqueRandomElementsCount)
+            if (denySounds.Count > 0 && denySounds.Count >= Mathf.Min(uniqueRandomElementsCount, randomSounds.Distinct().Count()))
             {
                 denySounds.RemoveAt(0);
             }
