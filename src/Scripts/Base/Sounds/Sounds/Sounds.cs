@@ -408,6 +408,10 @@ namespace CyreLor
 				audioSources = new List<AudioSource>(){ source };
 				createdSources.Add(soundMixer, audioSources);
 			}
+			else if (!audioSources.Contains(source))
+			{
+				audioSources.Add(source);
+			}
 
             source.volume = sourceItem.Source.volume;
             source.loop = sourceItem.Source.loop;
@@ -454,7 +458,6 @@ namespace CyreLor
 			StaticType.ProfileCommon.AddSubscriber (this);
 
             this.AddSubscriber(StaticType.UI.Instance());
-            this.Subscribers.Add(StaticType.UI.Instance());
         }
 
         private void ProfileLoaded()
