@@ -85,7 +85,7 @@ namespace CyreLor
             Vector3 currentPosition = transform.position;
             Vector3 diff = currentPosition - lastPosition;
             lastPosition = currentPosition;
-            distanceSqr += diff.sqrMagnitude;
+            distanceSqr = Mathf.Pow(Distance + diff.magnitude, 2f);
         }
 
         private IEnumerator Send(float t)
