@@ -349,21 +349,22 @@ namespace CyreLor.BOTS
             if (pathTimer.current < 0)
             {
 
-                ExtensionsBase.Instance<INavigation>(StaticType.Navigation)
+                wayCount = ExtensionsBase.Instance<INavigation>(StaticType.Navigation)
                     .GetWayNonAlloc(transform.position + Vector3.up * 0.1f, point, this, way);
+                index = 0;
 
                 pathTimer.Refresh();
 
             }
-            if (way != null)
+            if (way != null && index < wayCount)
             {
                 point = way[index];
                 while (Vector3.Distance(point, transform.position) <= stopDistance)
                 {
                     index++;
-                    if (index >= way.Length)
+                    if (index >= wayCount)
                     {
-                        way = null;
+                        wayCount = 0;
                         break;
 
                     }
@@ -389,6 +390,7 @@ namespace CyreLor.BOTS
         }
 
         Vector3[] way = new Vector3[3];
+        int wayCount;
         public bool Follow(Vector3 point)
         {
             this.point = point;
