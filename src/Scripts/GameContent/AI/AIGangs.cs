@@ -106,9 +106,9 @@ namespace CyreLor.BOTS
                     if (collider != null)
                         foundedCount++;
                 }
-                if (foundedCount > 0)
+                if (count > 0)
                 {
-                    return colliders[Random.Range(0, foundedCount)].GetComponent<PController>();
+                    return colliders[Random.Range(0, count)].GetComponent<PController>();
                 }
             }
             return null;
