@@ -44,6 +44,7 @@ namespace CyreLor.SNIPERDUEL
                     toggle.group = parameters.Get<ToggleGroup>(0);
                 }
                 UpdateInfo();
+                dataWeapon.OnChangedItem += UpdateInfo;
             }
         }
 

@@ -39,6 +39,7 @@ namespace CyreLor.CUBES
                 if (number!=null)
                     number.text = parameters.Get<int>().ToString();
                 UpdateInfo();
+                dataCube.OnChangedItem += UpdateInfo;
             }
                 
         }
