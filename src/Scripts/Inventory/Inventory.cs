@@ -86,12 +86,15 @@ namespace CyreLor
 
 		public int GetConsumable(int id, int need){
 			var consumable = (Consumable)GetItem(ItemShopType.ItemConsumable, id);
+			if (consumable == null) {
+				return 0;
+			}
 			var value = Mathf.Min(consumable.Count, need);
-			consumable.Count -= need;
+			consumable.Count -= value;
 			if(consumable.Count <= 0){
 				DropItem(consumable);
 			}
-			return consumable.Count;
+			return value;
 		}
 
         public IInventoryItem GetItem(ItemShopType type, int id)
