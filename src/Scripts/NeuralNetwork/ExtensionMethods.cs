@@ -53,7 +53,7 @@ namespace CyreLor {
             double nmbr = number;
             string res = "";
 
-            if (nmbr >= 1000) {
+            if (nmbr > 0) {
                 while (nmbr > 0) {
                     var data = nmbr % 1000;
                     var value = data >= 100 || data == nmbr ? data.ToString() : data >= 10 ? "0" + data.ToString() : "00" + data.ToString();
@@ -443,7 +443,7 @@ namespace CyreLor {
 
         public static int Round(this int value, int power) {
             int decimals = (int)Mathf.Pow(10, power);
-            return (int)Mathf.Round((value / decimals)) * decimals;
+            return (int)Mathf.Round((value / (float)decimals)) * decimals;
         }
 
         public static float Round(this float value, int power) {
@@ -675,7 +675,7 @@ namespace CyreLor {
 
                 var t = parameters[i].GetType();
 
-                if (type.IsAssignableFrom(t) || t.IsAssignableFrom(type) || t.IsSubclassOf(tt)) {
+                if (type.IsAssignableFrom(t) || t.IsSubclassOf(tt)) {
                     count++;
                     if (count == index) {
                         result = (T)parameters[i];
