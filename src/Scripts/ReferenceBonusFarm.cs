@@ -19,12 +19,20 @@ namespace CyreLor
 
 		public override Dictionary<string, object> Serialize()
 		{
-			return base.Serialize();
+			Dictionary<string, object> dictionary = base.Serialize();
+			dictionary["dynamic"] = dynamic;
+			dictionary["slotGroup"] = slotGroup;
+			return dictionary;
 		}
 
 		public override void Deserealize(Dictionary<string, object> dictionary)
 		{
 			base.Deserealize(dictionary);
+			object value;
+			if (dictionary.TryGetValue("dynamic", out value))
+				dynamic = System.Convert.ToBoolean(value);
+			if (dictionary.TryGetValue("slotGroup", out value))
+				slotGroup = System.Convert.ToInt32(value);
 		}
 	}
 }
