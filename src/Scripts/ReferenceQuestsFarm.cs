@@ -20,6 +20,7 @@ namespace CyreLor
 
         public override void Save(List<IReference> list)
         {
+            itemsResource = new List<ReferenceQuestResourceRandomized>();
             foreach (ReferenceQuest reference in list)
             {
                 var type = reference.QuestType;
