@@ -6,7 +6,6 @@ namespace CyreLor.UI
     [System.Serializable]
     public class RateUsHelperHero : RateUsHelperBase
     {
-        [SerializeField]
         public override void Init(IPayer payer)
         {
            
