@@ -43,7 +43,12 @@ namespace CyreLor.UI
 
         public void OnInputChanged()
         {
-            fullReward.Amount = System.Convert.ToDouble(inputFieldAmount.textComponent.text);
+            double amount;
+            if (!double.TryParse(inputFieldAmount.text, out amount))
+            {
+                return;
+            }
+            fullReward.Amount = amount;
             UpdateInfo();
         }
 
