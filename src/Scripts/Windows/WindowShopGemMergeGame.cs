@@ -84,7 +84,7 @@ namespace CyreLor
         {
             yield return null;
 
-            float size = ((RectTransform)gridLayout.transform).rect.width / gridLayout.constraintCount - (gridLayout.spacing.x / gridLayout.constraintCount - 1);
+            float size = ((RectTransform)gridLayout.transform).rect.width / gridLayout.constraintCount - (gridLayout.spacing.x * (gridLayout.constraintCount - 1) / gridLayout.constraintCount);
             Vector2 cellSize = new Vector2(size, size);
             gridLayout.cellSize = cellSize;
             scroll.horizontalNormalizedPosition = 0;
