@@ -200,7 +200,7 @@ public class WindowShopMergeGame : Window {
         {
                 base.AfterHide(parameters);
                 if (dataUnits != null) dataUnits.OnChangedCollection -= OnUnitsChanged;
-                if (dataPermanentBonuses != null) dataPermanentBonuses.OnChangedCollection -= OnOthersChanged;
+                if (dataPermanentBonuses != null) { dataPermanentBonuses.OnChangedCollection -= UpdateOthers; dataPermanentBonuses.OnChangedCollection -= OnBonusDataChanged; }
                 ShowADS();
                 Event(Message.ShowSimplePanel, true);
         }
@@ -411,7 +411,7 @@ public class WindowShopMergeGame : Window {
         {
                 base.OnDestroy();
                 if (dataUnits != null) dataUnits.OnChangedCollection -= OnUnitsChanged;
-                if (dataPermanentBonuses != null) dataPermanentBonuses.OnChangedCollection -= OnOthersChanged;
+                if (dataPermanentBonuses != null) { dataPermanentBonuses.OnChangedCollection -= UpdateOthers; dataPermanentBonuses.OnChangedCollection -= OnBonusDataChanged; }
         }
 
         public enum OptimazingType
