@@ -26,7 +26,7 @@ namespace CyreLor
 		private bool lowerBetter;
 		public bool LowerBetter => lowerBetter;
 
-		public bool IsActive => IsActive;
+		public bool IsActive => Data.State == QuestState.Started;
 
 		private ReferenceQuestGrade currentGrade;
 		private int lastCurrentGrade = -1;
