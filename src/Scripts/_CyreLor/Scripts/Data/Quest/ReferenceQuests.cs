@@ -74,6 +74,7 @@ namespace CyreLor
 			itemsRating.Clear();
 			itemsLong.Clear();
 			itemsRank.Clear();
+			itemsResource.Clear();
 			foreach (ReferenceQuest item in list)
 			{
 				switch(item.QuestType)
@@ -95,6 +96,12 @@ namespace CyreLor
 						break;
 					case "quest.rank":
 						itemsRank.Add((ReferenceQuestRank)item);
+						break;
+					default:
+						if (item is ReferenceQuestResourceRandomized resource)
+						{
+							itemsResource.Add(resource);
+						}
 						break;
 				}
 			}
