@@ -33,7 +33,7 @@ namespace Games.Tests
             player.Execute("wait 2");
         }
 
-        // The solutions of the three levels (stages.1 again comes fourth: the levels cycle from startCycle 0).
+        // The solutions of the three levels (stages.0 again comes fourth: the levels cycle from startCycle 0).
         private static readonly string[] Level1 = { "right", "down" };
         private static readonly string[] Level2 = { "right", "down", "left", "up" };
         private static readonly string[] Level3 = { "right", "down", "left" };
@@ -207,17 +207,17 @@ namespace Games.Tests
                 Play(player, level);
                 player.Execute("tap buttonNext");
             }
-            Assert.Contains("field stages.1:", player.Screen());
+            Assert.Contains("field stages.0:", player.Screen());
             player.Execute("tap btnPlay");
             Levels.CurrentLevel.StartTime -= 7;
-            foreach (var swipe in Level2)
+            foreach (var swipe in Level1)
                 player.Execute("swipe " + swipe);
             player.Execute("wait 2");
             var screen = player.Screen();
             Assert.Contains("WindowResult/title1: text \"Level 4\"", screen);
             Assert.Contains("WindowResult/valueTime: text \"00:07\"", screen);
             player.Execute("tap buttonNext");
-            Assert.Contains("field stages.0:", player.Screen());
+            Assert.Contains("field stages.1:", player.Screen());
         }
 
         [Fact]
@@ -239,7 +239,7 @@ namespace Games.Tests
             Assert.Equal(DateTime.Now.DayOfYear, ReferenceType.Longs.GetData<DataLong>("longs.time.lastAdsShowData").Value);
 
             ReferenceType.Resources.GetData<DataResource>("resources.resultCloseCount").Set(5);
-            Play(player, Level1);
+            Play(player, Level3);
             player.Execute("tap buttonNext"); // the sixth: an ad, but the offer was shown today
             player.Execute("wait 3");
             Assert.Equal(Page.Base, Page);

@@ -19,7 +19,7 @@ namespace CyreLor
             {
                 if (this.Current - 1 > this.Items.Count - 1)
                 {
-                    Int32 index = this.Reference.StartCycle + (Int32)((this.Current - 1) % (this.Items.Count - 1 - this.Reference.StartCycle));
+                    Int32 index = this.Reference.StartCycle + (Int32)((this.Current - 1 - this.Reference.StartCycle) % (this.Items.Count - this.Reference.StartCycle));
                     return (DataLevel)this.Items[index];
                 }
 
@@ -33,7 +33,7 @@ namespace CyreLor
             {
                 if (this.Current > this.Items.Count - 1)
                 {
-                    Int32 index = this.Reference.StartCycle + (Int32)(this.Current % (this.Items.Count - 1 - this.Reference.StartCycle));
+                    Int32 index = this.Reference.StartCycle + (Int32)((this.Current - this.Reference.StartCycle) % (this.Items.Count - this.Reference.StartCycle));
                     return (DataLevel)this.Items[index];
                 }
             
