@@ -128,7 +128,7 @@ namespace CyreLor.UI
 
             if (loading != null)
             {
-                loading.SetActive(items.Count == 0);
+                loading.SetActive(items == null || items.Count == 0);
             }
         }
 
@@ -136,7 +136,7 @@ namespace CyreLor.UI
         {
             if (enable)
             {
-                if (items.Count > 0 && myItem != null && scroll != null)
+                if (items != null && items.Count > 0 && myItem != null && scroll != null)
                 {
                     int index = Mathf.Max(0, items.IndexOf(myItem) + 5);
 
