@@ -50,7 +50,7 @@ namespace CyreLor.UI
                 placer.Init();
             }
 
-            if (rootRewards != null && items == null)
+            if (rootRewards != null && refRewards != null && items == null)
             {
                 items = new List<IUIItem>();
                 foreach (ReferenceRewardPlace reward in refRewards.Items)
