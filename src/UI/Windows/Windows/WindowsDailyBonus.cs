@@ -222,7 +222,12 @@ namespace CyreLor
 					itemsH = new List<ItemDailyBonus>();
 				}
 				int num = ((dataDaily.Reference.Rewards.Items.Count <= 6) ? dataDaily.Reference.Rewards.Items.Count : 6);
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < itemsV.Count; i++)
+				{
+					itemsV[i].Initialize(new object[] { dataDaily.Reference.Rewards.Items[i], i });
+					itemsH[i].Initialize(new object[] { dataDaily.Reference.Rewards.Items[i], i });
+				}
+				for (int i = itemsV.Count; i < num; i++)
 				{
 					ItemDailyBonus item = UIItemType.ItemDailyBonus.Create<ItemDailyBonus>(verticalItemsPlacer[i], dataDaily.Reference.Rewards.Items[i], i);
 					itemsV.Add(item);
