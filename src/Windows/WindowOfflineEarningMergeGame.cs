@@ -80,6 +80,7 @@ namespace CyreLor
                 ExtensionsBase.Reaction(StaticType.UI, Message.RequestPage, Page.GemShop);
                 return;
             }
+            isGetReward = true;
             Close();
         }
 
