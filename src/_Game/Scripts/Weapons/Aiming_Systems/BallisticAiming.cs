@@ -20,7 +20,7 @@ namespace CyreLor.WEAPONS
 
             float speedOfShell = Mathf.Sqrt(_gravity * maxDistance);
 
-            float minLength = Mathf.Abs(speedOfShell * Mathf.Sin(2 * minAngle) / _gravity);
+            float minLength = Mathf.Abs(speedOfShell * speedOfShell * Mathf.Sin(2 * minAngle) / _gravity);
             if (Dx < minLength)
             {
                 Dx = minLength;
