@@ -18,6 +18,7 @@ namespace CyreLor.WEAPONS
         private Shell shell;
 
         private int team;
+        private bool exploded;
         public int PerformerId { get; set; }
         public int Team { get => team; set => team = value; }
         public ShellType Type => type;
@@ -57,6 +58,8 @@ namespace CyreLor.WEAPONS
 
         private void Explosion(int perofrmerId, Collider collider)
         {
+            if (exploded) return;
+            exploded = true;
             this.Instance<IEffects>(StaticType.Effects).Play(vfxId, transform.position, transform.rotation);
             this.Instance<IExplosionSystem>(StaticType.ExplosionSystem).Explosion(perofrmerId, vfxId, Team, transform.position, collider, settings);
 
