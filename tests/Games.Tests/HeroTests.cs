@@ -205,6 +205,12 @@ namespace Games.Tests
             player.Execute("tap btnSeasons");
             Assert.Contains("WindowSeasons/seasonNameText: text \"Season 2\"", player.Screen());
             Assert.Contains("WindowSeasons/playButton: button", player.Screen()); // its play sends ToBattle: no run takes it
+
+            player.Execute("wait 0.1");
+            player = Start(); // a new session opens on the current season and browses from it
+            player.Execute("tap btnSeasons");
+            player.Execute("tap leftArrow");
+            Assert.Contains("WindowSeasons/seasonNameText: text \"Season 1\"", player.Screen());
         }
 
         [Fact]

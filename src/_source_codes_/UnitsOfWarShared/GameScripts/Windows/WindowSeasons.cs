@@ -143,6 +143,7 @@ namespace CyreLor.CROWD
             }
 
             selectedSeason = seasons.Current;
+            seasonNumber = seasons.Items.IndexOf(selectedSeason);
             Event(Message.SelectItem, ReferenceType.Seasons, seasons.Current.Reference.Order);
             UpdateData();
         }
