@@ -22,7 +22,7 @@ namespace CyreLor.CROWD
 
         private void OnTweenOkButton()
         {
-            okButton.onClick.AddListener(OnRewardOk);
+            OnRewardOk();
         }
 
         private void OnRewardOk()
