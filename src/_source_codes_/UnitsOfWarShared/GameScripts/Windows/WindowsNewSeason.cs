@@ -16,7 +16,7 @@ namespace CyreLor.CROWD
 
         private void OnTweenTryButton()
         {
-            tryButton.onClick.AddListener(OnTryClick);
+            OnTryClick();
         }
 
         private void OnTryClick()

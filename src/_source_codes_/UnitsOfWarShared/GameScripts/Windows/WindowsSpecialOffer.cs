@@ -50,7 +50,7 @@ namespace CyreLor.CROWD
 
         private void OnTweenBuyButton()
         {
-            buyOfferButton.onClick.AddListener(OnTweenBuy);
+            OnTweenBuy();
         }
 
         private void OnTweenBuy()
