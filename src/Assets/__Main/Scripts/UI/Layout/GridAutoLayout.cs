@@ -19,17 +19,17 @@ namespace CyreLor.UI
         {
             yield return null;
             RectTransform rect = (RectTransform)gridLayout.transform;
-            float pudding = gridLayout.padding.right + gridLayout.padding.left;
-            pudding += gridLayout.spacing.x * (gridLayout.constraintCount - 1);
-            float width = (rect.rect.width - pudding) / gridLayout.constraintCount;
+            float horizontalSpace = gridLayout.padding.right + gridLayout.padding.left;
+            horizontalSpace += gridLayout.spacing.x * (gridLayout.constraintCount - 1);
+            float width = (rect.rect.width - horizontalSpace) / gridLayout.constraintCount;
 
             float height = width;
             if(maxRows > 0)
             {
                 float padding = gridLayout.padding.top + gridLayout.padding.bottom;
-                float maxWidth = (rect.rect.height - padding) / maxRows - gridLayout.spacing.y * (maxRows - 1) / maxRows;
+                float maxHeight = (rect.rect.height - padding) / maxRows - gridLayout.spacing.y * (maxRows - 1) / maxRows;
 
-                height = Mathf.Min(width, maxWidth);
+                height = Mathf.Min(width, maxHeight);
 
             }
             Vector2 cellSize = new Vector2(height, height);
