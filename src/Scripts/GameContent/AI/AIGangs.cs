@@ -100,12 +100,6 @@ namespace CyreLor.BOTS
             {
                 var count = Physics.OverlapSphereNonAlloc(transform.position, i * SearchDistance, colliders, neutralMask);
                 AttackDistance = 7f;
-                int foundedCount = 0;
-                foreach (var collider in colliders)
-                {
-                    if (collider != null)
-                        foundedCount++;
-                }
                 if (count > 0)
                 {
                     return colliders[Random.Range(0, count)].GetComponent<PController>();
