@@ -837,23 +837,18 @@ namespace CyreLor.UI.FARM
             if (DataSlot != null)
             {
                 DataSlot.OnStateChange -= ToggleVisualState;
-                DataSlot.OnPlantAdded = (Action)Delegate.Remove(DataSlot.OnPlantAdded, new Action(OnPlantAdded));
-                DataSlot.OnSeedsAdded = (Action)Delegate.Remove(DataSlot.OnSeedsAdded, new Action(OnSeedsAdded));
-                DataSlot.OnIncomeIncreased = (Action)Delegate.Remove(DataSlot.OnIncomeIncreased, new Action(OnIncomeIncreased));
-                DataSlot.OnLocalIntervalModChanged = (Action)Delegate.Remove(DataSlot.OnLocalIntervalModChanged, new Action(Shake));
-                DataSlot.OnLocalProfitsModChanged = (Action)Delegate.Remove(DataSlot.OnLocalProfitsModChanged, new Action(Shake));
-                DataSlot.OnClear = (Action)Delegate.Remove(DataSlot.OnClear, new Action(OnClear));
-
-                DataResource gold = Gold;
-                gold.OnChangedItem = (Action)Delegate.Remove(gold.OnChangedItem, new Action(OnGoldChanged));
-
-                DataTimeBonus bonusSun = Farm.BonusSun;
-                bonusSun.OnChangedItem = (Action)Delegate.Remove(bonusSun.OnChangedItem, bonusSunHandler);
+                DataSlot.OnPlantAdded -= OnPlantAdded;
+                DataSlot.OnSeedsAdded -= OnSeedsAdded;
+                DataSlot.OnIncomeIncreased -= OnIncomeIncreased;
+                DataSlot.OnLocalIntervalModChanged -= Shake;
+                DataSlot.OnLocalProfitsModChanged -= Shake;
+                DataSlot.OnClear -= OnClear;
+                Gold.OnChangedItem -= OnGoldChanged;
+                Farm.BonusSun.OnChangedItem -= bonusSunHandler;
 
                 if (DataPlant != null)
                 {
-                    DataPlant plant = this.DataPlant;
-                    plant.OnLevelUp = (Action)Delegate.Remove(plant.OnLevelUp, new Action(ToggleGroundSprite));
+                    DataPlant.OnLevelUp -= ToggleGroundSprite;
                 }
             }
             Destroy(gameObject);
