@@ -754,6 +754,13 @@ namespace Games.Tests
             player.Execute("wait 4");
             Assert.Equal(6, tutorial.Step);
             Assert.Contains("WindowTutorial/text: text \"Plant a crop in the next bed\"", player.Screen());
+            player.Execute("tap modeButton");
+            player.Execute("wait 1");
+            player.Execute("tap Slot_0"); // plants bought: the gold drops below step 5's 200, so the tutorial goes back to it
+            player.Execute("tap modeButton");
+            player.Execute("wait 3");
+            Assert.Equal(5, tutorial.Step);
+            Assert.Contains("WindowTutorial/text: text \"Collect 200 gold for a new bed\"", player.Screen());
         }
 
         private static void Plant(Player player, int slot)

@@ -45,6 +45,7 @@ namespace CyreLor.UI {
         }
 
         private void BackStep () {
+            Farm.Tutorial.DecrementStep();
             launched = false;
             active = false;
             ExtensionMethods.Translate(Farm.Tutorial.CurrentStep.Id);

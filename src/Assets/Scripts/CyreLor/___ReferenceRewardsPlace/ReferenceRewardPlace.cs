@@ -26,8 +26,8 @@ namespace CyreLor
                     if (callback != null)
                     {
                         callback(result);
-                        OnPayComplete(payer, result, 1);
                     }
+                    OnPayComplete(payer, result, 1);
                 }, 1);
             }
             OnPayComplete(payer, true, 1);

@@ -158,8 +158,8 @@ namespace CyreLor {
                 return priceAds.Pay(payer, (result) => {
                     if (callback != null) {
                         callback.Invoke(result);
-                        OnPayComplete(payer, result, 1);
                     }
+                    OnPayComplete(payer, result, 1);
                 });
             }
             OnPayComplete(payer, true, 1);
