@@ -463,6 +463,7 @@ namespace Games.Tests
             var screen = player.Screen();
             Assert.Contains("WindowCareer/stats/name: text \"Captain\"", screen);
             Assert.Contains("WindowCareer/stats/earning/ItemParamView(Clone)/value: text \"2\"", screen);
+            Assert.Contains("WindowCareer/stats/earning/ItemParamView(Clone)/icon: sprite gold", screen);
             Do(player, "tap WindowCareer/tabs/glory");
             Assert.Contains("WindowCareer/glory/collected: text \"Collected 0/3\"", player.Screen());
             Do(player, "tap WindowCareer/tabs/settings");

@@ -137,8 +137,6 @@ namespace CyreLor.UI
         {
             if (Time.time - time < 1.5f) return;
             time = Time.time;
-            if (slowCoroutine != null)
-                StopCoroutine(slowCoroutine);
 
             if (Application.isEditor)
             {
@@ -148,6 +146,8 @@ namespace CyreLor.UI
             {
                 if (Input.touchCount == 0) return;
             }
+            if (slowCoroutine != null)
+                StopCoroutine(slowCoroutine);
 
             if (soundAccelerate != -1)
             {

@@ -65,7 +65,7 @@ namespace CyreLor.CROWD
 
             DataUnitHero unitHeroItem = null;
 
-            while (dataUnitHeroes.Count < 3)
+            while (dataUnitHeroes.Count < 3 && allUnits.Items.Any(i => ((DataUnitHero)i).Bought == false && dataUnitHeroes.Contains(i as DataUnitHero) == false))
             {
                 unitHeroItem = allUnits.Random;
 

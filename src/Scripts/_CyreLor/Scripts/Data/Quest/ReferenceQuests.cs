@@ -124,6 +124,8 @@ namespace CyreLor
 					return new ReferenceQuestLong(dictionary);
 				case "quest.rank":
 					return new ReferenceQuestRank(dictionary);
+				case "quest.resource":
+					return new ReferenceQuestResourceRandomized(dictionary);
 			}
 			return null;
 		}

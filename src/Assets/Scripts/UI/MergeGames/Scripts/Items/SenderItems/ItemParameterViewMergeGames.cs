@@ -44,6 +44,14 @@ namespace CyreLor.UI
             }
             
             iconPath = parameters.Get<string>(2);
+
+            if (icon != null)
+            {
+                var _icon = ResourcesLoader.Load<Sprite>(iconPath);
+                if (_icon != null) {
+                    icon.sprite = _icon;
+                }
+            }
             
             id = parameters.Get<int>(0);
         }
