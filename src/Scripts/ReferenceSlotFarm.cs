@@ -41,6 +41,14 @@ namespace CyreLor
 		{
 			var data = base.Serialize();
 			data["price"] = price.Serialize();
+			data["position"] = new Dictionary<string, object> { ["x"] = (double)position.x, ["y"] = (double)position.y };
+			data["group"] = (long)group;
+			data["profitsBonusID"] = profitsBonusID;
+			data["profitsSeedsBonusID"] = profitsSeedsBonusID;
+			data["prices20BonusID"] = prices20BonusID;
+			data["incomeInterval"] = incomeInterval;
+			data["incomeValue"] = incomeValue;
+			data["startPrice"] = startPrice.Serialize();
 			return data;
 		}
 
@@ -48,6 +56,15 @@ namespace CyreLor
 		{
 			base.Deserealize(dictionary);
 			price = new ReferencePriceGeometryProgression(dictionary.Extract<Dictionary<string, object>>("price"));
+			var positionData = dictionary.Extract<Dictionary<string, object>>("position");
+			position = new Vector2((float)positionData.Extract<double>("x"), (float)positionData.Extract<double>("y"));
+			group = (int)dictionary.Extract<long>("group");
+			profitsBonusID = dictionary.Extract<string>("profitsBonusID");
+			profitsSeedsBonusID = dictionary.Extract<string>("profitsSeedsBonusID");
+			prices20BonusID = dictionary.Extract<string>("prices20BonusID");
+			incomeInterval = dictionary.Extract<double>("incomeInterval");
+			incomeValue = dictionary.Extract<double>("incomeValue");
+			startPrice = new ReferencePriceResource(dictionary.Extract<Dictionary<string, object>>("startPrice"));
 			automationBonusID = "pBonus.automation." + group;
 			price.Id = Id + ".price";
 			price.DependenceReferenceType = ReferenceType.Slots;

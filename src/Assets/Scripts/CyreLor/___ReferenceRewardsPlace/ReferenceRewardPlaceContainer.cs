@@ -18,12 +18,15 @@ namespace CyreLor
         public override Dictionary<string, object> Serialize()
         {
             var dictionary = base.Serialize();
+            dictionary["rewards"] = rewards.Serialize();
             return dictionary;
         }
 
         public override void Deserealize(Dictionary<string, object> dictionary)
         {
             base.Deserealize(dictionary);
+            rewards = new ReferenceRewardsPlace();
+            rewards.Deserealize(dictionary.Extract<Dictionary<string, object>>("rewards"));
         }
 
         public ReferenceRewardPlaceContainer(Dictionary<string, object> dictionary)

@@ -52,6 +52,8 @@ namespace CyreLor
 
         public override List<IReference> Items { get { return items.Convert<ReferenceRewardPlace>(); } }
 
+        public override void Save(List<IReference> list) { items = list.Convert<ReferenceRewardPlace>(); }
+
         public override IReference CreateItem(Dictionary<string, object> dictionary)
         {
             return new ReferenceRewardPlace(dictionary);

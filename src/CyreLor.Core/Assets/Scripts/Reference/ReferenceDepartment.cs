@@ -32,12 +32,21 @@ namespace CyreLor
         public override Dictionary<string, object> Serialize()
         {
             var result = base.Serialize();
+            result["roomReference"] = roomReference;
+            result["departmentType"] = (long)departmentType;
+            result["settings"] = settings.Serialize();
+            result["upgrades"] = upgrades.Serialize();
             return result;
         }
 
         public override void Deserealize(Dictionary<string, object> dictionary)
         {
             base.Deserealize(dictionary);
+            roomReference = dictionary.Extract<string>("roomReference");
+            departmentType = (DepartmentType)dictionary.Extract<long>("departmentType");
+            settings = new Settings(dictionary.Extract<Dictionary<string, object>>("settings"));
+            upgrades = new ReferenceUpgrades();
+            upgrades.Deserealize(dictionary.Extract<Dictionary<string, object>>("upgrades"));
         }
     }
 }

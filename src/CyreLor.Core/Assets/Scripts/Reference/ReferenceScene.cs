@@ -48,6 +48,7 @@ namespace CyreLor
             result["mapType"] = (long)mapType;
             result["isAvailable"] = IsAvailable;
             result["location"] = location;
+            result["themes"] = themes?.ConvertAll(theme => (long)theme);
             return result;
         }
 
@@ -61,6 +62,7 @@ namespace CyreLor
             mapType = (MapType)dictionary.Extract<long>("mapType");
             isAvailable = dictionary.Extract<bool>("isAvailable");
             location = dictionary.Extract<string>("location");
+            themes = dictionary.Extract<List<long>>("themes")?.ConvertAll(theme => (MapTheme)theme);
         }
     }
 }

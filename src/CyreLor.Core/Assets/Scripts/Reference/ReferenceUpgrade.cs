@@ -13,6 +13,8 @@ namespace CyreLor
         [SerializeField] private List<ReferenceUpgrade> items;
         public override List<IReference> Items => items.Convert<ReferenceUpgrade>();
 
+        public override void Save(List<IReference> list) { items = list.Convert<ReferenceUpgrade>(); }
+
         public override IReference CreateItem(Dictionary<string, object> dictionary)
         {
             return new ReferenceUpgrade(dictionary);

@@ -27,6 +27,19 @@ namespace CyreLor
 			}
 			return amounts[upgrage];
 		}
+
+		public override Dictionary<string, object> Serialize()
+		{
+			Dictionary<string, object> dictionary = base.Serialize();
+			dictionary["amounts"] = amounts;
+			return dictionary;
+		}
+
+		public override void Deserealize(Dictionary<string, object> dictionary)
+		{
+			base.Deserealize(dictionary);
+			amounts = dictionary.Extract<List<long>>("amounts")?.ToArray();
+		}
 		public ReferencePriceTable() { }
 		public ReferencePriceTable(Dictionary<string, object> dictionary) : base(dictionary: dictionary) { }
 	}

@@ -45,6 +45,7 @@ namespace CyreLor
 			dictionary["level"] = Level;
 			dictionary["amount"] = Amount;
 			dictionary["reward"] = reward.Serialize();
+			dictionary["rewards"] = rewards.Serialize();
 			return dictionary;
 		}
 
@@ -62,6 +63,8 @@ namespace CyreLor
 				reward.Deserealize(dictionary.Extract<Dictionary<string, object>>("reward"));
 			}
 			reward.Id = Id + ".reward";
+			rewards = new ReferenceRewardsUniversal();
+			rewards.Deserealize(dictionary.Extract<Dictionary<string, object>>("rewards"));
 			if (reward.Color.a < 0.1f)
 			{
 				Color color = Color.white;
